@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class LiuDanCreatBullet : MonoBehaviour
+{
+    public Transform creatPoint;
+    public float throwForce = 10;
+    /// <summary>
+    /// Spawning on enable means each activation launches one grenade and uses one round.
+    /// </summary>
+    private void OnEnable()
+    {
+        Transform b = ResourcePool.Instance.Spawn
+            (GameSceneManager.Instance.curPlayerGun.curGunProperty.BulletObj, creatPoint.position,
+                GameSceneManager.Instance.curMoveController.playerCamera.transform.rotation);
+        // Velocity is set along the player camera's forward, since the spawn rotation is the
+        // camera's.
+        b.GetComponent<Rigidbody>().velocity = b.transform.TransformDirection(Vector3.forward) * throwForce; 
+        GameSceneManager.Instance.curPlayerGun.SetBulletNum();
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ThrowSword : MonoBehaviour
+{
+    public GameObject swordObj;
+
+    private ClownEnemy curEnemy;
+
+    private void OnEnable()
+    {
+        // Needs a ClownEnemy parent, since the sword's range and damage come from its config.
+        curEnemy = this.GetComponentInParent<ClownEnemy>();
+        FlySword s = ResourcePool.Instance.Spawn(swordObj, transform.position, transform.rotation).GetComponent<FlySword>();
+        // Aimed once at spawn; the sword then flies straight along its forward axis.
+        s.transform.LookAt(GameSceneManager.Instance.curMoveController.playerCamera.transform);
+        s.SetInit(curEnemy.GetCurEnemyfig().swordFlyDistance, curEnemy.GetCurEnemyfig().swordDamage);
+    }
+}
