@@ -1,23 +1,6 @@
 using UnityEngine;
 using System;
 using DG.Tweening;
-using GMGSDK;
-
-/// <summary>
-/// Enum names are kept as they stand and used as the image type of an enemy card.
-/// </summary>
-public enum EnemyCardImg 
-{
-    Round1,
-    Round2,
-    Round3,
-    Round4,
-    Round5,
-    Round6,
-    Round7,
-    Round8
-
-}
 
 [Serializable]
 public class EnemyCardMess

@@ -376,8 +376,3 @@ public enum VedioWatchPos
     SuccessVideo = -201,//胜利页的双倍奖励视频
 }
 
-public enum levelEnemyType
-{
-    场景怪,
-    非场景怪,
-}

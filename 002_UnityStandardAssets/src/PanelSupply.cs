@@ -7,7 +7,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using System;
 using Game.UI;
 using Tool;
-using GMGSDK;
 
 /// <summary>
 /// Supply screen: the player picks crates, they ride a truck for timeCount time units, then an ad
