@@ -15,7 +15,7 @@ public static class Program
     // The tests call this with their own commands, output and save folder.
     public static int Run(TextReader input, TextWriter output, string saveFolder)
     {
-        Host.Boot(AppContext.BaseDirectory, typeof(UIDepth).Assembly, "Load", output, saveFolder);
+        Host.Boot(AppContext.BaseDirectory, typeof(LoadMain).Assembly, "Load", output, saveFolder);
         return Host.Run(input);
     }
 }

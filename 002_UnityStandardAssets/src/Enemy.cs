@@ -7,6 +7,7 @@ public enum levelEnemyType
 {
     场景,
     关卡,
+    普通敌人,
 }
 
 /// <summary>
@@ -266,7 +267,7 @@ public class Enemy : RoleBase
     /// </summary>
     /// <param name="state"></param>
     /// <param name="curStateI"></param>
-    public void ChangerEnemyState(EnemyState state, int curStateI)
+    public void ChangerEnemyState(EnemyState state, int curStateI = 0)
     {
         if (!CheckCanChange(state))
             return;

@@ -185,7 +185,8 @@ public enum GameGunType
     电枪,
     榴弹枪,
     拳头,
-    手雷
+    手雷,
+    健力士
 }
 
 public enum GameState

@@ -367,7 +367,7 @@ public class GameSceneManager : MonoBehaviour
             SoundManager.self.SetEffectAC(SoundManager.self.iceSkillAudioClip);
             curPlayerGun.StartSwitch(100, true, true);
         } 
-        else if(curPlayerGun.curGunProperty.curGuntype == GameGunType.手枪)
+        else if(curPlayerGun.curGunProperty.curGuntype == GameGunType.普通手枪)
         {
             // Input is blocked while the pistol skill runs; after 13 seconds the old gun returns
             // and input is restored.

@@ -96,7 +96,7 @@ public class GunBtnsChild : MonoBehaviour {
             SoonImg.gameObject.SetActive(false);
         }
         //---设置是否显示新枪
-        if (GunData.madeState == GunMadeState.正在升级 || GunData.madeState == GunMadeState.新获得)
+        if (GunData.madeState == GunMadeState.正在升级 || GunData.madeState == GunMadeState.正在制造)
         {
             // Runs after the progress branch so that a gun being upgraded or newly got always
             // shows the reminder, even at max level.

@@ -39,6 +39,7 @@ public enum ItemIdFor
     枪械购买,
     复活礼包,
 
+    SubsistenceGunDrawNum_30 = 30,
     三星枪奖池 = 33,
     四星枪奖池,
     五星枪奖池,

@@ -15,6 +15,6 @@ public class LiuDanCreatBullet : MonoBehaviour
         // Velocity is set along the player camera's forward, since the spawn rotation is the
         // camera's.
         b.GetComponent<Rigidbody>().velocity = b.transform.TransformDirection(Vector3.forward) * throwForce; 
-        GameSceneManager.Instance.curPlayerGun.SetBulletNum();
+        GameSceneManager.Instance.curPlayerGun.SetBulletNum(false, -1);
     }
 }

@@ -76,7 +76,7 @@ public class NormalEnemy : Enemy
         CheckAttack();
 
         // Only 普通敌人 enemies wake by distance here. Other level types are not woken in this loop.
-        if (curlevelEnemyType == LevelEnemyType.普通敌人)
+        if (curlevelEnemyType == levelEnemyType.普通敌人)
         {
             SceneEnemyCheckPlayerInAttackRadius();
         }

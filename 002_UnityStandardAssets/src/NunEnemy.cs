@@ -80,7 +80,7 @@ public class NunEnemy : Enemy
         SetEnemyAddForce();
         CheckAttack();
 
-        if (curlevelEnemyType == LevelEnemyType.普通敌人)
+        if (curlevelEnemyType == levelEnemyType.普通敌人)
         {
             SceneEnemyCheckPlayerInAttackRadius();
         }

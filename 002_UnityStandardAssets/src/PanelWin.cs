@@ -256,15 +256,15 @@ public class PanelWin : MonoBehaviour {
 
         DataManager.Instance.GetRewardThings((ItemIdEnum)windata.BoxDropId, windata.DropNum, windata.CardId);
 
-        if (windata.BoxType == ItemIdEnum.木质宝箱)
+        if (windata.BoxType == ItemIdEnum.绿宝箱)
         {
             greenbox = windata.BoxNum;
         }
-        else if (windata.BoxType == ItemIdEnum.铁质宝箱)
+        else if (windata.BoxType == ItemIdEnum.红宝箱)
         {
             redbox = windata.BoxNum;
         }
-        else if (windata.BoxType == ItemIdEnum.铂金宝箱)
+        else if (windata.BoxType == ItemIdEnum.金宝箱)
         {
             goldbox = windata.BoxNum;
         }

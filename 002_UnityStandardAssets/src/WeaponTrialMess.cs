@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 public class WeaponTrialMess : MonoBehaviour {
     public Text MessTxt;
-    public DoMove domove;
-    public DoCanvasFade dofade;
+    public DoMoveControl domove;
+    public AutoCanvasGroup dofade;
 
     public void Init()
     {

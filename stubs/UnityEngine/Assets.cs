@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset classes (no Unity here): blank placeholder assets holding their stored state; text assets hold real text, curves evaluate.
+// Stand-in for Unity's asset classes (no Unity here): blank placeholder assets holding their stored state; text assets hold real text, curves evaluate; an asset bundle (AssetBundle.LoadFromFile) reads its assets from Resources/AssetBundles/<bundle>/.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -181,11 +181,12 @@ namespace UnityEngine
         }
     }
 
-    // No asset bundles ship here: the game's editor path loads through Resources instead.
+    // No asset bundles ship here: a bundle made by LoadFromFile keeps its file name and reads its assets from Resources/AssetBundles/<bundle>/.
     public class AssetBundle : Object
     {
-        public T LoadAsset<T>(string name) where T : Object { return null; }
-        public Object LoadAsset(string name) { return null; }
+        public static AssetBundle LoadFromFile(string path) { return new AssetBundle { name = System.IO.Path.GetFileName(path) }; }
+        public T LoadAsset<T>(string assetName) where T : Object { return (T)Resources.Load("AssetBundles/" + name + "/" + assetName, typeof(T)); }
+        public Object LoadAsset(string assetName) { return Resources.Load("AssetBundles/" + name + "/" + assetName); }
         public void Unload(bool unloadAllLoadedObjects) { }
     }
 }
