@@ -190,15 +190,54 @@ namespace UnityEngine
             if (a.Length != 5) throw new FormatException();
             int n = Math.Max(1, (int)a[4]);
             Vector2 start = new Vector2(a[0], a[1]);
-            Input.Finger f = Input.AddFinger(start, false);
+            GameObject target = DragTarget(start);
+            Input.Finger f = Input.AddFinger(start, target != null);
+            PointerEventData data = target == null ? null : Pointer(target, f.id);
+            if (target != null)
+            {
+                data.position = start;
+                ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(target, data, (h, d) => h.OnPointerDown(d));
+                ExecuteEvents.ExecuteHierarchy<IBeginDragHandler>(target, data, (h, d) => h.OnBeginDrag(d));
+            }
             Engine.Frame();
             for (int i = 1; i <= n && !Engine.quitRequested; i++)
             {
+                Vector2 before = f.position;
                 Input.MoveFinger(f, start + new Vector2(a[2], a[3]) * ((float)i / n));
+                if (target != null)
+                {
+                    data.position = f.position;
+                    data.delta = f.position - before;
+                    data.dragging = true;
+                    ExecuteEvents.ExecuteHierarchy<IDragHandler>(target, data, (h, d) => h.OnDrag(d));
+                }
                 Engine.Frame();
             }
             Input.LiftFinger(f);
+            if (target != null)
+            {
+                data.delta = Vector2.zero;
+                ExecuteEvents.ExecuteHierarchy<IEndDragHandler>(target, data, (h, d) => h.OnEndDrag(d));
+                ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(target, data, (h, d) => h.OnPointerUp(d));
+            }
             Engine.Frame();
+        }
+
+        // The top-most active object taking drags whose rectangle holds the screen point: on a screen-space
+        // canvas a RectTransform's world position is its screen position in pixels.
+        static GameObject DragTarget(Vector2 point)
+        {
+            GameObject found = null;
+            foreach (GameObject go in Engine.LiveObjects())
+            {
+                RectTransform rt = go.transform as RectTransform;
+                if (rt == null || !go.activeInHierarchy) continue;
+                if (!go.components.Any(c => c is IDragHandler || c is IBeginDragHandler)) continue;
+                Vector3 p = rt.position, s = rt.lossyScale;
+                Vector2 half = new Vector2(rt.sizeDelta.x * Math.Abs(s.x), rt.sizeDelta.y * Math.Abs(s.y)) * 0.5f;
+                if (Math.Abs(point.x - p.x) <= half.x && Math.Abs(point.y - p.y) <= half.y) found = go;
+            }
+            return found;
         }
 
         static void TypeText(string args)
