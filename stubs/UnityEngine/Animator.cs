@@ -1,4 +1,5 @@
 // Stand-in for UnityEngine.Animator (no Unity here): Play/CrossFade set the current state, whose normalizedTime runs by deltaTime * speed over the state's length from the prefab data; parameters are stored.
+// The controller and clip assets are data too: a state's exit transition (next), its clips' animation events, and parameter transitions.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -11,6 +12,37 @@ namespace UnityEngine
         public string name;
         public float length = 1f;
         public bool loop;
+        // The state entered when this one has played once (an exit-time transition); none when empty.
+        public string next;
+        public AnimationEvent[] events;
+    }
+
+    // A clip's animation event: at `time` seconds into the state, the method named `functionName` is called
+    // on the scripts of the Animator's object, with the parameter when it takes one.
+    [Serializable]
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+        public string stringParameter;
+        public int intParameter;
+        public float floatParameter;
+    }
+
+    // A transition from a state (or any state when `from` is empty) to `to` while every int parameter condition holds.
+    [Serializable]
+    public class AnimatorTransition
+    {
+        public string from;
+        public string to;
+        public AnimatorCondition[] conditions;
+    }
+
+    [Serializable]
+    public class AnimatorCondition
+    {
+        public string parameter;
+        public int equals;
     }
 
     public class RuntimeAnimatorController : Object { }
@@ -43,6 +75,7 @@ namespace UnityEngine
         // Set by prefab data: each state's length in seconds (1 s when not listed) and the state the animator starts in.
         public AnimatorState[] states;
         public string defaultState;
+        public AnimatorTransition[] transitions;
 
         // Run-time state; readonly, so a copy made by Instantiate starts fresh.
         sealed class Runtime
@@ -139,10 +172,64 @@ namespace UnityEngine
                 }
                 rt.lastTick = frame;
                 rt.played = false;
+                a.Transit();
                 AnimatorState s = a.Find(rt.state);
                 float len = s == null ? 1f : s.length;
+                float before = rt.time;
                 rt.time += len > 0f ? Time.deltaTime * a.speed / len : 1f;
+                if (s == null) continue;
+                string current = rt.state;
+                a.FireEvents(s, before, rt.time, len);
+                if (rt.state == current && !s.loop && rt.time >= 1f && !string.IsNullOrEmpty(s.next)) a.Play(s.next, -1, 0f);
             }
+        }
+
+        void Transit()
+        {
+            if (transitions == null) return;
+            foreach (AnimatorTransition t in transitions)
+            {
+                if (t == null || t.to == rt.state || !string.IsNullOrEmpty(t.from) && t.from != rt.state) continue;
+                bool holds = true;
+                if (t.conditions != null)
+                    foreach (AnimatorCondition c in t.conditions)
+                        if (GetInteger(c.parameter) != c.equals) holds = false;
+                if (!holds) continue;
+                Play(t.to, -1, 0f);
+                return;
+            }
+        }
+
+        // Events whose time the state passed this frame, on every loop it went round.
+        void FireEvents(AnimatorState s, float from, float to, float len)
+        {
+            if (s.events == null || len <= 0f) return;
+            string current = rt.state;
+            foreach (AnimationEvent e in s.events)
+            {
+                float at = e.time / len;
+                for (float k = s.loop ? (float)Math.Floor(from) : 0f; k <= (s.loop ? Math.Floor(to) : 0f); k++)
+                {
+                    float t = at + k;
+                    if (!(from < t && t <= to || from == 0f && t == 0f)) continue;
+                    foreach (Component c in go.components.ToArray())
+                    {
+                        if (!(c is MonoBehaviour) || c.destroyed || !Engine.HasMessage(c, e.functionName)) continue;
+                        Engine.Call(c, e.functionName, EventArgument(c, e));
+                    }
+                    if (rt.state != current) return;
+                }
+            }
+        }
+
+        static object EventArgument(Component c, AnimationEvent e)
+        {
+            Type p = Engine.MessageParameter(c, e.functionName);
+            if (p == typeof(int)) return e.intParameter;
+            if (p == typeof(float)) return e.floatParameter;
+            if (p == typeof(string)) return e.stringParameter;
+            if (p == typeof(AnimationEvent)) return e;
+            return null;
         }
     }
 }

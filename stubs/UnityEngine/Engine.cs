@@ -333,6 +333,13 @@ namespace UnityEngine
 
         internal static bool HasMessage(Component c, string name) { return Find(c.GetType(), name) != null; }
 
+        internal static Type MessageParameter(Component c, string name)
+        {
+            MethodInfo m = Find(c.GetType(), name);
+            ParameterInfo[] ps = m == null ? new ParameterInfo[0] : m.GetParameters();
+            return ps.Length == 0 ? null : ps[0].ParameterType;
+        }
+
         internal static object Call(Component c, string name, params object[] args)
         {
             MethodInfo m = Find(c.GetType(), name);
