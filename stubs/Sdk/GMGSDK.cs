@@ -43,11 +43,11 @@ public static class GMGSDK
 
     public static bool isInstallFB() { return false; }
 
-    // The ad is reported watched to the end on the next frame.
+    // The ad is reported watched to the end on the next frame (AdPlaySuccess, the code the game rewards).
     public static void ShowAdAndVideo(int pos, Action<bool, PushType, AdPlayResultCode, int> cb)
     {
         Host.Print("ad: " + pos);
-        Engine.NextFrame(() => { if (cb != null) cb(true, PushType.VideoBack, AdPlayResultCode.AdPlayComplete, pos); });
+        Engine.NextFrame(() => { if (cb != null) cb(true, PushType.VideoBack, AdPlayResultCode.AdPlaySuccess, pos); });
     }
 
     // The share is reported succeeded on the next frame.

@@ -109,7 +109,21 @@ namespace UnityEngine
         {
             result = value;
             if (value == null) return true;
-            if (value is Delegate || value is Events.UnityEventBase) return false;
+            if (value is Delegate) return false;
+            // An event's copy gets its persistent calls (targets pointed at the copies), not its runtime listeners.
+            Events.UnityEventBase ev = value as Events.UnityEventBase;
+            if (ev != null)
+            {
+                var evCopy = (Events.UnityEventBase)Activator.CreateInstance(value.GetType(), true);
+                foreach (Events.PersistentCall call in ev.m_PersistentCalls)
+                {
+                    object target;
+                    CopyValue(call.target, typeof(Object), map, depth + 1, out target);
+                    evCopy.m_PersistentCalls.Add(new Events.PersistentCall { target = (Object)target, methodName = call.methodName });
+                }
+                result = evCopy;
+                return true;
+            }
             Object o = value as Object;
             if (!ReferenceEquals(o, null))
             {

@@ -108,11 +108,15 @@ namespace UnityEngine
         }
 
         // The active object with that name, or whose path ends with that path; null (and an error line) when none or several.
+        // NAME#k picks the k-th (from 1) of several, in the order `show` lists them (rows spawned from one prefab share names).
         static GameObject FindActive(string name)
         {
+            int pick = 0, hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out pick)) name = name.Substring(0, hash);
             string suffix = "/" + name.Trim('/');
             var found = Engine.LiveObjects().Where(g => g.activeInHierarchy && ("/" + PathOf(g)).EndsWith(suffix, StringComparison.Ordinal)).ToList();
-            if (found.Count == 1) return found[0];
+            if (pick > 0 && pick <= found.Count) return found[pick - 1];
+            if (found.Count == 1 && pick == 0) return found[0];
             if (found.Count == 0) Print("error: no active object '" + name + "'");
             else Print("error: '" + name + "' names " + found.Count + " active objects: " + string.Join(", ", found.Take(5).Select(PathOf)) + "; use a path");
             return null;
