@@ -1,7 +1,7 @@
 /// <summary>
-/// 小丑怪，扔飞刀（ThrowSword）的数值来自ClownEnemyConfig
+/// 小丑怪：像普通敌人一样走近目标、受伤、死亡，攻击是扔飞刀（攻击步骤上的ThrowSword），飞刀的数值来自ClownEnemyConfig
 /// </summary>
-public class ClownEnemy : Enemy
+public class ClownEnemy : NormalEnemy
 {
     /// <summary>
     /// 当前等级的小丑怪配置

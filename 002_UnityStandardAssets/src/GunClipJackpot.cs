@@ -71,10 +71,9 @@ public class GunClipJackpot : MonoBehaviour {
 
     void Refresh()
     {
-        // The buy button and timer are always reset to visible and hidden here, whether or not cd
-        // is set.
-        BuyBtn.gameObject.SetActive(true);
-        CDTime.gameObject.SetActive(false);
+        // During the wait the timer shows instead of the buy button.
+        BuyBtn.gameObject.SetActive(!cd);
+        CDTime.gameObject.SetActive(cd);
     }
     //购买次数
     void BuyClick()

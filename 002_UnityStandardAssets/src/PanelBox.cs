@@ -118,7 +118,7 @@ public class PanelBox : MonoBehaviour {
                 {
                     // The guide needs at least one gold chest to open, so one is granted when the
                     // player has none.
-                    DataManager.Instance.GoldBoxNum = 1;
+                    Payment.Instance.AddItem(ItemIdEnum.金宝箱, 1);
                 }
 
                 // With several gold chests, the guided open is pinned to one and the add and

@@ -76,7 +76,7 @@ public class PanelEffectGetBox : MonoBehaviour
 
     /// <summary>
     /// Closes the panel when no spawned box is still active in the hierarchy, or when none were
-    /// spawned. In both cases iseffecting is cleared, so the check runs only once per ShowEffect.
+    /// spawned. In both cases iseffecting is cleared; until then the check runs every frame.
     /// </summary>
     private void CheckEnd()
     {
@@ -94,8 +94,8 @@ public class PanelEffectGetBox : MonoBehaviour
         if (isEnd)
         {
             Singleton<UIManager>.mInstance.CloseUI(EnumUIType.PanelEffectGetBox);
+            iseffecting = false;
         }
-        iseffecting = false;
     }
 
     //原效果

@@ -278,7 +278,7 @@ public class PanelWin : MonoBehaviour {
         // Must be set before ExpWithLevelUp, which reads it to decide whether a level-up panel
         // follows.
         DataManager.Instance.addExpNum = expNum;
-        bool ShowlvFlag = DataManager.Instance.ExpWithLevelUp();
+        bool ShowlvFlag = DataManager.Instance.ExpWithLevelUp(false);
         
 
         Sequence mySequence = DOTween.Sequence();

@@ -113,7 +113,7 @@ public class ShopItem : MonoBehaviour {
     /// </summary>
     void SetPayMoney()
     {
-        GetSomething();
+        SDKManager.instance.StartBuyItem(itemdata, (int)itemdata.ID, (int)uitype, qh);
     }
 
     /// <summary>

@@ -16,6 +16,9 @@ public class ThrowBoomBullet : MonoBehaviour
 
     public bool isIceCreat;//是否释放技能点雪糕
 
+    public GameObject boomBullet;//扔出去的手雷
+    public float throwForce = 10;
+
     private void Awake()
     {
         curAnimator = GetComponent<Animator>();
@@ -41,6 +44,9 @@ public class ThrowBoomBullet : MonoBehaviour
 
     public void SetCreatBoomBullet()
     {
+        // Thrown from the hand along the view, as the grenade launcher launches its round (LiuDanCreatBullet).
+        Transform b = ResourcePool.Instance.Spawn(boomBullet, boomBulletTf.position, GameSceneManager.Instance.curMoveController.playerCamera.transform.rotation);
+        b.GetComponent<Rigidbody>().velocity = b.forward * throwForce;
     }
 
     public void SetFrozenEnemy()

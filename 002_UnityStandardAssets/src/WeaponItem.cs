@@ -8,11 +8,13 @@ public class WeaponItem : MonoBehaviour
     private PlayerGun playerGun;
 
     private bool isHideWeapon;//是否已收起枪开始手的动作
+    private ArmState armState;
 
     public void Init(ArmState armState)
     {
         playerGun = GameSceneManager.Instance.curPlayerGun;
         isHideWeapon = false;
+        this.armState = armState;
         gameObject.SetActive(true);
         playerGun.DoArmAnimation(armState);
     }
@@ -25,6 +27,9 @@ public class WeaponItem : MonoBehaviour
             if (playerGun.animaInfo.IsName("ShowOver") && playerGun.animaInfo.normalizedTime >= 1)
             {
                 playerGun.HideCurrentWeapon();
+                // 扔手雷：手里手雷的动画（ThrowBoomBullet）跟着手的动作，到时扔出手雷
+                if (armState == ArmState.扔手雷)
+                    playerGun.GrenadeAnimatorObj.SetActive(true);
                 isHideWeapon = true;
             }
         }

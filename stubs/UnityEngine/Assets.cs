@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset classes (no Unity here): blank placeholder assets holding their stored state; text assets hold real text, curves evaluate; an asset bundle (AssetBundle.LoadFromFile) reads its assets from Resources/AssetBundles/<bundle>/.
+// Stand-in for Unity's asset classes (no Unity here): blank placeholder assets holding their stored state; text assets hold real text, curves evaluate; an asset bundle (AssetBundle.LoadFromFile) is a folder of prefab data at the path it names.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -181,12 +181,32 @@ namespace UnityEngine
         }
     }
 
-    // No asset bundles ship here: a bundle made by LoadFromFile keeps its file name and reads its assets from Resources/AssetBundles/<bundle>/.
+    // No asset bundles ship here: a bundle is a folder of prefab data (<asset>.prefab.json) at the path LoadFromFile names; a missing one
+    // loads as null, as a missing bundle file does in Unity. An asset the folder does not hold is missing art: a blank prefab.
     public class AssetBundle : Object
     {
-        public static AssetBundle LoadFromFile(string path) { return new AssetBundle { name = System.IO.Path.GetFileName(path) }; }
-        public T LoadAsset<T>(string assetName) where T : Object { return (T)Resources.Load("AssetBundles/" + name + "/" + assetName, typeof(T)); }
-        public Object LoadAsset(string assetName) { return Resources.Load("AssetBundles/" + name + "/" + assetName); }
+        string folder;
+        readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
+        public static AssetBundle LoadFromFile(string path)
+        {
+            return System.IO.Directory.Exists(path) ? new AssetBundle { name = System.IO.Path.GetFileName(path), folder = path } : null;
+        }
+
+        public T LoadAsset<T>(string assetName) where T : Object { return LoadAsset(assetName) as T; }
+
+        public Object LoadAsset(string assetName)
+        {
+            Object found;
+            if (!loaded.TryGetValue(assetName, out found) || found == null)
+            {
+                string file = System.IO.Path.Combine(folder, assetName + ".prefab.json");
+                found = System.IO.File.Exists(file) ? Loader.BuildPrefab(file) : Loader.BlankPrefab(System.IO.Path.GetFileName(assetName));
+                loaded[assetName] = found;
+            }
+            return found;
+        }
+
         public void Unload(bool unloadAllLoadedObjects) { }
     }
 }

@@ -117,9 +117,10 @@ namespace UnityEngine
                 var evCopy = (Events.UnityEventBase)Activator.CreateInstance(value.GetType(), true);
                 foreach (Events.PersistentCall call in ev.m_PersistentCalls)
                 {
-                    object target;
+                    object target, argument;
                     CopyValue(call.target, typeof(Object), map, depth + 1, out target);
-                    evCopy.m_PersistentCalls.Add(new Events.PersistentCall { target = (Object)target, methodName = call.methodName });
+                    CopyValue(call.argument, typeof(Object), map, depth + 1, out argument);
+                    evCopy.m_PersistentCalls.Add(new Events.PersistentCall { target = (Object)target, methodName = call.methodName, argument = (Object)argument });
                 }
                 result = evCopy;
                 return true;

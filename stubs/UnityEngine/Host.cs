@@ -82,7 +82,9 @@ namespace UnityEngine
                     case "swipe": Swipe(rest); break;
                     case "type": TypeText(rest); break;
                     case "slide": Slide(rest); break;
+                    case "focus": Focus(rest); break;
                     case "show": Show(rest); break;
+                    case "transform": ShowTransform(rest); break;
                     case "prefs": foreach (KeyValuePair<string, object> p in PlayerPrefs.All()) Print(p.Key + " = " + Format(p.Value)); break;
                     case "quit": return false;
                     default: Print("error: unknown command '" + cmd + "'"); break;
@@ -259,6 +261,32 @@ namespace UnityEngine
             if (slider != null) slider.value = float.Parse(p[1], CultureInfo.InvariantCulture);
         }
 
+        // `focus off`: the app loses focus and goes to the background (a call, the home button); `focus on`: it comes back.
+        // As on a phone, every active script gets OnApplicationFocus(false) then OnApplicationPause(true), or
+        // OnApplicationPause(false) then OnApplicationFocus(true); then one frame.
+        static void Focus(string arg)
+        {
+            if (arg != "on" && arg != "off") throw new FormatException();
+            bool on = arg == "on";
+            string[] order = on ? new[] { "OnApplicationPause", "OnApplicationFocus" } : new[] { "OnApplicationFocus", "OnApplicationPause" };
+            foreach (string message in order)
+            {
+                object value = message == "OnApplicationFocus" ? on : !on;
+                foreach (MonoBehaviour m in Engine.Live<MonoBehaviour>().ToList())
+                    if (m.isActiveAndEnabled) Engine.Call(m, message, value);
+            }
+            Engine.Frame();
+        }
+
+        // `transform NAME`: the object's world position, rotation (Euler angles) and local scale.
+        static void ShowTransform(string name)
+        {
+            GameObject go = FindActive(name);
+            if (go == null) return;
+            Transform t = go.transform;
+            Print(PathOf(go) + " position " + t.position + " rotation " + t.eulerAngles + " scale " + t.localScale);
+        }
+
         static void Show(string name)
         {
             var sb = new StringBuilder();
@@ -281,6 +309,7 @@ namespace UnityEngine
             sb.Append(' ', depth * 2).Append(go.name);
             var names = new List<string>();
             string text = null;
+            string fill = null;
             foreach (Component c in go.components)
             {
                 if (c is Transform || c.destroyed) continue;
@@ -288,8 +317,12 @@ namespace UnityEngine
                 names.Add(c.GetType().Name + (b != null && !b.enabled ? " (disabled)" : ""));
                 UI.Text t = c as UI.Text;
                 if (t != null && t.enabled) text = t.text;
+                // A bar drawn by an image's fill (an HP bar, a cooldown) shows how full it is.
+                UI.Image img = c as UI.Image;
+                if (img != null && img.enabled && img.fillAmount < 1f) fill = img.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
             }
             if (names.Count > 0) sb.Append(" [").Append(string.Join(", ", names)).Append(']');
+            if (fill != null) sb.Append(" fill ").Append(fill);
             if (text != null) sb.Append(" \"").Append(text.Replace("\n", "\\n")).Append('"');
             sb.Append('\n');
             foreach (Transform child in go.transform.children.ToArray()) ShowTree(child.go, depth + 1, sb);

@@ -9,12 +9,13 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    // A call wired in the data as in Unity's Inspector: a method of the target (an object: the first of its components that has the method), taking no argument or the event's one.
+    // A call wired in the data as in Unity's Inspector: a method of the target (an object: the first of its components that has the method), taking no argument, the event's one, or the object argument the Inspector sets.
     [Serializable]
     public class PersistentCall
     {
         public Object target;
         public string methodName;
+        public Object argument;
     }
 
     public abstract class UnityEventBase
@@ -31,9 +32,10 @@ namespace UnityEngine.Events
                 foreach (Object t in targets)
                 {
                     if (t == null) continue;
-                    MethodInfo m = Find(t.GetType(), call.methodName, args);
+                    object[] pass = call.argument != null ? new object[] { call.argument } : args;
+                    MethodInfo m = Find(t.GetType(), call.methodName, pass);
                     if (m == null) continue;
-                    try { m.Invoke(t, m.GetParameters().Length == 0 ? null : args); }
+                    try { m.Invoke(t, m.GetParameters().Length == 0 ? null : pass); }
                     catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
                     break;
                 }

@@ -1,0 +1,231 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    // A7, the level's own side: the plots and spawners of the level scenes, the enemies (prefabs, animator steps,
+    // attacks, body parts, deaths, drops) and the kill count. Story levels 1..31 share the scene Level_Normal: a preset
+    // zombie lies 60 m ahead of the start; walking into the area behind the start (the player faces +z) starts three
+    // waves that come in single file from behind; chapters 3 and 5..9 add one kind of special enemy (3 the axe man, 5 the
+    // two that blow up, 6 the clown, 7 the hat zombie and the policeman, 8 the nun, 9 the final boss), started by walking
+    // into the area on the right of the start.
+    public class EnemiesTests
+    {
+        // A returning player (chapters up to N passed, player level 5) replays chapter N from the level select.
+        static string ToChapter(int n)
+        {
+            return "seconds 3\nclick startBtn\nseconds 2\nclick StoryModel\nseconds 1\nclick Chapter" + n
+                + "/LevelInfo(Clone)\nseconds 1\nclick playNormalModelGame\nseconds 5\n";
+        }
+
+        // The left stick pulled back for 50 frames: about 6 m back, into the area behind the start.
+        const string WalkBack = "swipe 300 300 0 -200 50\n";
+        // A swipe on the right half turning the view half a turn, to face the waves.
+        const string TurnAround = "swipe 900 300 2466 0 60\n";
+        // A quarter turn to the right, then the stick pushed forward for 80 frames: about 10 m into the area on the right.
+        const string WalkRight = "swipe 900 300 1233 0 40\nswipe 300 300 0 200 80\n";
+
+        static string Saved(int chapter, params (string key, int value)[] prefs)
+        {
+            string folder = GameRun.NewSaveFolder();
+            var all = new[] { ("savePassChapterI", chapter), ("play0LV", 5) }.Concat(prefs);
+            File.WriteAllText(Path.Combine(folder, "playerprefs.json"),
+                "{" + string.Join(",", all.Select(p => "\"" + p.Item1 + "\":{\"t\":\"i\",\"v\":" + p.Item2 + "}")) + "}");
+            return folder;
+        }
+
+        // Manual fire: the player does not shoot unless a fire button is held.
+        static readonly (string, int) Manual = ("ShootMode", 0);
+
+        // What the last `> show NAME` command printed (up to the next command).
+        static string Shown(string output, string name)
+        {
+            string s = output.Substring(output.LastIndexOf("> show " + name, StringComparison.Ordinal));
+            int end = s.IndexOf("\n> ", StringComparison.Ordinal);
+            return end < 0 ? s : s.Substring(0, end + 1);
+        }
+
+        // What the last bare `> show` printed: every active object.
+        static string All(string output)
+        {
+            string s = output.Substring(output.LastIndexOf("> show\n", StringComparison.Ordinal));
+            int end = s.IndexOf("\n> ", 1, StringComparison.Ordinal);
+            return end < 0 ? s : s.Substring(0, end + 1);
+        }
+
+        static string Before(string output, string command)
+        {
+            return output.Substring(0, output.IndexOf("> " + command, StringComparison.Ordinal));
+        }
+
+        [Fact]
+        public void WalkingIntoTheAreaBehindTheStartSendsTheWavesThatWalkUpAndHurtThePlayer()
+        {
+            string output = GameRun.Play(ToChapter(1) + "show EnemySpawn\nseconds 5\nshow\n" + WalkBack + "seconds 25\nshow\nquit\n",
+                Saved(1, Manual));
+
+            // The level's first plot turned the spawner on; nothing comes until the player walks into its area.
+            Assert.Contains("EnemySpawn [WaveEnemySpawnScript]", Shown(output, "EnemySpawn"));
+            string before = Before(output, "swipe");
+            Assert.DoesNotContain("普通痩僵尸11", before);
+            Assert.DoesNotContain("hurtEffert", before);
+            string after = All(output);
+            // The first wave and the second, each named after its kind and a running number, came and hit the player.
+            Assert.Contains("普通痩僵尸11 [NavMeshAgent", after);
+            Assert.Contains("普通胖僵尸12 [NavMeshAgent", after);
+            Assert.Contains("警察5 [NavMeshAgent", after);
+            Assert.Contains("  hurtEffert", after);
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        [Fact]
+        public void TheWavesWaitWhileTheLevelIsAtItsEnemyCap()
+        {
+            string output = GameRun.Play(ToChapter(1) + WalkBack + "seconds 15\nshow\nseconds 15\nshow\nquit\n", Saved(1, Manual));
+
+            // The preset zombie and nine from the waves make the scene's cap of 10: the tenth waits...
+            string full = All(output.Substring(0, output.LastIndexOf("> seconds 15", StringComparison.Ordinal)));
+            Assert.Contains("轮椅自爆怪9 [NavMeshAgent", full);
+            Assert.DoesNotContain("小丑10", full);
+            // ...until the two that blow up next to the player have gone.
+            string later = All(output);
+            Assert.DoesNotContain("胖自爆怪8", later);
+            Assert.DoesNotContain("轮椅自爆怪9", later);
+            Assert.Contains("小丑10 [NavMeshAgent", later);
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        [Fact]
+        public void ShootingTheWavesDownWinsTheLevelWithTheKillsAndTheDroppedGold()
+        {
+            // Auto-fire: turned round in the area behind the start, the player shoots the waves as they come.
+            string output = GameRun.Play(ToChapter(1) + WalkBack + TurnAround + "seconds 20\nshow UIObj\nseconds 50\nshow UIRoot\nprefs\nquit\n",
+                Saved(1));
+
+            // Kills count down the level's goal (11).
+            Assert.Matches("surplusNum \\[Text\\] \"([0-9]|10)\"", Shown(output, "UIObj"));
+            // The goal done, the level is won: the panel shows the body and head kills and the gold the dead dropped.
+            string win = Shown(output, "UIRoot");
+            var kills = System.Text.RegularExpressions.Regex.Match(win, "NormalKillText \\[Text\\] \"(\\d+)\"[\\s\\S]*headKillText \\[Text\\] \"(\\d+)\"");
+            Assert.True(kills.Success, win);
+            Assert.Equal(11, int.Parse(kills.Groups[1].Value) + int.Parse(kills.Groups[2].Value));
+            Assert.Matches("DropGoldText \\[Text\\] \"120\\+[1-9][0-9]*\"", win);
+            // Every kill was with the main gun; the two that blow up are counted in their own achievements.
+            Assert.Contains("Achieve9Num = 11", output);
+            Assert.Contains("Achieve1Num = 1", output);
+            Assert.Contains("Achieve3Num = 1", output);
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        // Chapter 2 with the sniper rifle (no spread): 534 frames of walking bring the player 10 m short of the preset
+        // zombie; a swipe tilts the view to the head or the legs; one shot kills.
+        static string SniperShot(int tilt)
+        {
+            return GameRun.Play(ToChapter(2) + "swipe 300 300 0 200 534\nswipe 900 300 0 " + tilt + " 10\nseconds 1\n"
+                + "press LeftShootBtn\nframes 3\nrelease LeftShootBtn\nseconds 1\nshow EnemyRagdoll(Clone)\nshow surplusNum\nprefs\nquit\n",
+                Saved(2, Manual, ("play0Gun0", 28)));
+        }
+
+        [Fact]
+        public void AShotBreaksTheBodyPartItHitsAndTheRagdollLacksIt()
+        {
+            string head = SniperShot(66);
+            string leg = SniperShot(-225);
+
+            // The dead zombie's ragdoll has all its parts but the broken one; the kill counts down the goal (12).
+            string ragdoll = Shown(head, "EnemyRagdoll(Clone)");
+            Assert.DoesNotContain("HeadMesh", ragdoll);
+            Assert.Contains("LeftLegMesh", ragdoll);
+            Assert.Contains("surplusNum [Text] \"11\"", head);
+            Assert.Contains("Achieve4Num = 1", head);
+            ragdoll = Shown(leg, "EnemyRagdoll(Clone)");
+            Assert.Contains("HeadMesh", ragdoll);
+            Assert.DoesNotContain("LeftLegMesh", ragdoll);
+            Assert.Contains("surplusNum [Text] \"11\"", leg);
+            Assert.Contains("Achieve6Num = 1", leg);
+            Assert.DoesNotContain("exception:", head + leg);
+        }
+
+        // Chapters 3 and 5..9: walk into the area on the right, then show the named objects every second.
+        static string Special(int chapter, int seconds, bool manual, params string[] samples)
+        {
+            string each = "seconds 1\n" + string.Concat(samples.Select(n => "show " + n + "\n"));
+            return GameRun.Play(ToChapter(chapter) + WalkRight + string.Concat(Enumerable.Repeat(each, seconds)) + "show UIRoot\nquit\n",
+                manual ? Saved(chapter, Manual) : Saved(chapter));
+        }
+
+        [Fact]
+        public void ThePolicemansShieldTakesTheShotsUntilItBreaks()
+        {
+            string output = Special(7, 20, false, "警察2/MiddleSpine");
+
+            // Shot at, the shield in front of his body goes while he is still up.
+            int shield = output.IndexOf("  Shield [BoxCollider, EnemyDefendItem]", StringComparison.Ordinal);
+            Assert.True(shield > 0, output);
+            Assert.Contains("> show 警察2/MiddleSpine\nMiddleSpine [BoxCollider]\n> ", output.Substring(shield));
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        [Fact]
+        public void TheAxeManGoesBerserkHurtsThePlayerAndDropsGold()
+        {
+            string output = Special(3, 18, false, "斧子怪1", "ResourcePool");
+
+            // Shot below half its life it charges with its skill swinging, until it falls and leaves its coins.
+            Assert.Contains("  Skill0 [NormalSkill]", output);
+            Assert.Contains("  hurtEffert", Shown(output, "UIRoot"));
+            Assert.Contains("error: no active object '斧子怪1'", output);
+            Assert.Contains("MonsterGold(Clone) [MonsterGold]", output);
+            Assert.Contains("surplusNum [Text] \"12\"", Shown(output, "UIRoot"));
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        [Fact]
+        public void TheNunWalksUpToThePlayerAndHitsIt()
+        {
+            // Manual fire and no shot: she comes the 15 m (after her entrance or a taunt) and strikes.
+            string output = GameRun.Play(ToChapter(8) + WalkRight + "seconds 18\ntransform 修女1\nshow GamePanel\nquit\n", Saved(8, Manual));
+
+            Assert.Contains("修女1 position (11.3, 0.0, -0.3)", output);
+            Assert.Contains("  hurtEffert", Shown(output, "GamePanel"));
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        [Fact]
+        public void TheTwoSelfDestructingZombiesBlowUpNextToThePlayer()
+        {
+            string output = Special(5, 25, true, "ResourcePool", "talkPanel");
+
+            // Each warns as it arrives, blows up (hurting the player) and counts as a kill.
+            Assert.Contains("talkText [Text] \"Watch out! It is going to explode!\"", output);
+            Assert.Contains("enemyExplosionEffect(Clone)", output);
+            string end = Shown(output, "UIRoot");
+            Assert.Contains("  hurtEffert", end);
+            Assert.Contains("surplusNum [Text] \"13\"", end);
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        [Fact]
+        public void TheClownThrowsSwordsAtThePlayer()
+        {
+            string output = Special(6, 20, true, "ResourcePool");
+
+            Assert.Contains("FlySword(Clone) [FlySword]", output);
+            Assert.Contains("  hurtEffert", Shown(output, "UIRoot"));
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        [Fact]
+        public void TheFinalBossGrabsThePlayer()
+        {
+            string output = Special(9, 20, true, "最终爪子怪1");
+
+            // During a grab the boss's camera takes over the player's view.
+            Assert.Contains("  CatchCamera [UltimateBossCamera]", output);
+            Assert.Contains("  hurtEffert", Shown(output, "UIRoot"));
+            Assert.DoesNotContain("exception:", output);
+        }
+    }
+}
