@@ -45,7 +45,13 @@ namespace UnityEngine
         public int equals;
     }
 
-    public class RuntimeAnimatorController : Object { }
+    // The controller asset an Animator plays (shared by the prefabs that use it): its states, default state and transitions.
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimatorState[] states;
+        public string defaultState;
+        public AnimatorTransition[] transitions;
+    }
 
     public struct AnimatorStateInfo
     {
@@ -129,10 +135,15 @@ namespace UnityEngine
         public void SetTrigger(string name) { rt.bools[name] = true; }
         public void ResetTrigger(string name) { rt.bools[name] = false; }
 
+        // The animator's own data, else its controller's.
+        AnimatorState[] States { get { return states != null && states.Length > 0 || runtimeAnimatorController == null ? states : runtimeAnimatorController.states; } }
+        string DefaultState { get { return !string.IsNullOrEmpty(defaultState) || runtimeAnimatorController == null ? defaultState : runtimeAnimatorController.defaultState; } }
+        AnimatorTransition[] Transitions { get { return transitions != null && transitions.Length > 0 || runtimeAnimatorController == null ? transitions : runtimeAnimatorController.transitions; } }
+
         AnimatorState Find(string stateName)
         {
-            if (states != null && stateName != null)
-                foreach (AnimatorState s in states)
+            if (States != null && stateName != null)
+                foreach (AnimatorState s in States)
                     if (s != null && s.name == stateName) return s;
             return null;
         }
@@ -167,7 +178,7 @@ namespace UnityEngine
                 Runtime rt = a.rt;
                 if (rt.lastTick != frame - 1 && !rt.played && (!a.keepAnimatorStateOnDisable || rt.lastTick == int.MinValue))
                 {
-                    rt.state = string.IsNullOrEmpty(a.defaultState) ? null : a.defaultState;
+                    rt.state = string.IsNullOrEmpty(a.DefaultState) ? null : a.DefaultState;
                     rt.time = 0f;
                 }
                 rt.lastTick = frame;
@@ -186,8 +197,8 @@ namespace UnityEngine
 
         void Transit()
         {
-            if (transitions == null) return;
-            foreach (AnimatorTransition t in transitions)
+            if (Transitions == null) return;
+            foreach (AnimatorTransition t in Transitions)
             {
                 if (t == null || t.to == rt.state || !string.IsNullOrEmpty(t.from) && t.from != rt.state) continue;
                 bool holds = true;

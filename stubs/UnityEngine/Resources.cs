@@ -37,7 +37,7 @@ namespace UnityEngine
             bool anyType = t == typeof(Object);
             if ((anyType || t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && File.Exists(file + ".prefab.json"))
                 return Loader.BuildPrefab(file + ".prefab.json");
-            if ((anyType || typeof(ScriptableObject).IsAssignableFrom(t)) && File.Exists(file + ".asset.json"))
+            if ((anyType || !typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject)) && File.Exists(file + ".asset.json"))
                 return Loader.BuildAsset(file + ".asset.json");
             if (anyType || t == typeof(TextAsset))
             {
