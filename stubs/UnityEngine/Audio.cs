@@ -11,6 +11,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         bool playing, paused;
+        // Time.time when the last clip started by PlayOneShot ends (it plays beside the source's own clip).
+        float oneShotEnd = float.NegativeInfinity;
         // Time.time when the clip would have been at position 0; while paused, the position itself.
         float startTime, pausedPosition;
 
@@ -30,7 +32,9 @@ namespace UnityEngine
         {
             get
             {
-                if (!playing || paused) return false;
+                if (paused) return false;
+                if (Time.time < oneShotEnd) return true;
+                if (!playing) return false;
                 if (clip == null) { playing = false; return false; }
                 if (!loop && Position >= clip.length) playing = false;
                 return playing;
@@ -62,7 +66,7 @@ namespace UnityEngine
 
         public void Play(ulong delay) { Play(); }
 
-        public void Stop() { playing = false; paused = false; }
+        public void Stop() { playing = false; paused = false; oneShotEnd = float.NegativeInfinity; }
 
         public void Pause()
         {
@@ -78,9 +82,12 @@ namespace UnityEngine
             startTime = Time.time - pausedPosition / Rate;
         }
 
-        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            if (clip != null) oneShotEnd = Math.Max(oneShotEnd, Time.time + clip.length / Rate);
+        }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 

@@ -38,6 +38,7 @@ namespace UnityEngine
             destroyAtEnd.Clear();
             destroyLater.Clear();
             nextFrame.Clear();
+            GUI.drawn.Clear();
             Coroutines.Clear();
             exceptionCount = 0;
             quitRequested = false;
@@ -283,6 +284,7 @@ namespace UnityEngine
 
             foreach (MonoBehaviour m in enabledScripts.ToArray())
                 if (m.started && m.enabledInEngine && !m.destroyed) Call(m, "LateUpdate");
+            Render();
 
             SceneManagement.SceneManager.LoadPending();
             Coroutines.Run(Coroutines.Phase.EndOfFrame);
@@ -301,6 +303,22 @@ namespace UnityEngine
             }
             Input.EndFrame();
             PlayerPrefs.Flush();
+        }
+
+        // Rendering (nothing is drawn): each enabled camera hands its picture to the image effects on its object
+        // (OnRenderImage), then the scripts draw the immediate-mode GUI (OnGUI), which GUI keeps for the frame.
+        static void Render()
+        {
+            foreach (Camera cam in Camera.allCameras)
+                foreach (Component c in cam.go.components.ToArray())
+                {
+                    MonoBehaviour m = c as MonoBehaviour;
+                    if (m != null && m.enabledInEngine && !m.destroyed && HasMessage(m, "OnRenderImage"))
+                        Call(m, "OnRenderImage", new RenderTexture(cam.pixelWidth, cam.pixelHeight, 24), cam.targetTexture);
+                }
+            GUI.drawn.Clear();
+            foreach (MonoBehaviour m in enabledScripts.ToArray())
+                if (m.started && m.enabledInEngine && !m.destroyed) Call(m, "OnGUI");
         }
 
         static void Guard(Action a)

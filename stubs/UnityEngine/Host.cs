@@ -21,6 +21,8 @@ namespace UnityEngine
         public static string SaveFolder { get; private set; }
         public static Assembly GameAssembly { get; private set; }
         public static int ExceptionCount { get { return Engine.exceptionCount; } }
+        // The texts the scripts' OnGUI drew in the last frame (the immediate-mode GUI is not part of `show`).
+        public static string[] GuiTexts { get { return GUI.drawn.ToArray(); } }
 
         public static void Print(string line)
         {

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.SystemInfo and the immediate-mode GUI (no device or screen here): this machine's plain facts; GUI calls draw nothing.
+// Stand-in for UnityEngine.SystemInfo and the immediate-mode GUI (no device or screen here): this machine's plain facts; GUI calls draw nothing but keep the texts drawn in the last frame.
 using System;
+using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine.Rendering;
@@ -53,16 +54,19 @@ namespace UnityEngine
 
     public static class GUI
     {
+        // The texts of the boxes and labels the scripts' OnGUI drew in the last frame (cleared before each OnGUI pass).
+        internal static readonly List<string> drawn = new List<string>();
+
         public static Color color { get; set; } = Color.white;
-        public static void Box(Rect position, string text) { }
-        public static void Label(Rect position, string text) { }
+        public static void Box(Rect position, string text) { drawn.Add(text); }
+        public static void Label(Rect position, string text) { drawn.Add(text); }
         public static bool Button(Rect position, string text) { return false; }
     }
 
     public static class GUILayout
     {
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static void Box(string text, params GUILayoutOption[] options) { }
+        public static void Label(string text, params GUILayoutOption[] options) { GUI.drawn.Add(text); }
+        public static void Box(string text, params GUILayoutOption[] options) { GUI.drawn.Add(text); }
         public static bool Button(string text, params GUILayoutOption[] options) { return false; }
         public static void Space(float pixels) { }
         public static GUILayoutOption Width(float width) { return new GUILayoutOption("width", width); }
