@@ -31,22 +31,7 @@ public class BoomBullet : MonoBehaviour
         boomParam.damage = boomDamage;
         boomParam.enemySite = EnemySite.身体;
         boomParam.gunType = GameGunType.手雷;
-        // 倒序遍历，敌人死亡时会从列表移除；推力与油桶、自爆怪的爆炸相同，来自当前角色配置
-        for (int i = GameSceneManager.Instance.LevelEnemys.Count - 1; i >= 0; i--)
-        {
-            if (i >= GameSceneManager.Instance.LevelEnemys.Count || GameSceneManager.Instance.LevelEnemys[i] == null)
-                continue;
-            Enemy enemy = GameSceneManager.Instance.LevelEnemys[i];
-            if (!enemy.GetIsAlreadDead() && Vector3.Distance(enemy.GetTransform().position, transform.position) <= boomRadius)
-            {
-                Vector3 dir = (enemy.GetTransform().position - transform.position).normalized;
-                dir *= (float)ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][(int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddHForce;
-                dir.y = (float)ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][(int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddVForce;
-                boomParam.addForce = dir;
-                boomParam.hitPoint = enemy.DeadEffectCreatPoint.position;
-                enemy.ReceiveAttack(boomParam);
-            }
-        }
+        OilBox.HurtEnemiesAround(transform.position, boomRadius, boomParam);
 
         ResourcePool.Instance.Spawn(boomEffect, transform.position, Quaternion.identity);
         SoundManager.self.SetEffectAC(SoundManager.self.enemyExplosionAudioClip);

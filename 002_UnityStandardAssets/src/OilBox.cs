@@ -33,16 +33,28 @@ public class OilBox : MonoBehaviour
         boomParam.damage = boomDamage;
         boomParam.enemySite = EnemySite.身体;
         boomParam.gunType = GameSceneManager.Instance.curPlayerGun.curGunProperty.curGuntype;
+        HurtEnemiesAround(curTransform.position, boomRadius, boomParam);
+
+        ResourcePool.Instance.Spawn(boomEffect, curTransform.position, Quaternion.identity);
+        SoundManager.self.SetEffectAC(SoundManager.self.oilBoxDeadAudioClip);
+        SoundManager.self.SetPlayPlayerSpeak(SoundManager.self.oilBoxDeadPlayerAc[Random.Range(0, SoundManager.self.oilBoxDeadPlayerAc.Length)]);
+        gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// 爆炸：伤害并推开范围内的敌人（油桶和扔出的手雷共用），推力与自爆怪爆炸相同，来自当前角色配置
+    /// </summary>
+    public static void HurtEnemiesAround(Vector3 center, float radius, AttackParam boomParam)
+    {
         // 倒序遍历，敌人死亡时会从列表移除
         for (int i = GameSceneManager.Instance.LevelEnemys.Count - 1; i >= 0; i--)
         {
             if (i >= GameSceneManager.Instance.LevelEnemys.Count || GameSceneManager.Instance.LevelEnemys[i] == null)
                 continue;
             Enemy enemy = GameSceneManager.Instance.LevelEnemys[i];
-            if (!enemy.GetIsAlreadDead() && Vector3.Distance(enemy.GetTransform().position, curTransform.position) <= boomRadius)
+            if (!enemy.GetIsAlreadDead() && Vector3.Distance(enemy.GetTransform().position, center) <= radius)
             {
-                // 推力与自爆怪爆炸相同，来自当前角色配置
-                Vector3 dir = (enemy.GetTransform().position - curTransform.position).normalized;
+                Vector3 dir = (enemy.GetTransform().position - center).normalized;
                 dir *= (float)ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][(int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddHForce;
                 dir.y = (float)ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][(int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddVForce;
                 boomParam.addForce = dir;
@@ -50,10 +62,5 @@ public class OilBox : MonoBehaviour
                 enemy.ReceiveAttack(boomParam);
             }
         }
-
-        ResourcePool.Instance.Spawn(boomEffect, curTransform.position, Quaternion.identity);
-        SoundManager.self.SetEffectAC(SoundManager.self.oilBoxDeadAudioClip);
-        SoundManager.self.SetPlayPlayerSpeak(SoundManager.self.oilBoxDeadPlayerAc[Random.Range(0, SoundManager.self.oilBoxDeadPlayerAc.Length)]);
-        gameObject.SetActive(false);
     }
 }
