@@ -1,7 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -29,11 +29,7 @@ namespace Game.Tests
 
         static string Saved(int chapter, params (string key, int value)[] prefs)
         {
-            string folder = GameRun.NewSaveFolder();
-            var all = new[] { ("savePassChapterI", chapter), ("play0LV", 5) }.Concat(prefs);
-            File.WriteAllText(Path.Combine(folder, "playerprefs.json"),
-                "{" + string.Join(",", all.Select(p => "\"" + p.Item1 + "\":{\"t\":\"i\",\"v\":" + p.Item2 + "}")) + "}");
-            return folder;
+            return SaveFolder(new[] { ("savePassChapterI", chapter), ("play0LV", 5) }.Concat(prefs).Select(p => (p.Item1, (object)p.Item2)).ToArray());
         }
 
         // Manual fire: the player does not shoot unless a fire button is held.

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
+using System.Text.Json;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -26,6 +29,43 @@ namespace Game.Tests
             string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
+        }
+
+        // A fresh save folder holding these PlayerPrefs as the stand-in keeps them (strings, floats, else ints); a later value for a key wins.
+        public static string SaveFolder(params (string key, object value)[] prefs)
+        {
+            string folder = NewSaveFolder();
+            var json = new Dictionary<string, Dictionary<string, object>>();
+            foreach (var p in prefs)
+                json[p.key] = new Dictionary<string, object> { { "t", p.value is string ? "s" : p.value is float ? "f" : "i" }, { "v", p.value } };
+            File.WriteAllText(Path.Combine(folder, "playerprefs.json"), JsonSerializer.Serialize(json));
+            return folder;
+        }
+
+        // The output from the first `> text` on (text may end inside a command line or go on past it).
+        public static string From(string output, string text)
+        {
+            return output.Substring(output.IndexOf("> " + text, StringComparison.Ordinal));
+        }
+
+        // The output from the first `> command` (the whole command line) on.
+        public static string After(string output, string command)
+        {
+            return From(output, command + "\n");
+        }
+
+        // The output from the first `> command` up to the next `> next` (or to the end).
+        public static string Between(string output, string command, string next)
+        {
+            string s = After(output, command);
+            int end = s.IndexOf("> " + next + "\n", 2, StringComparison.Ordinal);
+            return end < 0 ? s : s.Substring(0, end);
+        }
+
+        public static void NoException(string output)
+        {
+            Assert.DoesNotContain("exception:", output);
+            Assert.DoesNotContain("error:", output);
         }
 
         public static string Play(string commands, string saveFolder = null)

@@ -5,6 +5,7 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -20,24 +21,7 @@ namespace Game.Tests
         // PlayerPrefsExtend's "gun<i>have", "gunClipNum<i>", "savePassChapterI".
         static string Save(params (string key, object value)[] values)
         {
-            string folder = GameRun.NewSaveFolder();
-            var prefs = new JsonObject();
-            foreach (var p in new (string, object)[] { ("savePassChapterI", 6), ("isTeachEquipSecondGun", 1) }.Concat(values))
-                prefs[p.Item1] = new JsonObject { ["t"] = p.Item2 is string ? "s" : "i", ["v"] = JsonValue.Create(p.Item2) };
-            File.WriteAllText(Path.Combine(folder, "playerprefs.json"), prefs.ToJsonString());
-            return folder;
-        }
-
-        static string After(string output, string command)
-        {
-            return output.Substring(output.IndexOf("> " + command + "\n", StringComparison.Ordinal));
-        }
-
-        static string Between(string output, string command, string next)
-        {
-            string s = After(output, command);
-            int end = s.IndexOf("> " + next + "\n", 2, StringComparison.Ordinal);
-            return end < 0 ? s : s.Substring(0, end);
+            return SaveFolder(new (string, object)[] { ("savePassChapterI", 6), ("isTeachEquipSecondGun", 1) }.Concat(values).ToArray());
         }
 
         static int Pref(string output, string key)

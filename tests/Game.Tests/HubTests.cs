@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -16,29 +17,7 @@ namespace Game.Tests
         // the keys the game writes ("Item<id>Num": 0 gold, 1 diamonds, 12/13 red/gold boxes, 14 VIP).
         static string Save(params (string key, object value)[] values)
         {
-            string folder = GameRun.NewSaveFolder();
-            var entries = new (string, object)[] { ("savePassChapterI", 3) }.Where(d => !values.Any(v => v.key == d.Item1)).Concat(values)
-                .Select(p => "\"" + p.Item1 + "\": " + (p.Item2 is string ? "{\"t\": \"s\", \"v\": \"" + p.Item2 + "\"}" : "{\"t\": \"i\", \"v\": " + p.Item2 + "}"));
-            File.WriteAllText(Path.Combine(folder, "playerprefs.json"), "{" + string.Join(", ", entries) + "}");
-            return folder;
-        }
-
-        static string After(string output, string command)
-        {
-            return output.Substring(output.IndexOf("> " + command + "\n", StringComparison.Ordinal));
-        }
-
-        static string Between(string output, string command, string next)
-        {
-            string s = After(output, command);
-            int end = s.IndexOf("> " + next + "\n", 2, StringComparison.Ordinal);
-            return end < 0 ? s : s.Substring(0, end);
-        }
-
-        static void NoException(string output)
-        {
-            Assert.DoesNotContain("exception:", output);
-            Assert.DoesNotContain("error:", output);
+            return SaveFolder(values.Prepend(("savePassChapterI", 3)).ToArray());
         }
 
         [Fact]

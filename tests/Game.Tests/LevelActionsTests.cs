@@ -1,7 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -22,11 +22,7 @@ namespace Game.Tests
         // A returning player (chapters up to N passed, player level 5: 2 grenades and 2 medicines allowed per level).
         static string Saved(int chapter, params (string key, int value)[] prefs)
         {
-            string folder = GameRun.NewSaveFolder();
-            var all = new[] { ("savePassChapterI", chapter), ("play0LV", 5) }.Concat(prefs);
-            File.WriteAllText(Path.Combine(folder, "playerprefs.json"),
-                "{" + string.Join(",", all.Select(p => "\"" + p.Item1 + "\":{\"t\":\"i\",\"v\":" + p.Item2 + "}")) + "}");
-            return folder;
+            return SaveFolder(new[] { ("savePassChapterI", chapter), ("play0LV", 5) }.Concat(prefs).Select(p => (p.Item1, (object)p.Item2)).ToArray());
         }
 
         static readonly (string, int) Manual = ("ShootMode", 0);

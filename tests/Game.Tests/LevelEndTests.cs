@@ -1,8 +1,8 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -20,7 +20,7 @@ namespace Game.Tests
 
         static string Saved(params (string key, object value)[] prefs)
         {
-            return Given(new (string, object)[] { ("savePassChapterI", 10), ("play0LV", 4) }.Concat(prefs).ToArray());
+            return SaveFolder(new (string, object)[] { ("savePassChapterI", 10), ("play0LV", 4) }.Concat(prefs).ToArray());
         }
 
         // What the last `> show NAME` command before `before` printed (up to the next command).
@@ -48,22 +48,13 @@ namespace Game.Tests
 
         static string Now { get { return DateTimeOffset.Now.Ticks.ToString(); } }
 
-        // A save folder holding exactly these PlayerPrefs (ints, or strings given as strings).
-        static string Given(params (string key, object value)[] prefs)
-        {
-            string folder = GameRun.NewSaveFolder();
-            File.WriteAllText(Path.Combine(folder, "playerprefs.json"), "{" + string.Join(",", prefs.Select(p => "\"" + p.key + "\":" + (p.value is string
-                ? "{\"t\":\"s\",\"v\":\"" + p.value + "\"}" : "{\"t\":\"i\",\"v\":" + p.value + "}"))) + "}");
-            return folder;
-        }
-
         [Fact]
         public void AFirstPassSavesTheProgressAndGivesTheRewardsAndTheBoxDrop()
         {
             // A player past the tutorial level (chapter 0): the level select's guide holds the node of chapter 1.
             string output = GameRun.Play("seconds 3\nclick startBtn\nseconds 2\nclick StoryModel\nseconds 1\nclick PanelTutorial/LevelInfo(Clone)\n"
                 + "seconds 1\nclick playNormalModelGame\nseconds 5\n" + ShootTheWaves + "show UIRoot\nprefs\nclick PanelWin/ExitBtn\nseconds 5\nshow UIRoot\nquit\n",
-                Given(("savePassChapterI", 0), ("play0LV", 5)));
+                SaveFolder(("savePassChapterI", 0), ("play0LV", 5)));
 
             // Chapter 1's row: 120 gold, 95 exp, no diamonds; the gold the dead dropped comes on top.
             string win = Shown(output, "UIRoot", "> click PanelWin/ExitBtn");
@@ -92,7 +83,7 @@ namespace Game.Tests
         public void AReplayWithDoubleCardsPaysDoubleLevelsUpAndSavesNoProgress()
         {
             string output = GameRun.Play(ToChapter1 + ShootTheWaves + "show UIRoot\nclick PanelLV/ExitBtn\nprefs\nclick PanelWin/ExitBtn\nseconds 5\nshow UIRoot\nquit\n",
-                Given(("savePassChapterI", 2), ("play0LV", 5), ("playCurEp", 400), ("Item6Num", 1), ("lastUseDoubleGoldCardTime", Now),
+                SaveFolder(("savePassChapterI", 2), ("play0LV", 5), ("playCurEp", 400), ("Item6Num", 1), ("lastUseDoubleGoldCardTime", Now),
                     ("Item7Num", 1), ("lastUseDoubleExpCardTime", Now)));
 
             string win = Shown(output, "UIRoot", "> click PanelLV/ExitBtn");
@@ -118,7 +109,7 @@ namespace Game.Tests
         public void AWinAtFiveChaptersPassedAsksForARating()
         {
             string output = GameRun.Play(ToChapter1 + ShootTheWaves + "show PanelFiveStar\nclick PanelWin/ExitBtn\nclick FiveStarOkBtn\nclick AdviceBtn\n"
-                + "click Close\nshow UIRoot\nclick PanelWin/ExitBtn\nseconds 5\nshow UIRoot\nquit\n", Given(("savePassChapterI", 5), ("play0LV", 5)));
+                + "click Close\nshow UIRoot\nclick PanelWin/ExitBtn\nseconds 5\nshow UIRoot\nquit\n", SaveFolder(("savePassChapterI", 5), ("play0LV", 5)));
 
             Assert.Contains("PanelFiveStar [PanelFiveStar]", Shown(output, "PanelFiveStar"));
             // While it is open the win panel's exit does nothing.
@@ -139,7 +130,7 @@ namespace Game.Tests
             string slots = string.Concat(Enumerable.Range(0, 11).Select(i => "click AwardSlot" + i + "/AwardLevelInfo(Clone)\n"));
             string output = GameRun.Play("seconds 3\nclick startBtn\nseconds 2\nclick RewardModel\nseconds 1\n" + slots
                 + "seconds 1\nclick playAwardModelGame\nseconds 5\nswipe 300 300 0 -200 50\nswipe 900 300 2466 0 60\nseconds 120\n"
-                + "show UIRoot\nprefs\nclick PanelWin/ExitBtn\nseconds 5\nshow UIRoot\nquit\n", Given(("savePassChapterI", 12), ("play0LV", 5)));
+                + "show UIRoot\nprefs\nclick PanelWin/ExitBtn\nseconds 5\nshow UIRoot\nquit\n", SaveFolder(("savePassChapterI", 12), ("play0LV", 5)));
 
             // The bounty table's first stage of the 1-star tier: 250 gold, 2 diamonds, 90 exp; the two goals' page.
             string win = Shown(output, "UIRoot", "> click PanelWin/ExitBtn");
@@ -242,7 +233,7 @@ namespace Game.Tests
         {
             // Manual fire and no shooting: in the area behind the start the waves hit the player until it dies.
             string output = GameRun.Play(ToChapter1 + "swipe 300 300 0 -200 50\nseconds 240\nshow UIRoot\nclick ReliveOkBtn\nseconds 30\nshow UIRoot\nquit\n",
-                Given(("savePassChapterI", 2), ("play0LV", 1), ("ShootMode", 0), ("Item5Num", 1)));
+                SaveFolder(("savePassChapterI", 2), ("play0LV", 1), ("ShootMode", 0), ("Item5Num", 1)));
 
             string dead = Shown(output, "UIRoot", "> click ReliveOkBtn");
             Assert.Contains("PanelRelive [PanelRelive]", dead);

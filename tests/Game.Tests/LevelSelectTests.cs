@@ -1,8 +1,8 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -15,16 +15,6 @@ namespace Game.Tests
         const string ToBounty = "seconds 3\nclick startBtn\nseconds 2\nclick RewardModel\nseconds 1\n";
 
         static string Now { get { return DateTimeOffset.Now.Ticks.ToString(); } }
-
-        // A save folder holding these PlayerPrefs (ints, or strings given as strings).
-        static string Saved(params (string key, object value)[] prefs)
-        {
-            string folder = GameRun.NewSaveFolder();
-            string json = "{" + string.Join(",", prefs.Select(p => "\"" + p.key + "\":" + (p.value is string
-                ? "{\"t\":\"s\",\"v\":\"" + p.value + "\"}" : "{\"t\":\"i\",\"v\":" + p.value + "}"))) + "}";
-            File.WriteAllText(Path.Combine(folder, "playerprefs.json"), json);
-            return folder;
-        }
 
         static string Node(int chapter) { return "click Chapter" + chapter + "/LevelInfo(Clone)\n"; }
 
@@ -51,7 +41,7 @@ namespace Game.Tests
         public void StoryNodesLeadToTheInfoPageAndPlayLoadsTheLevel()
         {
             string output = GameRun.Play(ToStory + "show LevelStrip\n" + Node(3) + "seconds 1\nshow NormalLevelMess\nclick playNormalModelGame\nseconds 4\nquit\n",
-                Saved(("savePassChapterI", 2), ("play0LV", 2)));
+                SaveFolder(("savePassChapterI", 2), ("play0LV", 2)));
 
             string strip = Shown(output, "LevelStrip");
             Assert.Equal(32, Regex.Matches(strip, "LevelInfo\\(Clone\\) \\[").Count);
@@ -72,7 +62,7 @@ namespace Game.Tests
         public void NodesPastTheNextOneDoNothingAndTooLowALevelLinksToBounty()
         {
             string output = GameRun.Play(ToStory + Node(8) + "seconds 1\nshow UIRoot\n" + Node(7) + "seconds 1\nshow PanelSendMessage\n"
-                + "click GoAwardBtn\nseconds 1\nshow PanelSelectLevel\nquit\n", Saved(("savePassChapterI", 6)));
+                + "click GoAwardBtn\nseconds 1\nshow PanelSelectLevel\nquit\n", SaveFolder(("savePassChapterI", 6)));
 
             string afterFar = Shown(output, "UIRoot");
             Assert.DoesNotContain("NormalLevelMess", afterFar);
@@ -90,7 +80,7 @@ namespace Game.Tests
         public void StoryChapterTypesItsTextThenExitLoadsTheLevel()
         {
             string output = GameRun.Play(ToStory + Node(4) + "seconds 1\nclick playNormalModelGame\nseconds 1\nshow PanelStory\nseconds 3\nshow PanelStory\n"
-                + "click ExitBtn\nseconds 4\nquit\n", Saved(("savePassChapterI", 3), ("play0LV", 2)));
+                + "click ExitBtn\nseconds 4\nquit\n", SaveFolder(("savePassChapterI", 3), ("play0LV", 2)));
 
             string early = output.Substring(output.IndexOf("> show PanelStory"));
             string full = Shown(output, "PanelStory");
@@ -106,7 +96,7 @@ namespace Game.Tests
         [Fact]
         public void StoryTextLoadsTheLevelWhenItsStayTimeRunsOut()
         {
-            string output = GameRun.Play(ToStory + Node(14) + "seconds 1\nclick playNormalModelGame\nseconds 12\nquit\n", Saved(("savePassChapterI", 13), ("play0LV", 5)));
+            string output = GameRun.Play(ToStory + Node(14) + "seconds 1\nclick playNormalModelGame\nseconds 12\nquit\n", SaveFolder(("savePassChapterI", 13), ("play0LV", 5)));
 
             LevelLoaded(output, 14, "基础模式");
         }
@@ -118,7 +108,7 @@ namespace Game.Tests
             // the player's auto-fire shoots the waves down within 70 s.
             string output = GameRun.Play(ToStory + "click PanelTutorial/LevelInfo(Clone)\nseconds 1\nclick playNormalModelGame\nseconds 5\n"
                 + "swipe 300 300 0 -200 50\nswipe 900 300 2466 0 60\nseconds 70\nclick PanelWin/ExitBtn\nseconds 4\n" + Node(2) + "show UIRoot\nseconds 2\n"
-                + "show PanelGetSomething\nquit\n", Saved(("savePassChapterI", 0), ("play0LV", 5)));
+                + "show PanelGetSomething\nquit\n", SaveFolder(("savePassChapterI", 0), ("play0LV", 5)));
 
             string back = Shown(output, "UIRoot");
             Assert.Contains("PanelSelectLevel [CanvasGroup, PanelSelectLevel]", back);
@@ -132,7 +122,7 @@ namespace Game.Tests
         [Fact]
         public void CoolingDownLevelShowsTheTimeAndAnAdClearsTheWait()
         {
-            string folder = Saved(("savePassChapterI", 4), ("play0LV", 2), ("lastPassNormalLevelTime", Now));
+            string folder = SaveFolder(("savePassChapterI", 4), ("play0LV", 2), ("lastPassNormalLevelTime", Now));
             string output = GameRun.Play(ToStory + "show playLevelTimeText\n" + Node(5) + "seconds 1\nshow PanelSendMessage\nclick AdBtn\nseconds 1\nshow sendmessageText\n"
                 + "click OkBtn\nseconds 1\n" + Node(5) + "seconds 1\nshow NormalLevelMess\nquit\n", folder);
 
@@ -149,7 +139,7 @@ namespace Game.Tests
         public void BountyNodeShowsItsGoalsAndPlayLoadsTheBountyLevel()
         {
             string output = GameRun.Play(ToBounty + "show AwardStrip\n" + AllBountySlots + "seconds 1\nshow AwardLevelMess\nclick playAwardModelGame\nseconds 4\nquit\n",
-                Saved(("savePassChapterI", 12), ("play0LV", 5)));
+                SaveFolder(("savePassChapterI", 12), ("play0LV", 5)));
 
             Assert.Equal(5, Regex.Matches(Shown(output, "AwardStrip"), "AwardLevelInfo\\(Clone\\) \\[").Count);
             string page = Shown(output, "AwardLevelMess");
@@ -164,7 +154,7 @@ namespace Game.Tests
         [Fact]
         public void BountyCooldownsAreReadFromTheSaveAndBlockTheirNodes()
         {
-            string folder = Saved(("savePassChapterI", 12), ("saveAwardLevelGoalCD0", Now), ("saveAwardLevelGoalCD1", Now), ("saveAwardLevelGoalCD2", Now),
+            string folder = SaveFolder(("savePassChapterI", 12), ("saveAwardLevelGoalCD0", Now), ("saveAwardLevelGoalCD1", Now), ("saveAwardLevelGoalCD2", Now),
                 ("saveAwardLevelGoalCD3", Now), ("saveAwardLevelGoalCD4", Now));
             string output = GameRun.Play(ToBounty + "show AwardStrip\n" + AllBountySlots + "seconds 1\nshow UIRoot\nquit\n", folder);
 
@@ -178,7 +168,7 @@ namespace Game.Tests
         [Fact]
         public void ABountyWinRerollsASlotWhoseCooldownIsSavedAndShownAgainAfterARestart()
         {
-            string folder = Saved(("savePassChapterI", 12), ("play0LV", 5));
+            string folder = SaveFolder(("savePassChapterI", 12), ("play0LV", 5));
             string output = GameRun.Play(ToBounty + AllBountySlots + "seconds 1\nclick playAwardModelGame\nseconds 5\n"
                 + "swipe 300 300 0 -200 50\nswipe 900 300 2466 0 60\nseconds 120\nclick PanelWin/ExitBtn\nseconds 5\nshow AwardStrip\nprefs\nquit\n", folder);
             string again = GameRun.Play(ToBounty + "show AwardStrip\nquit\n", folder);
@@ -197,7 +187,7 @@ namespace Game.Tests
         public void SpecialLevelButtonOpensTheSpecialAdPopupThatBlocksNodesUntilClosed()
         {
             string output = GameRun.Play(ToStory + "click specialLevelBtn\nseconds 1\nshow Spcontent\n" + Node(1) + "seconds 1\nshow UIRoot\n"
-                + "click Spcontent/Close\nseconds 1\n" + Node(1) + "seconds 1\nshow UIRoot\nquit\n", Saved(("savePassChapterI", 2)));
+                + "click Spcontent/Close\nseconds 1\n" + Node(1) + "seconds 1\nshow UIRoot\nquit\n", SaveFolder(("savePassChapterI", 2)));
 
             Assert.Contains("Spcontent [SpecialAd]", Shown(output, "Spcontent"));
             string blocked = output.Substring(output.IndexOf("> show UIRoot"));
@@ -211,7 +201,7 @@ namespace Game.Tests
         [Fact]
         public void LevelThatNeedsTheDownloadLoadsTheBundlesAndSavesTheVersion()
         {
-            string folder = Saved(("savePassChapterI", 19), ("play0LV", 7));
+            string folder = SaveFolder(("savePassChapterI", 19), ("play0LV", 7));
             string output = GameRun.Play(ToStory + Node(20) + "seconds 1\nshow UIRoot\nprefs\n" + Node(20) + "seconds 1\nshow NormalLevelMess\nquit\n", folder);
 
             Assert.DoesNotContain("NormalLevelMess", Shown(output, "UIRoot"));
@@ -229,7 +219,7 @@ namespace Game.Tests
         public void DoubleCardIconsShowOnlyForCardsHeld()
         {
             string output = GameRun.Play(ToStory + "show PanelSelectLevel\nquit\n",
-                Saved(("savePassChapterI", 2), ("Item7Num", 2), ("lastUseDoubleExpCardTime", Now)));
+                SaveFolder(("savePassChapterI", 2), ("Item7Num", 2), ("lastUseDoubleExpCardTime", Now)));
 
             string panel = Shown(output, "PanelSelectLevel");
             Assert.Contains("ExpCard [Image, DoubleExp]", panel);

@@ -1,6 +1,6 @@
 using System;
-using System.IO;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -8,19 +8,6 @@ namespace Game.Tests
     public class MainMenuTests
     {
         const string Boot = "seconds 5\n";
-
-        // A save left by an earlier game: PlayerPrefs values written as the stand-in keeps them.
-        static string SaveWith(string json)
-        {
-            string folder = GameRun.NewSaveFolder();
-            File.WriteAllText(Path.Combine(folder, "playerprefs.json"), json);
-            return folder;
-        }
-
-        static string After(string output, string command)
-        {
-            return output.Substring(output.IndexOf("> " + command, StringComparison.Ordinal));
-        }
 
         [Fact]
         public void NewPlayerStartTypesTheChapter0StoryAndExitBtnLoadsLevel0()
@@ -56,7 +43,7 @@ namespace Game.Tests
         [Fact]
         public void ReturningPlayerStartOpensRoleSelectOneSecondAfterTheCameraMoves()
         {
-            string save = SaveWith("{\"savePassChapterI\": {\"t\": \"i\", \"v\": 0}}");
+            string save = SaveFolder(("savePassChapterI", 0));
             string output = GameRun.Play(Boot + "click startBtn\nseconds 0.8\nshow UIRoot\nseconds 0.4\nshow UIRoot\nquit\n", save);
 
             int second = output.LastIndexOf("> show UIRoot", StringComparison.Ordinal);
@@ -93,7 +80,7 @@ namespace Game.Tests
         {
             string output = GameRun.Play(Boot + "click Options\nslide bgVoiceSlider 0.3\nprefs\nclick ExitBtn\nprefs\nquit\n");
 
-            string open = After(output, "slide");
+            string open = From(output, "slide");
             Assert.Contains("voiceCurSlider = 1\n", open.Substring(0, open.IndexOf("> click ExitBtn", StringComparison.Ordinal)).Replace("\r", ""));
             string closed = After(output, "click ExitBtn").Replace("\r", "");
             Assert.Contains("voiceCurSlider = 0.3\n", closed);
@@ -137,7 +124,7 @@ namespace Game.Tests
             string Badge(TimeSpan ago)
             {
                 long ticks = DateTimeOffset.Now.Ticks - ago.Ticks;
-                string save = SaveWith("{\"lastGetSign30DayTime\": {\"t\": \"s\", \"v\": \"" + ticks + "\"}}");
+                string save = SaveFolder(("lastGetSign30DayTime", ticks.ToString()));
                 return After(GameRun.Play(Boot + "show signIn30Btn\nquit\n", save), "show signIn30Btn");
             }
 

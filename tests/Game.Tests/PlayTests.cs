@@ -1,9 +1,9 @@
 using System;
-using System.IO;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -18,14 +18,6 @@ namespace Game.Tests
         // A swipe on the left half: the floating stick pushed forward for 410 frames (50 m, 10 m short of the zombie, where
         // the crosshair's smallest spread stays on its body), then a rest that lets the crosshair close to that spread.
         const string WalkToTheZombie = "swipe 300 300 0 200 410\nseconds 1\n";
-
-        static string Saved(params (string key, int value)[] prefs)
-        {
-            string folder = GameRun.NewSaveFolder();
-            File.WriteAllText(Path.Combine(folder, "playerprefs.json"),
-                "{" + string.Join(",", prefs.Select(p => "\"" + p.key + "\":{\"t\":\"i\",\"v\":" + p.value + "}")) + "}");
-            return folder;
-        }
 
         static string Shown(string output, string name)
         {
@@ -56,9 +48,9 @@ namespace Game.Tests
         [Fact]
         public void ButtonsFollowTheGuideFlagsAndTheShootMode()
         {
-            string plain = GameRun.Play(ToLevel2 + "show UIObj\nquit\n", Saved(("savePassChapterI", 2)));
+            string plain = GameRun.Play(ToLevel2 + "show UIObj\nquit\n", SaveFolder(("savePassChapterI", 2)));
             string guided = GameRun.Play(ToLevel2 + "show UIObj\nquit\n",
-                Saved(("savePassChapterI", 2), ("isActiveGrenade", 1), ("isTeachEquipSecondGun", 1), ("ShootMode", 0)));
+                SaveFolder(("savePassChapterI", 2), ("isActiveGrenade", 1), ("isTeachEquipSecondGun", 1), ("ShootMode", 0)));
 
             string ui = Shown(plain, "UIObj");
             Assert.DoesNotContain("ShootBtn", ui);
@@ -79,7 +71,7 @@ namespace Game.Tests
             string slots = string.Concat(Enumerable.Range(0, 11).Select(i => "click AwardSlot" + i + "/AwardLevelInfo(Clone)\n"));
             string output = GameRun.Play("seconds 3\nclick startBtn\nseconds 2\nclick RewardModel\nseconds 1\n" + slots
                 + "seconds 1\nclick playAwardModelGame\nseconds 5\nshow UIObj\nshow PlayerGun\nquit\n",
-                Saved(("savePassChapterI", 12), ("play0LV", 5), ("play0Gun0", 3)));
+                SaveFolder(("savePassChapterI", 12), ("play0LV", 5), ("play0Gun0", 3)));
 
             Assert.Contains(" 赏金模式 ", output);
             string ui = Shown(output, "UIObj");
@@ -103,7 +95,7 @@ namespace Game.Tests
         public void SwipeOnTheRightTurnsTheViewAndOnTheLeftWalks()
         {
             string output = GameRun.Play(ToLevel2 + "show UIObj\nswipe 900 300 300 0 20\nseconds 1\nshow UIObj\ntransform Jack(Clone)\n"
-                + "swipe 300 300 0 200 30\ntransform Jack(Clone)\nquit\n", Saved(("savePassChapterI", 2)));
+                + "swipe 300 300 0 200 30\ntransform Jack(Clone)\nquit\n", SaveFolder(("savePassChapterI", 2)));
 
             // Ahead and out of range: the crosshair's "too far" mark; after turning right the zombie is out of the crosshair.
             Assert.Contains("ShootEnemyNotEnoughIma [Image]", Shown(output.Substring(0, output.IndexOf("> swipe")), "UIObj"));
@@ -122,7 +114,7 @@ namespace Game.Tests
         {
             string output = GameRun.Play(ToLevel2 + WalkToTheZombie + "show bulletNumText\npress LeftShootBtn\nframes 3\nshow EnemyBlood(Clone)\n"
                 + "seconds 4\nshow bulletNumText\nrelease LeftShootBtn\nseconds 2\nshow bulletNumText\nquit\n",
-                Saved(("savePassChapterI", 2), ("ShootMode", 0)));
+                SaveFolder(("savePassChapterI", 2), ("ShootMode", 0)));
 
             // Manual mode: walking into range fires nothing by itself.
             Assert.Contains("bulletNumText [Text] \"12\"", Shown(output.Substring(0, output.IndexOf("> press")), "bulletNumText"));
@@ -139,7 +131,7 @@ namespace Game.Tests
         public void AutoFireShootsOnlyOnceTheZombieIsInRange()
         {
             // 3 s of walking: 15 m, the zombie comes into range after 2 s.
-            string output = GameRun.Play(ToLevel2 + "show UIObj\nswipe 300 300 0 200 90\nshow UIObj\nquit\n", Saved(("savePassChapterI", 2)));
+            string output = GameRun.Play(ToLevel2 + "show UIObj\nswipe 300 300 0 200 90\nshow UIObj\nquit\n", SaveFolder(("savePassChapterI", 2)));
 
             string far = Shown(output.Substring(0, output.IndexOf("> swipe")), "UIObj");
             Assert.Contains("ShootEnemyNotEnoughIma [Image]", far);
@@ -154,7 +146,7 @@ namespace Game.Tests
         public void ReloadButtonRefillsAPartlyEmptyGun()
         {
             string output = GameRun.Play(ToLevel2 + "press LeftShootBtn\nseconds 1\nrelease LeftShootBtn\nseconds 1\nshow bulletNumText\n"
-                + "click ChangeBullit\nseconds 2\nshow bulletNumText\nquit\n", Saved(("savePassChapterI", 2), ("ShootMode", 0)));
+                + "click ChangeBullit\nseconds 2\nshow bulletNumText\nquit\n", SaveFolder(("savePassChapterI", 2), ("ShootMode", 0)));
 
             string before = Shown(output.Substring(0, output.IndexOf("> click ChangeBullit")), "bulletNumText");
             Assert.DoesNotContain("\"12\"", before);
@@ -166,7 +158,7 @@ namespace Game.Tests
         public void ChangeGunHolstersThenDrawsTheSecondGun()
         {
             string output = GameRun.Play(ToLevel2 + "click changeGunBtn\nframes 2\nshow PlayerGun\nseconds 1\nshow PlayerGun\nshow bulletNumText\nquit\n",
-                Saved(("savePassChapterI", 2), ("isTeachEquipSecondGun", 1), ("play0Gun1", 5), ("ShootMode", 0)));
+                SaveFolder(("savePassChapterI", 2), ("isTeachEquipSecondGun", 1), ("play0Gun1", 5), ("ShootMode", 0)));
 
             // The switch waits for the holster clip; its end hands the new gun in, with a full magazine.
             Assert.Contains("Pistol(Clone)", Shown(output.Substring(0, output.IndexOf("> seconds 1\n> show PlayerGun")), "PlayerGun"));

@@ -1,7 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -11,18 +11,9 @@ namespace Game.Tests
         const string Hub = "seconds 5\nclick startBtn\nseconds 2\n";
 
         // A returning player's save (level 0 passed, the guide done) plus the given PlayerPrefs ints, under the keys the game writes.
-        static string Save(params (string key, int value)[] ints)
+        static string Save(params (string key, object value)[] values)
         {
-            string folder = GameRun.NewSaveFolder();
-            var entries = new[] { ("savePassChapterI", 0), ("isTeachEquipSecondGun", 1) }.Where(d => !ints.Any(p => p.key == d.Item1)).Concat(ints)
-                .Select(p => "\"" + p.Item1 + "\": {\"t\": \"i\", \"v\": " + p.Item2 + "}");
-            File.WriteAllText(Path.Combine(folder, "playerprefs.json"), "{" + string.Join(", ", entries) + "}");
-            return folder;
-        }
-
-        static string After(string output, string command)
-        {
-            return output.Substring(output.IndexOf("> " + command, StringComparison.Ordinal));
+            return SaveFolder(new (string, object)[] { ("savePassChapterI", 0), ("isTeachEquipSecondGun", 1) }.Concat(values).ToArray());
         }
 
         [Fact]
@@ -192,7 +183,7 @@ namespace Game.Tests
 
             Assert.Contains("analytics: game_over True", output);
             Assert.Equal(1, output.Split("PanelLV [CanvasGroup, PanelLV]").Length - 1);
-            string lv = After(output, "show PanelLV\nPanelLV [");
+            string lv = From(output, "show PanelLV\nPanelLV [");
             Assert.Contains("oldHP [Text] \"280\"", lv);
             Assert.Contains("newHP [Text] \"300\"", lv);
             // Level 6 unlocks levels (isLockLevel): the tip is shown.

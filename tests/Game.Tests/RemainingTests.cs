@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
+using static Game.Tests.GameRun;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests
@@ -18,9 +19,7 @@ namespace Game.Tests
         {
             // Chapter 2 with the sniper rifle: 534 frames of walking bring the player 10 m short of the preset zombie; the
             // view tilted to its head, one shot kills it (as in EnemiesTests).
-            string folder = GameRun.NewSaveFolder();
-            File.WriteAllText(Path.Combine(folder, "playerprefs.json"),
-                "{\"savePassChapterI\":{\"t\":\"i\",\"v\":2},\"play0LV\":{\"t\":\"i\",\"v\":5},\"ShootMode\":{\"t\":\"i\",\"v\":0},\"play0Gun0\":{\"t\":\"i\",\"v\":28}}");
+            string folder = SaveFolder(("savePassChapterI", 2), ("play0LV", 5), ("ShootMode", 0), ("play0Gun0", 28));
             string output = GameRun.Play("seconds 3\nclick startBtn\nseconds 2\nclick StoryModel\nseconds 1\nclick Chapter2/LevelInfo(Clone)\n"
                 + "seconds 1\nclick playNormalModelGame\nseconds 5\nswipe 300 300 0 200 534\nswipe 900 300 0 66 10\nseconds 1\n"
                 + "press LeftShootBtn\nframes 3\nrelease LeftShootBtn\nframes 2\ntransform HeadKillEffect(Clone)\nframes 5\n"
@@ -227,8 +226,7 @@ namespace Game.Tests
         // Chapter 1 replayed by a returning player (chapter 1 passed, player level 5), in this process.
         static void PlayChapter1()
         {
-            string folder = GameRun.NewSaveFolder();
-            File.WriteAllText(Path.Combine(folder, "playerprefs.json"), "{\"savePassChapterI\":{\"t\":\"i\",\"v\":1},\"play0LV\":{\"t\":\"i\",\"v\":5}}");
+            string folder = SaveFolder(("savePassChapterI", 1), ("play0LV", 5));
             Boot("Load", folder);
             foreach (string c in new[] { "seconds 3", "click startBtn", "seconds 2", "click StoryModel", "seconds 1", "click Chapter1/LevelInfo(Clone)",
                 "seconds 1", "click playNormalModelGame", "seconds 5" })
