@@ -19,8 +19,28 @@ namespace Game.Tests
             protected override Assembly Load(AssemblyName name)
             {
                 string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
-                if (name.Name == "Stubs" || name.Name == "Game" || name.Name == "Start") return LoadFromAssemblyPath(path);
+                if (name.Name == "Stubs" || name.Name == "Game" || name.Name == "Start" || name.Name == "Game.Tests") return LoadFromAssemblyPath(path);
                 return null;
+            }
+        }
+
+        // Runs a static method of these tests in a load context of its own, for a test that works on the engine
+        // in this process yet needs the game's statics fresh (a booted game).
+        public static void Isolated(Type type, string method)
+        {
+            var context = new Fresh();
+            try
+            {
+                Assembly tests = context.LoadFromAssemblyName(type.Assembly.GetName());
+                tests.GetType(type.FullName).GetMethod(method, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+            finally
+            {
+                context.Unload();
             }
         }
 

@@ -223,6 +223,31 @@ namespace Game.Tests
             Assert.Equal(0, Host.ExceptionCount);
         }
 
+        // C9's unreferenced rating popups: each made from its (blank) prefab over the menu; OK and Advice go to the SDK,
+        // Close and back hide them.
+        [Fact]
+        public void RatingPopupsSendOkAndAdviceToTheSdkAndClose() { Isolated(typeof(RemainingEngineTests), nameof(RatingPopups)); }
+
+        static void RatingPopups()
+        {
+            StringWriter output = Boot("Load", SaveFolder(("savePassChapterI", 5)));
+            Host.Execute("seconds 5");
+            GameObject five = (GameObject)Object.Instantiate(Resources.Load("FiveStar"));
+            Assert.False(DataManager.Instance.isClickBtn);
+            foreach (string c in new[] { "click FiveStarOkBtn", "click AdviceBtn", "click Close" }) Host.Execute(c);
+            Assert.False(five.activeSelf);
+            Assert.True(DataManager.Instance.isClickBtn);
+
+            GameObject praise = (GameObject)Object.Instantiate(Resources.Load("PraisePage"));
+            Host.Frames(1);
+            foreach (string c in new[] { "click praiseBtn", "click opinionBtn", "click backBtn" }) Host.Execute(c);
+            Assert.False(praise.activeSelf);
+            string text = output.ToString();
+            Assert.Equal(2, text.Split("store page:").Length - 1);
+            Assert.Equal(2, text.Split("complaint dialog").Length - 1);
+            Assert.Equal(0, Host.ExceptionCount);
+        }
+
         // Chapter 1 replayed by a returning player (chapter 1 passed, player level 5), in this process.
         static void PlayChapter1()
         {
