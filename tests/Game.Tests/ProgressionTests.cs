@@ -16,6 +16,27 @@ namespace Game.Tests
             return SaveFolder(new (string, object)[] { ("savePassChapterI", 0), ("isTeachEquipSecondGun", 1) }.Concat(values).ToArray());
         }
 
+        // B9: nothing in the code opens the role-info panel (PanelDown.GoRole and PanelRoleSelect.ChoiceRole have no caller), so
+        // this opens it over the booted menu as they would, then uses its arrows, its drag area and its talent button.
+        [Fact]
+        public void RoleInfoArrowSwapsTheRoleDragTurnsItAndTalentBtnOpensTheTalents() { Isolated(typeof(ProgressionTests), nameof(RoleInfo)); }
+
+        static void RoleInfo()
+        {
+            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(PanelRoleMess).Assembly, "Load", new System.IO.StringWriter(), Save());
+            UnityEngine.Host.Execute("seconds 5");
+            Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelRoleMess);
+            UnityEngine.Host.Frames(1);
+            UnityEngine.Transform role2 = UnityEngine.GameObject.Find("role2").transform;
+            foreach (string c in new[] { "click RightBtn", "seconds 1", "swipe 640 360 40 0 4" }) UnityEngine.Host.Execute(c);
+            Assert.Equal(0f, role2.localPosition.x, 2);
+            Assert.Equal(340f, role2.eulerAngles.y, 1);
+            UnityEngine.Host.Execute("click talentBtn");
+            Assert.NotNull(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTalent));
+            Assert.Null(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelRoleMess));
+            Assert.Equal(0, UnityEngine.Host.ExceptionCount);
+        }
+
         [Fact]
         public void TalentOkBtnPaysGoldRaisesTheSkillSpendsThePointSavesAndTheLevelPageShowsTheNewMedicineCap()
         {
