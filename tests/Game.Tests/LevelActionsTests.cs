@@ -9,14 +9,19 @@ namespace Game.Tests
     // the player walks after a quarter turn left: a dialogue (plot 1), a door with its open button (plot 2), a box that
     // appears behind the door (plot 3), the close button for the door (plot 4), a weapon box with a trial gun, an empty
     // thing to touch and a grenade to keep. Chapters 2 and 8 (collect 3 keys) have the keys just behind the start.
-    // The sniper (38) and drinking (39) levels are special levels, which InitData.isOpenSpecial (off as shipped) keeps
-    // shut: their buttons have no test here.
+    // The sniper (38) and drinking (39) levels are special levels: the level select's special button opens the one the
+    // save names (SpecailLevelIDversion:7, an index into PanelSelectLevel.specialLevelItems: 1 sniper, 2 drinking).
     public class LevelActionsTests
     {
         static string ToChapter(int n)
         {
             return "seconds 3\nclick startBtn\nseconds 2\nclick StoryModel\nseconds 1\nclick Chapter" + n
                 + "/LevelInfo(Clone)\nseconds 1\nclick playNormalModelGame\nseconds 5\n";
+        }
+
+        static string ToSpecial()
+        {
+            return "seconds 3\nclick startBtn\nseconds 2\nclick StoryModel\nseconds 1\nclick specialLevelBtn\nseconds 1\nclick playNormalModelGame\nseconds 6\n";
         }
 
         // A returning player (chapters up to N passed, player level 5: 2 grenades and 2 medicines allowed per level).
@@ -239,6 +244,57 @@ namespace Game.Tests
             Assert.Contains("getSomething [Text] \"Got: Grenade\"", Shown(output, "getSomething"));
             Assert.Contains("Item3Num = 1\n", output);
             Assert.DoesNotContain("exception:", output);
+        }
+
+        [Fact]
+        public void TheSniperLevelsLockMarksEveryEnemyThenCoolsDownAndItsScopeZoomsAndFires()
+        {
+            // The zombies walk in from 70 m ahead. The lock marks every one (3 by now) and fades in 1.5 s; 2 s later it
+            // is still cooling down (4 s), after 2 s more it marks them all again (5 by then).
+            string lockAgain = "click lockBtn\nshow lockHeadParent\n";
+            string turn = "swipe 900 300 100 0 20\nseconds 1\ntransform CameraRotate\n";
+            string output = GameRun.Play(ToSpecial() + "seconds 6\n" + lockAgain + "seconds 2\n" + lockAgain + "seconds 2\n" + lockAgain
+                + "click sniperBtn\nseconds 1\nshow GamePanel\nshow PlayerCamera\nclick sniperShoot\nseconds 1\nshow EnemyBlood(Clone)\n"
+                + turn + "slide sniperMagnify 10\nseconds 1\n" + turn + "quit\n", Saved(2, Manual, ("SpecailLevelIDversion:7", 1)));
+
+            int[] marks = output.Split("> show lockHeadParent\n").Skip(1).Select(s => s.Split("\n> ")[0].Split("ShowLockEnemyHead(Clone)").Length - 1).ToArray();
+            Assert.Equal(3, marks[0]);
+            Assert.Equal(0, marks[1]);
+            Assert.Equal(5, marks[2]);
+            // The scope over the view (the sniper rifle's own buttons), the gun's camera off; its shot hits the zombie ahead.
+            string scope = Shown(output, "GamePanel");
+            Assert.Contains("sniperPanel\n    sniperShoot [Button, EventTriggerListener]\n    sniperMagnify [Slider]", scope);
+            Assert.DoesNotContain("UIObj", scope);
+            Assert.Contains("WeaponCamera [Camera (disabled), WeaponCamera]", Shown(output, "PlayerCamera"));
+            Assert.Matches("redBloodImg \\[Image\\] fill 0\\.", Shown(output, "EnemyBlood(Clone)"));
+            // Zoomed from 40 to 10 degrees, the same swipe turns the view a quarter as far.
+            float[] yaw = output.Split("> transform CameraRotate\n").Skip(1)
+                .Select(s => float.Parse(s.Split("rotation (")[1].Split(", ")[1], System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            Assert.InRange(yaw[1] - yaw[0], 0.2f * yaw[0], 0.3f * yaw[0]);
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        [Fact]
+        public void TheDrinkReadyAfterItsWaitDoublesTheFistsDamageForItsTime()
+        {
+            // Walked back into the spawn area and turned round, the first zombie (100 HP) comes up the middle: one punch.
+            string punch = "press LeftShootBtn\nframes 2\nrelease LeftShootBtn\nseconds 1\nshow EnemyBlood(Clone)\nshow surplusNum\n";
+            var save = ("SpecailLevelIDversion:7", 2);
+            string sober = GameRun.Play(ToSpecial() + FaceTheWaves + "seconds 14\n" + punch + "quit\n", Saved(2, Manual, save));
+            // The drink is refused while its bar fills (40 s); once full it is drunk and the bar drains over 20 s. Drunk, the
+            // player runs, so the same walk goes further back and the zombie is met sooner.
+            string drunk = GameRun.Play(ToSpecial() + "seconds 14\nclick drinkBtn\nframes 1\nshow drinkBtn\nseconds 23\nclick drinkBtn\nseconds 1\n"
+                + "show drinkBtn\n" + FaceTheWaves + "seconds 8\n" + punch + "seconds 12\nshow drinkBtn\nquit\n", Saved(2, Manual, save));
+
+            Assert.Contains("redBloodImg [Image] fill 0.5\n", Shown(sober, "EnemyBlood(Clone)"));
+            Assert.Contains("surplusNum [Text] \"15\"", Shown(sober, "surplusNum"));
+            string[] bar = drunk.Split("> show drinkBtn\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
+            Assert.Contains("wine [Image] fill 0.4", bar[0]);
+            Assert.Contains("wine [Image] fill 0.95", bar[1]);
+            Assert.Contains("error: no active object 'EnemyBlood(Clone)'", Shown(drunk, "EnemyBlood(Clone)"));
+            Assert.Contains("surplusNum [Text] \"14\"", Shown(drunk, "surplusNum"));
+            Assert.Contains("wine [Image] fill 0.1", bar[2]);
+            Assert.DoesNotContain("exception:", sober + drunk);
         }
     }
 }

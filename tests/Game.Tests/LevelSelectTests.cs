@@ -184,17 +184,36 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SpecialLevelButtonOpensTheSpecialAdPopupThatBlocksNodesUntilClosed()
+        public void SpecialLevelButtonOpensTheSavedSpecialLevelsPageAndPlayLoadsIt()
         {
-            string output = GameRun.Play(ToStory + "click specialLevelBtn\nseconds 1\nshow Spcontent\n" + Node(1) + "seconds 1\nshow UIRoot\n"
-                + "click Spcontent/Close\nseconds 1\n" + Node(1) + "seconds 1\nshow UIRoot\nquit\n", SaveFolder(("savePassChapterI", 2)));
+            // The save names the special level by its index in specialLevelItems: 3 is the nun level (40).
+            string output = GameRun.Play(ToStory + "click specialLevelBtn\nseconds 1\nshow NormalLevelMess\nclick playNormalModelGame\nseconds 5\nquit\n",
+                SaveFolder(("savePassChapterI", 2), ("SpecailLevelIDversion:7", 3)));
 
-            Assert.Contains("Spcontent [SpecialAd]", Shown(output, "Spcontent"));
-            string blocked = output.Substring(output.IndexOf("> show UIRoot"));
-            Assert.DoesNotContain("NormalLevelMess", blocked.Substring(0, blocked.IndexOf("\n> ")));
-            string after = Shown(output, "UIRoot");
-            Assert.DoesNotContain("Spcontent", after);
-            Assert.Contains("levelID [Text] \"Level 2\"", after);
+            string page = Shown(output, "NormalLevelMess");
+            Assert.Contains("goldText [Text] \"1000\"", page);
+            Assert.Contains("EXPText [Text] \"300\"", page);
+            // Only story levels show a level number.
+            Assert.DoesNotContain("levelID", page);
+            LevelLoaded(output, 40, "修女关卡");
+        }
+
+        [Fact]
+        public void WinningTheBossLevelPaysItsRewardAndSavesTheNextSpecialLevel()
+        {
+            // No saved index: the boss level (37). With the Gatling gun on auto fire, walked back into the arena and
+            // turned round to face it, the player kills the boss (2000 HP) as it comes (in well under the 90 s given).
+            string output = GameRun.Play(ToStory + "click specialLevelBtn\nseconds 1\nclick playNormalModelGame\nseconds 6\n"
+                + "swipe 300 300 0 -200 50\nswipe 900 300 2400 0 60\nseconds 90\nshow PanelWin\nprefs\nquit\n",
+                SaveFolder(("savePassChapterI", 2), ("play0LV", 5), ("play0Gun0", 27)));
+
+            LevelLoaded(output, 37, "Boss关卡");
+            string win = Shown(output, "PanelWin");
+            Assert.Contains("levelGoldText [Text] \"1000\"", win);
+            Assert.Contains("ExpText [Text] \"300\"", win);
+            // The level's 1000 gold, plus any the zombies dropped.
+            Assert.Matches("\nItem0Num = 1\\d{3}\n", output);
+            Assert.Contains("\nSpecailLevelIDversion:7 = 1\n", output);
             Assert.DoesNotContain("exception:", output);
         }
 
