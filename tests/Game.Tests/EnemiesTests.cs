@@ -223,5 +223,24 @@ namespace Game.Tests
             Assert.Contains("  hurtEffert", Shown(output, "UIRoot"));
             Assert.DoesNotContain("exception:", output);
         }
+
+        [Fact]
+        public void InTheSniperLevelTheZombiesGoForTheCompanionAndHurtIt()
+        {
+            // The sniper level (special level 1 in the save): the companion Larissa walks from beside the player to the
+            // level's plot 20 m ahead; the zombies coming from 70 m pass the player by for her. Her HP bar shows for 2 s
+            // after each hit: looked at three times a second apart.
+            string look = "seconds 1\nshow EnemyBlood(Clone)\n";
+            string output = GameRun.Play("seconds 3\nclick startBtn\nseconds 2\nclick StoryModel\nseconds 1\nclick specialLevelBtn\n"
+                + "seconds 1\nclick playNormalModelGame\nseconds 95\ntransform Larissa(Clone)\n" + look + look + look + "show UIRoot\nquit\n",
+                Saved(2, Manual, ("SpecailLevelIDversion:7", 1)));
+
+            Assert.Contains("Larissa(Clone) position (1.5, 0.0, 19.5)", output);
+            // The bar in the companion's colour, partly emptied.
+            Assert.Matches("glowBloodImg \\[Image\\] fill 0\\.[1-8]", output);
+            Assert.DoesNotContain("redBloodImg", output);
+            Assert.DoesNotContain("hurtEffert", Shown(output, "UIRoot"));
+            Assert.DoesNotContain("exception:", output);
+        }
     }
 }

@@ -282,5 +282,23 @@ namespace Game.Tests
             Assert.Contains("savePassChapterI = 10\n", Prefs(output));
             Assert.DoesNotContain("exception:", output);
         }
+
+        [Fact]
+        public void TheCompanionsDeathLosesTheSniperLevelAndTheCardRevivesHerAtFullHealth()
+        {
+            // The sniper level: left unguarded, the companion (100 HP) dies to the zombies. Revived, the next hit (8)
+            // leaves her at 92% (her HP bar shows for 2 s after a hit: looked at each second).
+            string look = "seconds 1\nshow EnemyBlood(Clone)\n";
+            string output = GameRun.Play("seconds 3\nclick startBtn\nseconds 2\nclick StoryModel\nseconds 1\nclick specialLevelBtn\n"
+                + "seconds 1\nclick playNormalModelGame\nseconds 130\nshow UIRoot\nclick ReliveOkBtn\n" + look + look + look + look
+                + "show UIRoot\nquit\n", SaveFolder(("savePassChapterI", 2), ("play0LV", 5), ("ShootMode", 0), ("SpecailLevelIDversion:7", 1), ("Item5Num", 1)));
+
+            Assert.Contains("PanelRelive [PanelRelive]", Shown(output, "UIRoot", "> click ReliveOkBtn"));
+            Assert.Contains("glowBloodImg [Image] fill 0.92", From(output, "click ReliveOkBtn"));
+            string ui = Shown(output, "UIRoot");
+            Assert.DoesNotContain("PanelRelive", ui);
+            Assert.Contains("GamePanel [GamePanel]\n    UIObj", ui.Replace("\r", ""));
+            Assert.DoesNotContain("exception:", output);
+        }
     }
 }
