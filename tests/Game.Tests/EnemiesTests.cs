@@ -59,7 +59,7 @@ namespace Game.Tests
         [Fact]
         public void WalkingIntoTheAreaBehindTheStartSendsTheWavesThatWalkUpAndHurtThePlayer()
         {
-            string output = GameRun.Play(ToChapter(1) + "show EnemySpawn\nseconds 5\nshow\n" + WalkBack + "seconds 25\nshow\nquit\n",
+            string output = GameRun.Play(ToChapter(1) + "show EnemySpawn\nseconds 5\nshow\n" + WalkBack + "seconds 20\nshow\nquit\n",
                 Saved(1, Manual));
 
             // The level's first plot turned the spawner on; nothing comes until the player walks into its area.
@@ -68,10 +68,13 @@ namespace Game.Tests
             Assert.DoesNotContain("普通痩僵尸11", before);
             Assert.DoesNotContain("hurtEffert", before);
             string after = All(output);
-            // The first wave and the second, each named after its kind and a running number, came and hit the player.
+            // The first wave and the second, each named after its kind and a running number, came and hit the player;
+            // the two that blow up are still on their way, so the blows were the ordinary zombies'.
             Assert.Contains("普通痩僵尸11 [NavMeshAgent", after);
             Assert.Contains("普通胖僵尸12 [NavMeshAgent", after);
             Assert.Contains("警察5 [NavMeshAgent", after);
+            Assert.Contains("胖自爆怪8 [NavMeshAgent", after);
+            Assert.Contains("轮椅自爆怪9 [NavMeshAgent", after);
             Assert.Contains("  hurtEffert", after);
             Assert.DoesNotContain("exception:", output);
         }
@@ -79,7 +82,8 @@ namespace Game.Tests
         [Fact]
         public void TheWavesWaitWhileTheLevelIsAtItsEnemyCap()
         {
-            string output = GameRun.Play(ToChapter(1) + WalkBack + "seconds 15\nshow\nseconds 15\nshow\nquit\n", Saved(1, Manual));
+            // A player of the top level (480 HP), who outlives the zombies' blows meanwhile.
+            string output = GameRun.Play(ToChapter(1) + WalkBack + "seconds 15\nshow\nseconds 15\nshow\nquit\n", Saved(1, Manual, ("play0LV", 15)));
 
             // The preset zombie and nine from the waves make the scene's cap of 10: the tenth waits...
             string full = All(output.Substring(0, output.LastIndexOf("> seconds 15", StringComparison.Ordinal)));
@@ -232,7 +236,7 @@ namespace Game.Tests
             // after each hit: looked at three times a second apart.
             string look = "seconds 1\nshow EnemyBlood(Clone)\n";
             string output = GameRun.Play("seconds 3\nclick startBtn\nseconds 2\nclick StoryModel\nseconds 1\nclick specialLevelBtn\n"
-                + "seconds 1\nclick playNormalModelGame\nseconds 95\ntransform Larissa(Clone)\n" + look + look + look + "show UIRoot\nquit\n",
+                + "seconds 1\nclick playNormalModelGame\nseconds 55\ntransform Larissa(Clone)\n" + look + look + look + "show UIRoot\nquit\n",
                 Saved(2, Manual, ("SpecailLevelIDversion:7", 1)));
 
             Assert.Contains("Larissa(Clone) position (1.5, 0.0, 19.5)", output);

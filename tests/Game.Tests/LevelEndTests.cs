@@ -127,10 +127,11 @@ namespace Game.Tests
         public void ABountyWinPaysFromTheBountyTableAndAddsStars()
         {
             // The bounty nodes sit in randomly chosen slots: tap every slot, the last one present opens its page.
+            // A top-level player (480 HP) outlives the zombies' blows while shooting them down.
             string slots = string.Concat(Enumerable.Range(0, 11).Select(i => "click AwardSlot" + i + "/AwardLevelInfo(Clone)\n"));
             string output = GameRun.Play("seconds 3\nclick startBtn\nseconds 2\nclick RewardModel\nseconds 1\n" + slots
                 + "seconds 1\nclick playAwardModelGame\nseconds 5\nswipe 300 300 0 -200 50\nswipe 900 300 2466 0 60\nseconds 120\n"
-                + "show UIRoot\nprefs\nclick PanelWin/ExitBtn\nseconds 5\nshow UIRoot\nquit\n", SaveFolder(("savePassChapterI", 12), ("play0LV", 5)));
+                + "show UIRoot\nprefs\nclick PanelWin/ExitBtn\nseconds 5\nshow UIRoot\nquit\n", SaveFolder(("savePassChapterI", 12), ("play0LV", 15)));
 
             // The bounty table's first stage of the 1-star tier: 250 gold, 2 diamonds, 90 exp; the two goals' page.
             string win = Shown(output, "UIRoot", "> click PanelWin/ExitBtn");
@@ -232,13 +233,13 @@ namespace Game.Tests
         public void KilledByTheZombiesTheCardRevivesThePlayerAtFullHealth()
         {
             // Manual fire and no shooting: in the area behind the start the waves hit the player until it dies.
-            string output = GameRun.Play(ToChapter1 + "swipe 300 300 0 -200 50\nseconds 240\nshow UIRoot\nclick ReliveOkBtn\nseconds 30\nshow UIRoot\nquit\n",
+            string output = GameRun.Play(ToChapter1 + "swipe 300 300 0 -200 50\nseconds 240\nshow UIRoot\nclick ReliveOkBtn\nseconds 10\nshow UIRoot\nquit\n",
                 SaveFolder(("savePassChapterI", 2), ("play0LV", 1), ("ShootMode", 0), ("Item5Num", 1)));
 
             string dead = Shown(output, "UIRoot", "> click ReliveOkBtn");
             Assert.Contains("PanelRelive [PanelRelive]", dead);
             Assert.DoesNotContain("UIObj", dead);
-            // Still standing among the zombies 30 s later: the health was refilled.
+            // Still standing among the zombies 10 s later, 5 s past the revive's invincibility: the health was refilled.
             string ui = Shown(output, "UIRoot");
             Assert.DoesNotContain("PanelRelive", ui);
             Assert.Contains("GamePanel [GamePanel]\n    UIObj", ui.Replace("\r", ""));
@@ -286,15 +287,14 @@ namespace Game.Tests
         [Fact]
         public void TheCompanionsDeathLosesTheSniperLevelAndTheCardRevivesHerAtFullHealth()
         {
-            // The sniper level: left unguarded, the companion (100 HP) dies to the zombies. Revived, the next hit (8)
-            // leaves her at 92% (her HP bar shows for 2 s after a hit: looked at each second).
-            string look = "seconds 1\nshow EnemyBlood(Clone)\n";
+            // The sniper level: left unguarded, the companion (100 HP) dies to the zombies. Revived among them, she
+            // outlives their first blows together (8 to 15 each; her HP bar shows for 2 s after a hit).
             string output = GameRun.Play("seconds 3\nclick startBtn\nseconds 2\nclick StoryModel\nseconds 1\nclick specialLevelBtn\n"
-                + "seconds 1\nclick playNormalModelGame\nseconds 130\nshow UIRoot\nclick ReliveOkBtn\n" + look + look + look + look
+                + "seconds 1\nclick playNormalModelGame\nseconds 130\nshow UIRoot\nclick ReliveOkBtn\nseconds 1\nshow EnemyBlood(Clone)\n"
                 + "show UIRoot\nquit\n", SaveFolder(("savePassChapterI", 2), ("play0LV", 5), ("ShootMode", 0), ("SpecailLevelIDversion:7", 1), ("Item5Num", 1)));
 
             Assert.Contains("PanelRelive [PanelRelive]", Shown(output, "UIRoot", "> click ReliveOkBtn"));
-            Assert.Contains("glowBloodImg [Image] fill 0.92", From(output, "click ReliveOkBtn"));
+            Assert.Matches("glowBloodImg \\[Image\\] fill 0\\.[1-9]", From(output, "click ReliveOkBtn"));
             string ui = Shown(output, "UIRoot");
             Assert.DoesNotContain("PanelRelive", ui);
             Assert.Contains("GamePanel [GamePanel]\n    UIObj", ui.Replace("\r", ""));

@@ -168,7 +168,8 @@ namespace Game.Tests
         [Fact]
         public void ABountyWinRerollsASlotWhoseCooldownIsSavedAndShownAgainAfterARestart()
         {
-            string folder = SaveFolder(("savePassChapterI", 12), ("play0LV", 5));
+            // A top-level player (480 HP) outlives the zombies' blows while shooting them down.
+            string folder = SaveFolder(("savePassChapterI", 12), ("play0LV", 15));
             string output = GameRun.Play(ToBounty + AllBountySlots + "seconds 1\nclick playAwardModelGame\nseconds 5\n"
                 + "swipe 300 300 0 -200 50\nswipe 900 300 2466 0 60\nseconds 120\nclick PanelWin/ExitBtn\nseconds 5\nshow AwardStrip\nprefs\nquit\n", folder);
             string again = GameRun.Play(ToBounty + "show AwardStrip\nquit\n", folder);
