@@ -10,7 +10,7 @@ namespace Game.Tests
     // zombie lies 60 m ahead of the start; walking into the area behind the start (the player faces +z) starts three
     // waves that come in single file from behind; chapters 3 and 5..9 add one kind of special enemy (3 the axe man, 5 the
     // two that blow up, 6 the clown, 7 the hat zombie and the policeman, 8 the nun, 9 the final boss), started by walking
-    // into the area on the right of the start.
+    // into the area on the right of the start. The destroy-goal chapters (4, 10, 16, 22, 28) have two alarms straight ahead.
     public class EnemiesTests
     {
         // A returning player (chapters up to N passed, player level 5) replays chapter N from the level select.
@@ -244,6 +244,33 @@ namespace Game.Tests
             Assert.Matches("glowBloodImg \\[Image\\] fill 0\\.[1-8]", output);
             Assert.DoesNotContain("redBloodImg", output);
             Assert.DoesNotContain("hurtEffert", Shown(output, "UIRoot"));
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        [Fact]
+        public void AfterTheKillsTheDefendGoalCountsDownItsTimeThenWins()
+        {
+            // Chapter 3: kill 13, then hold the position for 30 s; a top-level player on auto-fire shoots the waves down.
+            string look = "seconds 10\nshow taskMessTran\n";
+            string output = GameRun.Play(ToChapter(3) + WalkBack + TurnAround + "seconds 30\n" + string.Concat(Enumerable.Repeat(look, 7))
+                + "show UIRoot\nquit\n", Saved(3, ("play0LV", 15)));
+
+            Assert.Contains("mess [Text] \"Hold the position\"", output);
+            Assert.Contains("PanelWin [PanelWin]", Shown(output, "UIRoot"));
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        [Fact]
+        public void TheTwoAlarmsShotDownDoTheDestroyGoalAfterTheKills()
+        {
+            // Chapter 10: kill 20, then destroy the 2 alarms that stand straight ahead of the start. Manual fire: a burst at
+            // the alarms, then the fire button held at the waves.
+            string output = GameRun.Play(ToChapter(10) + "show PropChapters\npress LeftShootBtn\nseconds 1.5\nrelease LeftShootBtn\nshow PropChapters\n"
+                + WalkBack + TurnAround + "press LeftShootBtn\nseconds 90\nshow UIRoot\nquit\n", Saved(10, Manual, ("play0LV", 15)));
+
+            Assert.Contains("Alarm1 [BoxCollider, Surface]", Shown(Before(output, "press"), "PropChapters"));
+            Assert.DoesNotContain("Surface", Shown(output, "PropChapters"));
+            Assert.Contains("PanelWin [PanelWin]", Shown(output, "UIRoot"));
             Assert.DoesNotContain("exception:", output);
         }
     }

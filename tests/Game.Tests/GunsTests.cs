@@ -186,6 +186,28 @@ namespace Game.Tests
             Assert.DoesNotContain("exception:", output);
         }
 
+        // GameManager's 10-minute offer clock runs on the wall clock from boot (OnlineGunTime, kept in memory): moved back
+        // 10 minutes after boot, the next frame draws new offers from OnlineGunConfig, saves them and restarts the countdown.
+        [Fact]
+        public void TenMinutesAfterBootTheOffersRefreshByThemselves() { Isolated(typeof(GunsTests), nameof(TenMinuteRefresh)); }
+
+        static void TenMinuteRefresh()
+        {
+            var output = new StringWriter();
+            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(GameManager).Assembly, "Load", output, Save());
+            foreach (string c in (Hub + "prefs").Split('\n')) UnityEngine.Host.Execute(c);
+            GameManager.instance.OnlineGunTime -= 10 * TimeSpan.TicksPerMinute + TimeSpan.TicksPerSecond;
+            foreach (string c in new[] { "frames 2", "show RoleGunClipBtn/CDTimeTxt", "prefs" }) UnityEngine.Host.Execute(c);
+
+            string text = output.ToString();
+            Assert.Equal(0, Pref(text, "OnlineGCSpChoiceNum"));
+            string after = After(text, "frames 2");
+            Assert.Equal(1, Pref(after, "OnlineGCSpChoiceNum"));
+            Assert.Matches("CDTimeTxt \\[Text\\] \"09:5\\d\"", after);
+            Assert.True(GameManager.instance.RefreshGunClipFlag);
+            Assert.Equal(0, UnityEngine.Host.ExceptionCount);
+        }
+
         [Fact]
         public void TheJackpotSellsCardsOfItsStarForDiamondsThenWaits24HoursSavedPerPool()
         {

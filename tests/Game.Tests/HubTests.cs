@@ -176,6 +176,38 @@ namespace Game.Tests
             Assert.Contains("error: no active object 'OnlineBoxBtn'", output);
         }
 
+        // The online box's 10 minutes and the gun-clip refresh run on real time (DateTimeOffset.Now): these two set the
+        // game's clock or flag as 10 minutes of waiting would, then go on with the player's commands.
+        [Fact]
+        public void OnlineBoxGrantsAGreenBoxAfterTenMinutesAndCountsItDown() { Isolated(typeof(HubTests), nameof(OnlineBoxAfterTenMinutes)); }
+
+        static void OnlineBoxAfterTenMinutes()
+        {
+            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(OnLineBox).Assembly, "Load", new StringWriter(), Save());
+            foreach (string c in new[] { "seconds 5", "click startBtn", "seconds 3", "click StoryModel", "seconds 1" }) UnityEngine.Host.Execute(c);
+            DataManager.Instance.OnlineAwardTime -= 10 * 60 * 10000000L;
+            foreach (string c in new[] { "frames 1", "click OnlineBoxBtn", "seconds 1" }) UnityEngine.Host.Execute(c);
+            Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("Item11Num"));
+            Assert.Equal(2, UnityEngine.PlayerPrefs.GetInt("OnlineBoxNum"));
+            Assert.Equal(0, UnityEngine.Host.ExceptionCount);
+        }
+
+        [Fact]
+        public void TopBarBackWithTheGunClipRefreshFlagOpensTheOffersAndStillGoesBack() { Isolated(typeof(HubTests), nameof(BackWithGunClipFlag)); }
+
+        static void BackWithGunClipFlag()
+        {
+            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(PanelTop).Assembly, "Load", new StringWriter(), Save());
+            foreach (string c in new[] { "seconds 5", "click startBtn", "seconds 3", "click weaponBtn", "seconds 1" }) UnityEngine.Host.Execute(c);
+            GameManager.instance.RefreshGunClipFlag = true;
+            foreach (string c in new[] { "click PanelTop/ExitBtn", "seconds 1" }) UnityEngine.Host.Execute(c);
+            Assert.NotNull(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelOnlineGunClip));
+            Assert.NotNull(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelRoleSelect));
+            Assert.Null(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelGun));
+            Assert.False(GameManager.instance.RefreshGunClipFlag);
+            Assert.Equal(0, UnityEngine.Host.ExceptionCount);
+        }
+
         [Fact]
         public void DailyGiftPopsUpFromChapter2ClosesByItselfAndItsPurchaseAnsweredUnpaidGrantsNothing()
         {

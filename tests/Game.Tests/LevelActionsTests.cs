@@ -274,6 +274,28 @@ namespace Game.Tests
             Assert.DoesNotContain("exception:", output);
         }
 
+        // GameManager's bullet-time switch (off as shipped, a field of the scene UI's GameManager) turned on after boot:
+        // the sniper's shot is followed by the bullet camera until it hits, then bullet time ends.
+        [Fact]
+        public void WithBulletTimeOnTheSniperShotIsFollowedByTheBulletCamera() { Isolated(typeof(LevelActionsTests), nameof(BulletTime)); }
+
+        static void BulletTime()
+        {
+            var output = new System.IO.StringWriter();
+            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(GameManager).Assembly, "Load", output, Saved(2, Manual, ("SpecailLevelIDversion:7", 1)));
+            foreach (string c in (ToSpecial() + "seconds 6\n").TrimEnd('\n').Split('\n')) UnityEngine.Host.Execute(c);
+            GameManager.instance.isNeedBulletTime = true;
+            foreach (string c in new[] { "click sniperBtn", "seconds 1", "click sniperShoot", "frames 3" }) UnityEngine.Host.Execute(c);
+
+            Assert.True(GameSceneManager.Instance.isInBulletTime);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<BulletCamera>());
+            foreach (string c in new[] { "seconds 1", "show EnemyBlood(Clone)", "seconds 2" }) UnityEngine.Host.Execute(c);
+            Assert.Matches("redBloodImg \\[Image\\] fill 0\\.", output.ToString());
+            Assert.False(GameSceneManager.Instance.isInBulletTime);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<BulletCamera>());
+            Assert.Equal(0, UnityEngine.Host.ExceptionCount);
+        }
+
         [Fact]
         public void TheDrinkReadyAfterItsWaitDoublesTheFistsDamageForItsTime()
         {

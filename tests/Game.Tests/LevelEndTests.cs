@@ -151,6 +151,29 @@ namespace Game.Tests
             Assert.DoesNotContain("exception:", output);
         }
 
+        // The gun-clip pool refreshes every 10 minutes of real time (GameManager.CheckOnlineGunCd sets RefreshGunClipFlag);
+        // when that has happened during a bounty level, its exit opens the refreshed pool over the bounty page.
+        [Fact]
+        public void ABountyExitAfterAGunClipRefreshOpensTheGunClipPanel() { Isolated(typeof(LevelEndTests), nameof(BountyExitAfterRefresh)); }
+
+        static void BountyExitAfterRefresh()
+        {
+            var output = new System.IO.StringWriter();
+            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(GameManager).Assembly, "Load", output, SaveFolder(("savePassChapterI", 12), ("play0LV", 15)));
+            string slots = string.Concat(Enumerable.Range(0, 11).Select(i => "click AwardSlot" + i + "/AwardLevelInfo(Clone)\n"));
+            foreach (string c in ("seconds 3\nclick startBtn\nseconds 2\nclick RewardModel\nseconds 1\n" + slots + "seconds 1\nclick playAwardModelGame\n"
+                + "seconds 5\nswipe 300 300 0 -200 50\nswipe 900 300 2466 0 60\nseconds 120").Split('\n'))
+                UnityEngine.Host.Execute(c);
+            GameManager.instance.RefreshGunClipFlag = true;
+            foreach (string c in new[] { "click PanelWin/ExitBtn", "seconds 5", "show UIRoot" }) UnityEngine.Host.Execute(c);
+
+            string ui = output.ToString().Substring(output.ToString().LastIndexOf("\nUIRoot\n", StringComparison.Ordinal));
+            Assert.Contains("PanelOnlineGunClip [PanelOnlineGunClip]", ui);
+            Assert.Contains("awardModelPanel", ui);
+            Assert.DoesNotContain("PanelWin", ui);
+            Assert.Equal(0, UnityEngine.Host.ExceptionCount);
+        }
+
         [Fact]
         public void PauseButtonStopsTheClockAndSavesTheShootMode()
         {

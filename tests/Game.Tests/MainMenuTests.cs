@@ -44,7 +44,7 @@ namespace Game.Tests
         public void ReturningPlayerStartOpensRoleSelectOneSecondAfterTheCameraMoves()
         {
             string save = SaveFolder(("savePassChapterI", 0));
-            string output = GameRun.Play(Boot + "click startBtn\nseconds 0.8\nshow UIRoot\nseconds 0.4\nshow UIRoot\nquit\n", save);
+            string output = GameRun.Play(Boot + "click startBtn\nseconds 0.8\nshow UIRoot\nseconds 0.4\nshow UIRoot\ntransform UISenceCamera\nquit\n", save);
 
             int second = output.LastIndexOf("> show UIRoot", StringComparison.Ordinal);
             string moving = output.Substring(0, second);
@@ -54,6 +54,7 @@ namespace Game.Tests
             string after = output.Substring(second);
             Assert.Contains("PanelRoleSelect [", after);
             Assert.DoesNotContain("PanelMain", after);
+            Assert.Contains("UISenceCamera position (0.0, 0.0, 2.0)", after);
             Assert.DoesNotContain("exception:", output);
         }
 

@@ -6,7 +6,7 @@ using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
-    // B3 boxes, C1 shop, C2 not-enough-money, C3 VIP, E4 reward panels: reached from the hub (PanelRoleSelect),
+    // B3 boxes, C1 shop, C2 not-enough-money, C3 VIP, E4 reward panels, E5 message panel: reached from the hub (PanelRoleSelect),
     // its bottom bar (boxBtn) and top bar (shopBtn).
     public class ShopTests
     {
@@ -118,6 +118,53 @@ namespace Game.Tests
             Assert.Contains("Item1Num = 5", prefs);
             Assert.DoesNotContain("Item13Num", prefs);
             Assert.DoesNotContain("Item14Num", prefs);
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        // The store answering paid (only a test may set it, after boot): ShopItem's billing callback grants the items,
+        // VIP through DataManager.GetVip, and counts a restricted item.
+        [Fact]
+        public void CashItemsAnsweredPaidGrantTheirItemsVipAndTheRestrictedCount() { Isolated(typeof(ShopTests), nameof(PaidCashItems)); }
+
+        static void PaidCashItems()
+        {
+            var output = new System.IO.StringWriter();
+            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(ShopItem).Assembly, "Load", output, Save(("Item1Num", 5)));
+            foreach (string c in (Hub + "click shopBtn\nseconds 1").Split('\n')) UnityEngine.Host.Execute(c);
+            GMGStore.SetPaidForTest(true);
+            foreach (string c in ("click ShopItem0/btnBuy\nseconds 2\nshow PanelGetSomething\nshow diamondNum\nclick PanelGetSomething/ExitBtn\nclick VipBtn\nclick ShopItem16/btnBuy\nframes 2\n"
+                + "show ShopItem16\nclick DaysGiftBagBtn\nclick ShopItem15/btnBuy\nframes 2\nshow PanelShop/DaysGiftBagPage\nprefs").Split('\n')) UnityEngine.Host.Execute(c);
+
+            string text = output.ToString();
+            Assert.Contains("UIAwardItem(Clone) [UIAwardItem]", Between(text, "show PanelGetSomething", "show diamondNum"));
+            Assert.Contains("diamondNum [Text] \"105\"", Between(text, "show diamondNum", "click PanelGetSomething/ExitBtn"));
+            Assert.DoesNotContain("btnBuy", Between(text, "show ShopItem16", "click DaysGiftBagBtn"));
+            Assert.DoesNotContain("ShopItem15", Between(text, "show PanelShop/DaysGiftBagPage", "prefs"));
+            string prefs = After(text, "prefs");
+            // 105 diamonds and the starter pack's 300 (ShopItem 15: 300 diamonds, 5000 gold, 5 grenades, 5 medicines).
+            Assert.Contains("Item1Num = 405", prefs);
+            Assert.Contains("Item13Num = 10", prefs);
+            Assert.Contains("Item14Num = 1", prefs);
+            Assert.Contains("gun10have = 1", prefs);
+            Assert.Contains("RestrictedPurchaseNum15 = 1", prefs);
+            Assert.Equal(0, UnityEngine.Host.ExceptionCount);
+        }
+
+        // PanelSendMessage's AD mode (a story level cooling down) offers VIP to the player who has none: its VipBtn opens the shop's VIP page.
+        [Fact]
+        public void TheCoolingDownMessagesVipBtnOpensTheVipPage()
+        {
+            string output = GameRun.Play(Hub + "click StoryModel\nseconds 1\nclick Chapter5/LevelInfo(Clone)\nseconds 1\nshow PanelSendMessage\nclick PanelSendMessage/VipBtn\nseconds 1\n"
+                + "show UIRoot\nquit\n", Save(("savePassChapterI", 4), ("play0LV", 2), ("lastPassNormalLevelTime", DateTimeOffset.Now.Ticks.ToString())));
+
+            string message = Between(output, "show PanelSendMessage", "click PanelSendMessage/VipBtn");
+            Assert.Contains("AdBtn [", message);
+            Assert.Contains("VipBtn [", message);
+            string root = After(output, "show UIRoot");
+            Assert.Contains("PanelShop [PanelShop]", root);
+            Assert.Matches("\n    VipPage\n", root);
+            Assert.DoesNotContain("PanelSendMessage", root);
+            Assert.DoesNotContain("PanelSelectLevel", root);
             Assert.DoesNotContain("exception:", output);
         }
 
