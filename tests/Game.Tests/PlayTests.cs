@@ -46,6 +46,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheHudShowsHurtNumbersTheKillStreakAndTipsForTheEnemiesOutOfView()
+        {
+            // Chapter 1 on auto-fire: walked back into the area behind the start, the waves come from behind (out of view);
+            // turned round, the player shoots them as they come. Looked at each second for 20 s.
+            string looks = string.Concat(Enumerable.Repeat("seconds 1\nshow\n", 20));
+            string output = GameRun.Play("seconds 3\nclick startBtn\nseconds 2\nclick StoryModel\nseconds 1\nclick Chapter1/LevelInfo(Clone)\n"
+                + "seconds 1\nclick playNormalModelGame\nseconds 5\nswipe 300 300 0 -200 50\nseconds 3\nshow nonViewEnemyTipP\n"
+                + "swipe 900 300 2466 0 60\n" + looks + "quit\n", SaveFolder(("savePassChapterI", 1), ("play0LV", 5)));
+
+            Assert.Contains("EnemyViewTip(Clone) [EnemyViewTip, RawImage]", Shown(output, "nonViewEnemyTipP"));
+            Assert.Contains("HurtNumChild(Clone) [HurtNumChild]", output);
+            Assert.Matches("killNum \\[Text\\] \"[2-9]\"", output);
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        [Fact]
         public void ButtonsFollowTheGuideFlagsAndTheShootMode()
         {
             string plain = GameRun.Play(ToLevel2 + "show UIObj\nquit\n", SaveFolder(("savePassChapterI", 2)));
