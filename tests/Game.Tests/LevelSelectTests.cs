@@ -184,6 +184,29 @@ namespace Game.Tests
             Assert.DoesNotContain("exception:", output + again);
         }
 
+        // InitData's switch for the special levels (on as shipped, a field of the scene UI's InitData) turned off after
+        // boot: the button shows the SpecialAd popup instead, and its Close hides it and lets the other buttons work again.
+        [Fact]
+        public void WithTheSpecialLevelsClosedTheButtonShowsTheAdPopupThatCloses() { Isolated(typeof(LevelSelectTests), nameof(SpecialClosed)); }
+
+        static void SpecialClosed()
+        {
+            var output = new System.IO.StringWriter();
+            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(InitData).Assembly, "Load", output, SaveFolder(("savePassChapterI", 2)));
+            foreach (string c in ToStory.TrimEnd('\n').Split('\n')) UnityEngine.Host.Execute(c);
+            InitData.self.isOpenSpecial = false;
+            foreach (string c in new[] { "click specialLevelBtn", "seconds 1", "show Spcontent", "click Spcontent/Close", "seconds 1", "show PanelSelectLevel" })
+                UnityEngine.Host.Execute(c);
+
+            string text = output.ToString();
+            Assert.Contains("Spcontent [SpecialAd]", Between(text, "show Spcontent", "click Spcontent/Close"));
+            string after = After(text, "show PanelSelectLevel");
+            Assert.DoesNotContain("Spcontent", after);
+            Assert.DoesNotContain("NormalLevelMess", after);
+            Assert.True(DataManager.Instance.isClickBtn);
+            Assert.Equal(0, UnityEngine.Host.ExceptionCount);
+        }
+
         [Fact]
         public void SpecialLevelButtonOpensTheSavedSpecialLevelsPageAndPlayLoadsIt()
         {
