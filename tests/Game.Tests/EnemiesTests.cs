@@ -11,6 +11,8 @@ namespace Game.Tests
     // waves that come in single file from behind; chapters 3 and 5..9 add one kind of special enemy (3 the axe man, 5 the
     // two that blow up, 6 the clown, 7 the hat zombie and the policeman, 8 the nun, 9 the final boss), started by walking
     // into the area on the right of the start. The destroy-goal chapters (4, 10, 16, 22, 28) have two alarms straight ahead.
+    // The path on the left of the start (a dialogue, a door with its button, the empty thing to touch) ends in a camera show
+    // and, 3 s after it, a cut scene.
     public class EnemiesTests
     {
         // A returning player (chapters up to N passed, player level 5) replays chapter N from the level select.
@@ -250,10 +252,11 @@ namespace Game.Tests
         [Fact]
         public void AfterTheKillsTheDefendGoalCountsDownItsTimeThenWins()
         {
-            // Chapter 3: kill 13, then hold the position for 30 s; a top-level player on auto-fire shoots the waves down.
+            // Chapter 3: kill 13, then hold the position for 30 s; a top-level player with the Gatling gun on auto-fire shoots
+            // the waves and the timed zombies down (the axe man among them outlasts the first gun).
             string look = "seconds 10\nshow taskMessTran\n";
             string output = GameRun.Play(ToChapter(3) + WalkBack + TurnAround + "seconds 30\n" + string.Concat(Enumerable.Repeat(look, 7))
-                + "show UIRoot\nquit\n", Saved(3, ("play0LV", 15)));
+                + "show UIRoot\nquit\n", Saved(3, ("play0LV", 15), ("play0Gun0", 27)));
 
             Assert.Contains("mess [Text] \"Hold the position\"", output);
             Assert.Contains("PanelWin [PanelWin]", Shown(output, "UIRoot"));
@@ -271,6 +274,95 @@ namespace Game.Tests
             Assert.Contains("Alarm1 [BoxCollider, Surface]", Shown(Before(output, "press"), "PropChapters"));
             Assert.DoesNotContain("Surface", Shown(output, "PropChapters"));
             Assert.Contains("PanelWin [PanelWin]", Shown(output, "UIRoot"));
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        [Fact]
+        public void OnceTheKillsAreDoneTheDoorsButtonDoesTheOpenDoorGoalAndWins()
+        {
+            // Chapter 5: kill 15, then open the door, which marks the goal current when it opens. A top-level player with the
+            // Gatling gun on auto fire walks back into the area behind the start (the waves start), back to the start, a
+            // three-quarter turn right and 9 m to the dialogue (the game waits while it shows), 4 m on to the door, whose
+            // button shows; turned to face the waves coming from behind the start, he shoots them there.
+            string output = GameRun.Play(ToChapter(5) + "swipe 300 300 0 -200 50\nswipe 300 300 0 200 50\nswipe 700 300 3700 0 120\n"
+                + "swipe 300 300 0 200 110\nseconds 8\nswipe 300 300 0 200 50\nswipe 700 300 3100 0 100\nseconds 55\nshow taskMessTran\n"
+                + "click openDoorBtn\nseconds 1.1\nshow taskMessTran\nseconds 1\nshow UIRoot\nquit\n", Saved(5, ("play0LV", 15), ("play0Gun0", 27)));
+
+            Assert.Contains("mess [Text] \"Open the door\"", Shown(Before(output, "click openDoorBtn"), "taskMessTran"));
+            // The door open, its goal is ticked and the level won.
+            Assert.Contains("mess [Text] \"Open the door\"\n    hook\n", Shown(output, "taskMessTran"));
+            Assert.Contains("PanelWin [PanelWin]", Shown(output, "UIRoot"));
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        [Fact]
+        public void OnceTheKillsAreDoneTouchingTheEmptyThingDoesTheEmptyGoalAndWins()
+        {
+            // Chapter 6: kill 16, then the empty goal, done by touching the empty thing at the end of the left path (26 m).
+            // The same player shoots the waves down from the area behind the start, then turns and walks there.
+            string output = GameRun.Play(ToChapter(6) + WalkBack + TurnAround + "seconds 70\nshow taskMessTran\n"
+                + "swipe 700 300 1240 0 40\nswipe 300 300 0 200 290\nshow taskMessTran\nseconds 1\nshow UIRoot\nquit\n",
+                Saved(6, ("play0LV", 15), ("play0Gun0", 27)));
+
+            string before = Shown(Before(output, "swipe 700"), "taskMessTran");
+            Assert.Contains("mess [Text] \"None\"", before);
+            Assert.DoesNotContain("hook", before);
+            Assert.Contains("mess [Text] \"None\"\n    hook\n", Shown(output, "taskMessTran"));
+            Assert.Contains("PanelWin [PanelWin]", Shown(output, "UIRoot"));
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        // Chapter 1, the left path as the player walks it (the dialogue, the door opened, the box behind it opened, the
+        // door closed behind him), on to its end: 28 m from the start.
+        const string ToThePathsEnd = "swipe 900 300 -1233 0 40\nswipe 300 300 0 200 81\nseconds 9\nswipe 300 300 0 200 34\nclick openDoorBtn\n"
+            + "seconds 1.5\nswipe 300 300 0 200 32\nclick openDoorBtn\nseconds 2\nclick ExitBtn\nframes 2\nswipe 300 300 0 200 25\n"
+            + "click clossDoorBtn\nswipe 300 300 0 200 100\n";
+
+        [Fact]
+        public void AtThePathsEndTheCameraShowMovesThePlotCameraThenGivesControlBack()
+        {
+            string output = GameRun.Play(ToChapter(1) + ToThePathsEnd + "seconds 1\nshow PathEnd\nshow UIObj\ntransform PlotCamera\n"
+                + "transform Jack(Clone)\nswipe 300 300 0 -200 10\ntransform Jack(Clone)\nseconds 1.6\nshow PathEnd\nshow UIObj\n"
+                + "swipe 300 300 0 -200 20\ntransform Jack(Clone)\nquit\n", Saved(1));
+
+            // During the show the plot's camera is on, on its way from one side of the path to the other, the controls are
+            // hidden and the stick moves nobody.
+            string during = Before(output, "seconds 1.6");
+            Assert.Contains("  PlotCamera [Camera]", Shown(during, "PathEnd"));
+            Assert.Contains("error: no active object 'UIObj'", during);
+            Assert.Matches("PathEnd/PlotCamera position \\(-30\\.0, 3\\.0, -?[0-3]\\.\\d\\)", during);
+            var at = System.Text.RegularExpressions.Regex.Matches(output, "Jack\\(Clone\\) position \\([^)]*\\)");
+            Assert.Equal(3, at.Count);
+            Assert.Equal(at[0].Value, at[1].Value);
+            // Then the show's step is done, its camera off, the controls back, and the stick moves the player again.
+            string after = Shown(output, "PathEnd");
+            Assert.DoesNotContain("CameraShow", after);
+            Assert.DoesNotContain("PlotCamera", after);
+            Assert.Contains("PauseBtn [Button", Shown(output, "UIObj"));
+            Assert.NotEqual(at[1].Value, at[2].Value);
+            Assert.DoesNotContain("exception:", output);
+        }
+
+        [Fact]
+        public void ThreeSecondsAfterTheCameraShowTheCutSceneShowsAndEnds()
+        {
+            string output = GameRun.Play(ToChapter(1) + ToThePathsEnd + "seconds 4\nshow PathEnd\nseconds 1.6\nshow PathEnd\nshow UIObj\n"
+                + "seconds 3.1\nshow PathEnd\nshow UIObj\nquit\n", Saved(1));
+
+            // The cut scene's step waits for its 3 s after the camera show...
+            Assert.DoesNotContain("Movie", Shown(Before(output, "seconds 1.6"), "PathEnd"));
+            // ...then shows the scene through the plot's camera, the controls hidden...
+            string during = Before(output, "seconds 3.1");
+            string scene = Shown(during, "PathEnd");
+            Assert.Contains("  Movie\n", scene);
+            Assert.Contains("  PlotCamera [Camera]", scene);
+            Assert.Contains("error: no active object 'UIObj'", during.Substring(during.LastIndexOf("> show UIObj", StringComparison.Ordinal)));
+            // ...and ends: the scene and the camera gone, the last step done, the controls back.
+            string after = Shown(output, "PathEnd");
+            Assert.DoesNotContain("Movie", after);
+            Assert.DoesNotContain("PlotCamera", after);
+            Assert.DoesNotContain("CutScene", after);
+            Assert.Contains("PauseBtn [Button", Shown(output, "UIObj"));
             Assert.DoesNotContain("exception:", output);
         }
     }

@@ -196,7 +196,7 @@ namespace Game.Tests
 
             Assert.Contains("clossDoorBtn [Button, EventTriggerListener]", Shown(output, "clossDoorBtn"));
             Assert.Contains("LeftPath/Door/doorTran position (-14.0, 0.0, 0.0) rotation (-0.0, 0.0, -0.0)", output);
-            // Every plot of the level is done.
+            // Every plot on the way is done (the camera show and the cut scene at the path's end wait under PathEnd).
             Assert.DoesNotContain("Plot", Shown(output, "Plots").Substring("> show Plots\nPlots".Length));
             Assert.DoesNotContain("exception:", output);
         }

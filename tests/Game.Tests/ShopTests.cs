@@ -58,7 +58,7 @@ namespace Game.Tests
             Assert.Contains("DiamondTxt [Text] \"50\"", After(output, "show boxchild1/DiamondTxt"));
             Assert.Contains("analytics: consume True 50 1 12 13", output);
             Assert.Contains("analytics: consume True 2 12 12 0", output);
-            Assert.Contains("UIAwardItem [", After(output, "show PanelGetSomething").Replace("(Clone)", ""));
+            Assert.Matches("UI(Gun)?AwardItem\\(Clone\\) \\[UIAwardItem", After(output, "show PanelGetSomething"));
             Assert.Contains("Item12Num = 0", After(output, "prefs"));
             Assert.DoesNotContain("exception:", output);
         }
