@@ -44,6 +44,21 @@ namespace Game.Tests
             }
         }
 
+        // Inside an Isolated test body: boots the game into this load context from the scene Load, with this save
+        // folder, and returns the writer that collects what it prints.
+        public static StringWriter Boot(string saveFolder)
+        {
+            var output = new StringWriter();
+            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(GameManager).Assembly, "Load", output, saveFolder);
+            return output;
+        }
+
+        // Inside an Isolated test body: plays the player's commands, one per line.
+        public static void Execute(string commands)
+        {
+            foreach (string c in commands.TrimEnd('\n').Split('\n')) UnityEngine.Host.Execute(c);
+        }
+
         public static string NewSaveFolder()
         {
             string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));

@@ -193,11 +193,10 @@ namespace Game.Tests
 
         static void TenMinuteRefresh()
         {
-            var output = new StringWriter();
-            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(GameManager).Assembly, "Load", output, Save());
-            foreach (string c in (Hub + "prefs").Split('\n')) UnityEngine.Host.Execute(c);
+            var output = Boot(Save());
+            Execute(Hub + "prefs");
             GameManager.instance.OnlineGunTime -= 10 * TimeSpan.TicksPerMinute + TimeSpan.TicksPerSecond;
-            foreach (string c in new[] { "frames 2", "show RoleGunClipBtn/CDTimeTxt", "prefs" }) UnityEngine.Host.Execute(c);
+            Execute("frames 2\nshow RoleGunClipBtn/CDTimeTxt\nprefs");
 
             string text = output.ToString();
             Assert.Equal(0, Pref(text, "OnlineGCSpChoiceNum"));

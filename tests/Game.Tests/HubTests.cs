@@ -183,10 +183,10 @@ namespace Game.Tests
 
         static void OnlineBoxAfterTenMinutes()
         {
-            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(OnLineBox).Assembly, "Load", new StringWriter(), Save());
-            foreach (string c in new[] { "seconds 5", "click startBtn", "seconds 3", "click StoryModel", "seconds 1" }) UnityEngine.Host.Execute(c);
+            Boot(Save());
+            Execute("seconds 5\nclick startBtn\nseconds 3\nclick StoryModel\nseconds 1");
             DataManager.Instance.OnlineAwardTime -= 10 * 60 * 10000000L;
-            foreach (string c in new[] { "frames 1", "click OnlineBoxBtn", "seconds 1" }) UnityEngine.Host.Execute(c);
+            Execute("frames 1\nclick OnlineBoxBtn\nseconds 1");
             Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("Item11Num"));
             Assert.Equal(2, UnityEngine.PlayerPrefs.GetInt("OnlineBoxNum"));
             Assert.Equal(0, UnityEngine.Host.ExceptionCount);
@@ -197,10 +197,10 @@ namespace Game.Tests
 
         static void BackWithGunClipFlag()
         {
-            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(PanelTop).Assembly, "Load", new StringWriter(), Save());
-            foreach (string c in new[] { "seconds 5", "click startBtn", "seconds 3", "click weaponBtn", "seconds 1" }) UnityEngine.Host.Execute(c);
+            Boot(Save());
+            Execute("seconds 5\nclick startBtn\nseconds 3\nclick weaponBtn\nseconds 1");
             GameManager.instance.RefreshGunClipFlag = true;
-            foreach (string c in new[] { "click PanelTop/ExitBtn", "seconds 1" }) UnityEngine.Host.Execute(c);
+            Execute("click PanelTop/ExitBtn\nseconds 1");
             Assert.NotNull(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelOnlineGunClip));
             Assert.NotNull(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelRoleSelect));
             Assert.Null(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelGun));

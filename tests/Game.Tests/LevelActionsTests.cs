@@ -281,15 +281,14 @@ namespace Game.Tests
 
         static void BulletTime()
         {
-            var output = new System.IO.StringWriter();
-            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(GameManager).Assembly, "Load", output, Saved(2, Manual, ("SpecailLevelIDversion:7", 1)));
-            foreach (string c in (ToSpecial() + "seconds 6\n").TrimEnd('\n').Split('\n')) UnityEngine.Host.Execute(c);
+            var output = Boot(Saved(2, Manual, ("SpecailLevelIDversion:7", 1)));
+            Execute(ToSpecial() + "seconds 6\n");
             GameManager.instance.isNeedBulletTime = true;
-            foreach (string c in new[] { "click sniperBtn", "seconds 1", "click sniperShoot", "frames 3" }) UnityEngine.Host.Execute(c);
+            Execute("click sniperBtn\nseconds 1\nclick sniperShoot\nframes 3");
 
             Assert.True(GameSceneManager.Instance.isInBulletTime);
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<BulletCamera>());
-            foreach (string c in new[] { "seconds 1", "show EnemyBlood(Clone)", "seconds 2" }) UnityEngine.Host.Execute(c);
+            Execute("seconds 1\nshow EnemyBlood(Clone)\nseconds 2");
             Assert.Matches("redBloodImg \\[Image\\] fill 0\\.", output.ToString());
             Assert.False(GameSceneManager.Instance.isInBulletTime);
             Assert.Null(UnityEngine.Object.FindObjectOfType<BulletCamera>());

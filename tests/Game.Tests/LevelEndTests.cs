@@ -158,14 +158,12 @@ namespace Game.Tests
 
         static void BountyExitAfterRefresh()
         {
-            var output = new System.IO.StringWriter();
-            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(GameManager).Assembly, "Load", output, SaveFolder(("savePassChapterI", 12), ("play0LV", 15)));
+            var output = Boot(SaveFolder(("savePassChapterI", 12), ("play0LV", 15)));
             string slots = string.Concat(Enumerable.Range(0, 11).Select(i => "click AwardSlot" + i + "/AwardLevelInfo(Clone)\n"));
-            foreach (string c in ("seconds 3\nclick startBtn\nseconds 2\nclick RewardModel\nseconds 1\n" + slots + "seconds 1\nclick playAwardModelGame\n"
-                + "seconds 5\nswipe 300 300 0 -200 50\nswipe 900 300 2466 0 60\nseconds 120").Split('\n'))
-                UnityEngine.Host.Execute(c);
+            Execute("seconds 3\nclick startBtn\nseconds 2\nclick RewardModel\nseconds 1\n" + slots + "seconds 1\nclick playAwardModelGame\n"
+                + "seconds 5\nswipe 300 300 0 -200 50\nswipe 900 300 2466 0 60\nseconds 120");
             GameManager.instance.RefreshGunClipFlag = true;
-            foreach (string c in new[] { "click PanelWin/ExitBtn", "seconds 5", "show UIRoot" }) UnityEngine.Host.Execute(c);
+            Execute("click PanelWin/ExitBtn\nseconds 5\nshow UIRoot");
 
             string ui = output.ToString().Substring(output.ToString().LastIndexOf("\nUIRoot\n", StringComparison.Ordinal));
             Assert.Contains("PanelOnlineGunClip [PanelOnlineGunClip]", ui);

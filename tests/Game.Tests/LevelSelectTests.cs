@@ -191,12 +191,10 @@ namespace Game.Tests
 
         static void SpecialClosed()
         {
-            var output = new System.IO.StringWriter();
-            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(InitData).Assembly, "Load", output, SaveFolder(("savePassChapterI", 2)));
-            foreach (string c in ToStory.TrimEnd('\n').Split('\n')) UnityEngine.Host.Execute(c);
+            var output = Boot(SaveFolder(("savePassChapterI", 2)));
+            Execute(ToStory);
             InitData.self.isOpenSpecial = false;
-            foreach (string c in new[] { "click specialLevelBtn", "seconds 1", "show Spcontent", "click Spcontent/Close", "seconds 1", "show PanelSelectLevel" })
-                UnityEngine.Host.Execute(c);
+            Execute("click specialLevelBtn\nseconds 1\nshow Spcontent\nclick Spcontent/Close\nseconds 1\nshow PanelSelectLevel");
 
             string text = output.ToString();
             Assert.Contains("Spcontent [SpecialAd]", Between(text, "show Spcontent", "click Spcontent/Close"));

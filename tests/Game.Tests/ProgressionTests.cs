@@ -23,15 +23,15 @@ namespace Game.Tests
 
         static void RoleInfo()
         {
-            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(PanelRoleMess).Assembly, "Load", new System.IO.StringWriter(), Save());
-            UnityEngine.Host.Execute("seconds 5");
+            Boot(Save());
+            Execute("seconds 5");
             Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelRoleMess);
             UnityEngine.Host.Frames(1);
             UnityEngine.Transform role2 = UnityEngine.GameObject.Find("role2").transform;
-            foreach (string c in new[] { "click RightBtn", "seconds 1", "swipe 640 360 40 0 4" }) UnityEngine.Host.Execute(c);
+            Execute("click RightBtn\nseconds 1\nswipe 640 360 40 0 4");
             Assert.Equal(0f, role2.localPosition.x, 2);
             Assert.Equal(340f, role2.eulerAngles.y, 1);
-            UnityEngine.Host.Execute("click talentBtn");
+            Execute("click talentBtn");
             Assert.NotNull(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTalent));
             Assert.Null(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelRoleMess));
             Assert.Equal(0, UnityEngine.Host.ExceptionCount);

@@ -128,12 +128,11 @@ namespace Game.Tests
 
         static void PaidCashItems()
         {
-            var output = new System.IO.StringWriter();
-            UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(ShopItem).Assembly, "Load", output, Save(("Item1Num", 5)));
-            foreach (string c in (Hub + "click shopBtn\nseconds 1").Split('\n')) UnityEngine.Host.Execute(c);
+            var output = Boot(Save(("Item1Num", 5)));
+            Execute(Hub + "click shopBtn\nseconds 1");
             GMGStore.SetPaidForTest(true);
-            foreach (string c in ("click ShopItem0/btnBuy\nseconds 2\nshow PanelGetSomething\nshow diamondNum\nclick PanelGetSomething/ExitBtn\nclick VipBtn\nclick ShopItem16/btnBuy\nframes 2\n"
-                + "show ShopItem16\nclick DaysGiftBagBtn\nclick ShopItem15/btnBuy\nframes 2\nshow PanelShop/DaysGiftBagPage\nprefs").Split('\n')) UnityEngine.Host.Execute(c);
+            Execute("click ShopItem0/btnBuy\nseconds 2\nshow PanelGetSomething\nshow diamondNum\nclick PanelGetSomething/ExitBtn\nclick VipBtn\nclick ShopItem16/btnBuy\nframes 2\n"
+                + "show ShopItem16\nclick DaysGiftBagBtn\nclick ShopItem15/btnBuy\nframes 2\nshow PanelShop/DaysGiftBagPage\nprefs");
 
             string text = output.ToString();
             Assert.Contains("UIAwardItem(Clone) [UIAwardItem]", Between(text, "show PanelGetSomething", "show diamondNum"));
