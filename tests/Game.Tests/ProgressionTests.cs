@@ -196,9 +196,10 @@ namespace Game.Tests
         public void AWinWithEnoughExpShowsPanelLVOnceAfterTheRewardsAndIKnowBtnClosesIt()
         {
             // Chapter 1 replayed at level 5 with 499 of 500 exp: the waves shot down from the area behind the start win the level.
-            // Every half second: show PanelLV and tap its IKnowBtn, so a panel that comes back would be counted again.
+            // Every half second: show PanelLV and tap its IKnowBtn a frame later (the button listens from Start, the frame after
+            // the panel opens), so a panel that comes back would be counted again.
             string save = Save(("savePassChapterI", 1), ("play0LV", 5), ("playCurEp", 499));
-            string poll = string.Concat(Enumerable.Repeat("frames 15\nshow PanelLV\nclick PanelLV/IKnowBtn\n", 140));
+            string poll = string.Concat(Enumerable.Repeat("frames 15\nshow PanelLV\nframes 1\nclick PanelLV/IKnowBtn\n", 140));
             string output = GameRun.Play("seconds 5\nclick startBtn\nseconds 2\nclick StoryModel\nseconds 1\nclick Chapter1/LevelInfo(Clone)\nseconds 1\n"
                 + "click playNormalModelGame\nseconds 5\nswipe 300 300 0 -200 50\nswipe 900 300 2466 0 60\nseconds 20\n" + poll + "prefs\nquit\n", save);
 
