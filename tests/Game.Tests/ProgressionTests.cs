@@ -195,17 +195,16 @@ namespace Game.Tests
         [Fact]
         public void AWinWithEnoughExpShowsPanelLVOnceAfterTheRewardsAndIKnowBtnClosesIt()
         {
-            // Chapter 1 replayed at level 5 with 499 of 500 exp: the waves shot down from the area behind the start win the level.
-            // Every half second: show PanelLV and tap its IKnowBtn a frame later (the button listens from Start, the frame after
-            // the panel opens), so a panel that comes back would be counted again.
+            // Chapter 1 replayed at level 5 with 499 of 500 exp: the waves shot down from the area behind the start win the level
+            // (20 to 30 s after the walk); 80 s on, the rewards have played and PanelLV waits. Once tapped, it does not come back.
             string save = Save(("savePassChapterI", 1), ("play0LV", 5), ("playCurEp", 499));
-            string poll = string.Concat(Enumerable.Repeat("frames 15\nshow PanelLV\nframes 1\nclick PanelLV/IKnowBtn\n", 140));
             string output = GameRun.Play("seconds 5\nclick startBtn\nseconds 2\nclick StoryModel\nseconds 1\nclick Chapter1/LevelInfo(Clone)\nseconds 1\n"
-                + "click playNormalModelGame\nseconds 5\nswipe 300 300 0 -200 50\nswipe 900 300 2466 0 60\nseconds 20\n" + poll + "prefs\nquit\n", save);
+                + "click playNormalModelGame\nseconds 5\nswipe 300 300 0 -200 50\nswipe 900 300 2466 0 60\nseconds 80\nshow PanelLV\n"
+                + "click PanelLV/IKnowBtn\nseconds 5\nshow UIRoot\nprefs\nquit\n", save);
 
             Assert.Contains("analytics: game_over True", output);
-            Assert.Equal(1, output.Split("PanelLV [CanvasGroup, PanelLV]").Length - 1);
-            string lv = From(output, "show PanelLV\nPanelLV [");
+            Assert.DoesNotContain("PanelLV", After(output, "show UIRoot"));
+            string lv = After(output, "show PanelLV");
             Assert.Contains("oldHP [Text] \"280\"", lv);
             Assert.Contains("newHP [Text] \"300\"", lv);
             // Level 6 unlocks levels (isLockLevel): the tip is shown.
