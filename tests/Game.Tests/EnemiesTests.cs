@@ -266,10 +266,11 @@ namespace Game.Tests
         [Fact]
         public void TheTwoAlarmsShotDownDoTheDestroyGoalAfterTheKills()
         {
-            // Chapter 10: kill 20, then destroy the 2 alarms that stand straight ahead of the start. Manual fire: a burst at
-            // the alarms, then the fire button held at the waves.
+            // Chapter 10: kill 20, then destroy the 2 alarms that stand straight ahead of the start. Manual fire with the
+            // Gatling gun (the waves are shot down in about 70 s; with the pistol a top-level player is sometimes overrun): a
+            // burst at the alarms, then the fire button held at the waves.
             string output = GameRun.Play(ToChapter(10) + "show PropChapters\npress LeftShootBtn\nseconds 1.5\nrelease LeftShootBtn\nshow PropChapters\n"
-                + WalkBack + TurnAround + "press LeftShootBtn\nseconds 90\nshow UIRoot\nquit\n", Saved(10, Manual, ("play0LV", 15)));
+                + WalkBack + TurnAround + "press LeftShootBtn\nseconds 90\nshow UIRoot\nquit\n", Saved(10, Manual, ("play0LV", 15), ("play0Gun0", 27)));
 
             Assert.Contains("Alarm1 [BoxCollider, Surface]", Shown(Before(output, "press"), "PropChapters"));
             Assert.DoesNotContain("Surface", Shown(output, "PropChapters"));
