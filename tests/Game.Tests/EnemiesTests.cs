@@ -268,8 +268,8 @@ namespace Game.Tests
         {
             // Chapter 10: kill 20, then destroy the 2 alarms that stand straight ahead of the start. Manual fire with the
             // Gatling gun (the waves are shot down in about 70 s; with the pistol a top-level player is sometimes overrun): a
-            // burst at the alarms, then the fire button held at the waves.
-            string output = GameRun.Play(ToChapter(10) + "show PropChapters\npress LeftShootBtn\nseconds 1.5\nrelease LeftShootBtn\nshow PropChapters\n"
+            // 2.5 s burst at the alarms, then the fire button held at the waves.
+            string output = GameRun.Play(ToChapter(10) + "show PropChapters\npress LeftShootBtn\nseconds 2.5\nrelease LeftShootBtn\nshow PropChapters\n"
                 + WalkBack + TurnAround + "press LeftShootBtn\nseconds 90\nshow UIRoot\nquit\n", Saved(10, Manual, ("play0LV", 15), ("play0Gun0", 27)));
 
             Assert.Contains("Alarm1 [BoxCollider, Surface]", Shown(Before(output, "press"), "PropChapters"));
