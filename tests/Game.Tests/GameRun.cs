@@ -49,6 +49,7 @@ namespace Game.Tests
         public static StringWriter Boot(string saveFolder)
         {
             var output = new StringWriter();
+            UnityEngine.Random.InitState(1);
             UnityEngine.Host.Boot(AppContext.BaseDirectory, typeof(GameManager).Assembly, "Load", output, saveFolder);
             return output;
         }
@@ -108,6 +109,8 @@ namespace Game.Tests
             var context = new Fresh();
             try
             {
+                // One seed for the engine's Random, so a run plays out the same each time.
+                context.LoadFromAssemblyName(new AssemblyName("Stubs")).GetType("UnityEngine.Random").GetMethod("InitState").Invoke(null, new object[] { 1 });
                 Assembly start = context.LoadFromAssemblyName(new AssemblyName("Start"));
                 var output = new StringWriter();
                 start.GetType("Program").GetMethod("Run").Invoke(null, new object[] { new StringReader(commands), output, saveFolder ?? NewSaveFolder() });
