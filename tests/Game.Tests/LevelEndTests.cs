@@ -309,7 +309,7 @@ namespace Game.Tests
         public void TheCompanionsDeathLosesTheSniperLevelAndTheCardRevivesHerAtFullHealth()
         {
             // The sniper level: left unguarded, the companion (100 HP) dies to the zombies. Revived among them, she
-            // outlives their first blows together, half a second later (8 to 15 each; her HP bar shows for 2 s after a hit).
+            // outlives their first blows together, 20 frames (2/3 s) later (8 to 15 each; her HP bar shows for 2 s after a hit).
             string output = GameRun.Play("seconds 3\nclick startBtn\nseconds 2\nclick StoryModel\nseconds 1\nclick specialLevelBtn\n"
                 + "seconds 1\nclick playNormalModelGame\nseconds 130\nshow UIRoot\nclick ReliveOkBtn\nframes 20\nshow EnemyBlood(Clone)\n"
                 + "show UIRoot\nquit\n", SaveFolder(("savePassChapterI", 2), ("play0LV", 5), ("ShootMode", 0), ("SpecailLevelIDversion:7", 1), ("Item5Num", 1)));
