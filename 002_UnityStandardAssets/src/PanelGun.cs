@@ -159,6 +159,7 @@ public class PanelGun : MonoBehaviour
                             mainGunBtnsList[0].Init();
                         }
                         ChoseGunStep.TeachTF = mainGunBtnsList[0].GunBtn.GetComponent<RectTransform>();
+                        oldGunId = -1;
                         SelectGun(0);
                         DataManager.Instance.ContiuneGuide(ChoseGunStep);
                     }
@@ -175,6 +176,7 @@ public class PanelGun : MonoBehaviour
                     mainGunBtnsList[0].Init();
                 }
                 ChoseGunStep.TeachTF = mainGunBtnsList[0].GunBtn.GetComponent<RectTransform>();
+                oldGunId = -1;
                 SelectGun(0);
                 DataManager.Instance.ContiuneGuide(ChoseGunStep);
             }

@@ -66,7 +66,8 @@ public class PanelTutorial : MonoBehaviour
         }
         finger.localEulerAngles = step.isRoteFiger ? step.fingerRotate : Vector3.zero;
 
-        explainTF.gameObject.SetActive(!step.isHideexplainTF);
+        // Steps made in code carry no explain text, and show no bubble.
+        explainTF.gameObject.SetActive(!step.isHideexplainTF && !string.IsNullOrEmpty(step.explainString));
         explainTF.position = explainPos[(int)step._explainEnum].position;
         explainText.text = LanguageManager.instance.GetLanguageText(step.explainString);
 

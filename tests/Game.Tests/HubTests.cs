@@ -306,12 +306,37 @@ namespace Game.Tests
             // The level's info page continues the guide at its play button.
             Assert.Contains("explainText [Text] \"Tap to start the fight\"", output.Substring(output.LastIndexOf("> show PanelTutorial", StringComparison.Ordinal)));
             Assert.Contains("  playNormalModelGame [", output.Substring(output.LastIndexOf("> show PanelTutorial", StringComparison.Ordinal)));
+            Assert.DoesNotContain("ERROR", output);
             NoException(output);
 
             output = GameRun.Play(Hub + "show PanelTutorial\nclick boxBtn\nseconds 1\nshow PanelTutorial\nquit\n", Save(("savePassChapterI", 1)));
             Assert.Contains("  boxBtn [Button", Between(output, "show PanelTutorial", "click boxBtn"));
             Assert.Contains("analytics: game_page PanelRoleSelect PanelBox ", output);
             Assert.Contains("explainText [Text] \"Tap to open the chest\"", output.Substring(output.LastIndexOf("> show PanelTutorial", StringComparison.Ordinal)));
+            // The steps built in code (the level node above, the box button) carry no explain text and show no bubble.
+            Assert.DoesNotContain("explainTF", Between(output, "show PanelTutorial", "click boxBtn"));
+            NoException(output);
+        }
+
+        // The gun guide: chapter 1 tops gun 0's cards up to its build cost, chapter 4 to its level-2 cost; the pane is
+        // drawn with the new count, so the build and upgrade buttons stand under the guide's finger and start their work.
+        [Fact]
+        public void GunGuidePointsAtTheBuildAndUpgradeButtonsItTopsUpAndTheyStartTheirWork()
+        {
+            const string Guide = "click PanelTutorial/weaponBtn\nseconds 1\nshow PanelTutorial\nclick PanelTutorial/GunBtnsChild(Clone)\nseconds 1\nshow PanelTutorial\n";
+            string output = GameRun.Play(Hub + Guide + "click PanelTutorial/exchangeBtn\nseconds 1\nprefs\nquit\n",
+                Save(("savePassChapterI", 1), ("isTeachFirstOpenBox", 1), ("Item0Num", 1000)));
+            Assert.DoesNotContain("ERROR", output);
+            Assert.Contains("  exchangeBtn [", Between(output, "show PanelTutorial", "prefs").Split("> show PanelTutorial\n")[2]);
+            Assert.Contains("madeState0 = 0\n", After(output, "prefs"));
+            Assert.Contains("Item0Num = 500\n", After(output, "prefs"));
+            NoException(output);
+
+            output = GameRun.Play(Hub + Guide + "click PanelTutorial/updateBtn\nseconds 1\nprefs\nquit\n", Save(("savePassChapterI", 4),
+                ("isTeachFirstOpenBox", 1), ("isTeachSecondOpenBox", 1), ("gun0have", 1), ("gunClipNum0", 3), ("Item0Num", 1000)));
+            Assert.Contains("  updateBtn [", Between(output, "show PanelTutorial", "prefs").Split("> show PanelTutorial\n")[2]);
+            Assert.Contains("madeState0 = 2\n", After(output, "prefs"));
+            Assert.Contains("gunClipNum0 = 0\n", After(output, "prefs"));
             NoException(output);
         }
 

@@ -229,11 +229,12 @@ namespace Game.Tests
             Assert.DoesNotContain("exception:", output);
         }
 
+        // Past the grenade, the grenade lesson (SetActiveGerande) shows the grenade button, holding the one picked up.
         [Fact]
-        public void TouchingTheEmptyThingAndPickingUpTheGrenadeKeepsIt()
+        public void TouchingTheEmptyThingAndPickingUpTheGrenadeKeepsItAndTheLessonBehindItShowsTheGrenadeButton()
         {
             string output = GameRun.Play(ToChapter(1) + ToTheWeaponBox + "show LeftPath\nswipe 300 300 0 200 25\nswipe 300 300 0 200 20\n"
-                + "show LeftPath\nshow getSomething\nprefs\nquit\n", Saved(1));
+                + "show LeftPath\nshow getSomething\nshow BMBtns\nswipe 300 300 0 200 12\nshow BMBtns\nprefs\nquit\n", Saved(1));
 
             string before = Shown(Before(output, "swipe 300 300 0 200 20"), "LeftPath");
             Assert.Contains("NullObj [BoxCollider, Proptrigger]", before);
@@ -243,6 +244,9 @@ namespace Game.Tests
             Assert.DoesNotContain("Grenade", after);
             Assert.Contains("getSomething [Text] \"Got: Grenade\"", Shown(output, "getSomething"));
             Assert.Contains("Item3Num = 1\n", output);
+            Assert.DoesNotContain("BoomBtn", Between(output, "show BMBtns", "swipe 300 300 0 200 12"));
+            Assert.Contains("BoomBtn [Button, EventTriggerListener]\n    bombNumText [Text] \"1\"\n    BoomBtnEffect\n", Shown(output, "BMBtns"));
+            Assert.Contains("isActiveGrenade = 1\n", output);
             Assert.DoesNotContain("exception:", output);
         }
 
