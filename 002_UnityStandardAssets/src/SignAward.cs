@@ -9,6 +9,8 @@ public class SignAward : MonoBehaviour {
     public Image getAwardImg;
     public ItemIdEnum at;
     public int count;
+    // A slot of the 30-day panel: its own day and time, the 24-hour wait its badge counts, and no VIP condition.
+    public bool is30Day;
     private bool isCanGet;
 
     [System.NonSerialized]
@@ -20,23 +22,39 @@ public class SignAward : MonoBehaviour {
     {
         IsTimeOut = false;
         awardImg = transform.Find("awardImg");
-        isCanGet = id == (int)PlayerPrefsExtend.Instance().Sign7DayID;
-        getAwardImg.gameObject.SetActive(id < (int)PlayerPrefsExtend.Instance().Sign7DayID);
+        isCanGet = id == SignDayID();
+        getAwardImg.gameObject.SetActive(id < SignDayID());
+    }
+
+    int SignDayID()
+    {
+        return is30Day ? (int)PlayerPrefsExtend.Instance().Sign30DayID : (int)PlayerPrefsExtend.Instance().Sign7DayID;
+    }
+
+    bool CanSign()
+    {
+        return is30Day || DataManager.Instance.isBuyVip;
+    }
+
+    Text CutTimeText()
+    {
+        return is30Day ? PanelSignIn.instance.sign30DayCutTime : PanelSignIn.instance.sign7DayCutTime;
     }
 
     void Update()
     {
-        isCanGet = id == (int)PlayerPrefsExtend.Instance().Sign7DayID;
-        if (DataManager.Instance.isBuyVip && isCanGet && !IsTimeOut)
+        isCanGet = id == SignDayID();
+        if (CanSign() && isCanGet && !IsTimeOut)
         {
-            cutTime = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSign7DayTime);
+            cutTime = is30Day ? DataManager.Instance.TimeCalculagraph((string)PlayerPrefsExtend.Instance().lastGetSign30DayTime, 36000000000L, 24)
+                : DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSign7DayTime);
 
-            PanelSignIn.instance.sign7DayCutTime.gameObject.SetActive(true);
-            int wwww = DataManager.Instance.ShowTime(cutTime, PanelSignIn.instance.sign7DayCutTime, TiemUnit.时);
+            CutTimeText().gameObject.SetActive(true);
+            int wwww = DataManager.Instance.ShowTime(cutTime, CutTimeText(), TiemUnit.时);
             if (cutTime <= 0)
             {
                 IsTimeOut = true;
-                PanelSignIn.instance.sign7DayCutTime.gameObject.SetActive(false);
+                CutTimeText().gameObject.SetActive(false);
                 awardImg.DOShakeRotation(0.5f, new Vector3(0, 0, 30), 180, 30f).SetLoops(-1).SetDelay(1);
             }
         }
@@ -44,21 +62,36 @@ public class SignAward : MonoBehaviour {
 
     public void GetAward()
     {
-        if (DataManager.Instance.isBuyVip && isCanGet && IsTimeOut)
+        if (CanSign() && isCanGet && IsTimeOut)
         {
             isCanGet = false;
             getAwardImg.gameObject.SetActive(true);
-            PlayerPrefsExtend.Instance().Sign7DayID++;
             string time = DateTimeOffset.Now.Ticks.ToString();
-            PlayerPrefsExtend.Instance().lastGetSign7DayTime = (ObscuredString)time;
+            if (is30Day)
+            {
+                PlayerPrefsExtend.Instance().Sign30DayID++;
+                PlayerPrefsExtend.Instance().lastGetSign30DayTime = (ObscuredString)time;
+            }
+            else
+            {
+                PlayerPrefsExtend.Instance().Sign7DayID++;
+                PlayerPrefsExtend.Instance().lastGetSign7DayTime = (ObscuredString)time;
+            }
             DataManager.Instance.awardPanelType = OpenAwardPanelType.UI中;
             DataManager.Instance.GetRewardThings(at, count, -1);
-            PlayerPrefsExtend.Instance().SavelastGetSign7Day();
+            if (is30Day)
+            {
+                PlayerPrefsExtend.Instance().SavelastGetSign30Day();
+            }
+            else
+            {
+                PlayerPrefsExtend.Instance().SavelastGetSign7Day();
+            }
             awardImg.DOKill();
 
-            PanelSignIn.instance.sign7DayCutTime.gameObject.SetActive(true);
+            CutTimeText().gameObject.SetActive(true);
         }
-        else if (!DataManager.Instance.isBuyVip)
+        else if (!CanSign())
         {
             PanelSignIn.instance.OKBtn.transform.DOShakeRotation(0.5f, new Vector3(0, 0, 30), 180, 30f);
         }

@@ -133,6 +133,26 @@ namespace Game.Tests
             Assert.Contains("SignIn30dayRemind", Badge(TimeSpan.FromHours(25)));
         }
 
+        // A 30-day slot (SignAward) claims its day once the 24 hours the badge counts have passed, VIP or not.
+        [Fact]
+        public void SignIn30ClaimsTheDayThenShowsTheWaitAndTheNextDayIsClaimedAfter24Hours()
+        {
+            string output = GameRun.Play(Boot + "click signIn30Btn\nframes 1\nclick sign30DayPanel/signAward1\nframes 1\n"
+                + "click sign30DayPanel/signAward2\nframes 1\nshow sign30DayCutTime\nclick Close\nshow signIn30Btn\nprefs\nquit\n");
+            Assert.Matches("sign30DayCutTime \\[Text\\] \"23:59:[0-5][0-9]\"", After(output, "show sign30DayCutTime"));
+            Assert.DoesNotContain("SignIn30dayRemind", After(output, "show signIn30Btn"));
+            Assert.Contains("Item0Num = 500\n", After(output, "prefs"));
+            Assert.DoesNotContain("Item1Num", After(output, "prefs"));
+            Assert.Contains("Sign30DayID = 2\n", After(output, "prefs"));
+            NoException(output);
+
+            long ticks = DateTimeOffset.Now.Ticks - TimeSpan.FromHours(25).Ticks;
+            output = GameRun.Play(Boot + "click signIn30Btn\nframes 1\nclick sign30DayPanel/signAward2\nprefs\nquit\n",
+                SaveFolder(("Sign30DayID", 2), ("lastGetSign30DayTime", ticks.ToString())));
+            Assert.Contains("Item1Num = 20\n", After(output, "prefs"));
+            Assert.Contains("Sign30DayID = 3\n", After(output, "prefs"));
+        }
+
         [Fact]
         public void FaceBookShareGives200DiamondsOnceAndHidesTheButton()
         {
