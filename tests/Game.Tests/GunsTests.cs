@@ -141,6 +141,8 @@ namespace Game.Tests
             Assert.Contains("buyPriceText [Text] \"4.99\"", After(output, "show buyBtn"));
             Assert.Contains("store: buy 110", After(output, "click buyBtn"));
             Assert.Contains("sendmessageText [Text] \"Purchase failed\"", After(output, "show PanelSendMessage"));
+            // The ad button's label shows with the ad button alone.
+            Assert.DoesNotContain("Watch an ad", Between(output, "show PanelSendMessage", "click GunPack18/BuyBtn"));
             // GunShopItem only asks the store while DataManager.isPaying is clear.
             Assert.Contains("store: buy 18", After(output, "click GunPack18/BuyBtn"));
             Assert.Equal(0, Pref(output, "gun10have"));

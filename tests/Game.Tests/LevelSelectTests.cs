@@ -129,7 +129,7 @@ namespace Game.Tests
             Assert.Matches("playLevelTimeText \\[Text\\] \"0[12]:[0-5][0-9]\"", Shown(output, "playLevelTimeText"));
             string message = Shown(output, "PanelSendMessage");
             Assert.Contains("\"The level is cooling down. Come back later\"", message);
-            Assert.Contains("AdBtn [", message);
+            Assert.Contains("AdBtn [Button, EventTriggerListener]\n    AdFreezeTxt [Text] \"Watch an ad to skip the wait\"", message);
             Assert.Contains("\"The wait has been skipped\"", Shown(output, "sendmessageText"));
             Assert.Contains("levelID [Text] \"Level 6\"", Shown(output, "NormalLevelMess"));
             Assert.DoesNotContain("exception:", output);
