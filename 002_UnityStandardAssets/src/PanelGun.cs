@@ -923,6 +923,8 @@ public class PanelGun : MonoBehaviour
         }
         if (errentIndex == -1)
         {
+            errentIndex = 0;
+            ColoredGunShows[0].GunID = id;
             ColoredGunShows[0].ShowGun(true);
         }
         ColoredGunShows[errentIndex].GunID = id;

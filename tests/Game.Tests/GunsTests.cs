@@ -40,6 +40,7 @@ namespace Game.Tests
         public void TheSecondTabListsOwnedGunsFirstAndEquipPutsTheSelectedGunInTheRolesSlot()
         {
             string output = GameRun.Play(Guns + "show GunsRectTran\nclick gun2Btn\nseconds 1\nshow GunsRectTran\n"
+                + "click Gun13/GunBtnsChild(Clone)\nframes 9\nclick Gun17/GunBtnsChild(Clone)\nframes 9\n"
                 + "click Gun6/GunBtnsChild(Clone)\nseconds 1\nshow PanelGun/GunName\nclick equipBtn\nframes 1\nshow PanelGun\nprefs\nquit\n",
                 Save(("gun6have", 1)));
 
@@ -47,9 +48,10 @@ namespace Game.Tests
             string main = Between(output, "show GunsRectTran", "click gun2Btn");
             Assert.Contains("\n  Gun0\n", main);
             Assert.DoesNotContain("\n  Gun6\n", main);
-            string second = Between(output, "click gun2Btn", "click Gun6/GunBtnsChild(Clone)");
+            string second = Between(output, "click gun2Btn", "click Gun13/GunBtnsChild(Clone)");
             Assert.DoesNotContain("\n  Gun0\n", second);
             Assert.True(second.IndexOf("\n  Gun6\n", StringComparison.Ordinal) < second.IndexOf("\n  Gun2\n", StringComparison.Ordinal), "owned gun 6 sorts before gun 2");
+            // Three guns tapped 0.3 s apart, while both pictures still move: the pane, and equip, follow the last one.
             Assert.Contains("GunName [Text] \"Hand Cannon\"", After(output, "show PanelGun/GunName"));
             string panel = After(output, "show PanelGun");
             Assert.Contains("\n  equiped\n", panel);
