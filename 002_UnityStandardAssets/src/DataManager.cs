@@ -851,18 +851,18 @@ public class DataManager : MonoBehaviour
     #region 新商店系统
 
     /// <summary>
-    /// The return value is only true for the synchronous editor path. On device the ad callback
-    /// runs later, after this method has already returned false.
+    /// The return value is only true for the VIP path and the synchronous editor path. On device the
+    /// ad callback runs later, after this method has already returned false.
     /// </summary>
     public bool OnVideoGiftPackgeClick(int pos, Action callback, Action<string> failueAct = null, 
         ADLookNum adtype = ADLookNum.None)
     {
         bool isLookSuccess = false;
-        // A VIP with a pos of -11 or less is rewarded at once. The platform code below still runs
-        // afterwards.
+        // A VIP with a pos of -11 or less is rewarded at once, with no ad.
         if (isBuyVip && pos <= -11)
         {
             callback();
+            return true;
         }
         // The Windows editor skips the ad and counts it as watched, so reward flows can be tested.
         if (Application.platform == RuntimePlatform.WindowsEditor)
@@ -1424,7 +1424,7 @@ public class DataManager : MonoBehaviour
             return res;
         }
 
-        while (Instance.playerExp > 0 &&playerLevel < ConfigData.Instance().roleConfigData[curPlayerI].Count)
+        while (Instance.playerExp > 0 && _savePlayers[curPlayerI].level < ConfigData.Instance().roleConfigData[curPlayerI].Count)
         {
             if (Instance.playerExp >= _savePlayers[curPlayerI].totalExp)
             {

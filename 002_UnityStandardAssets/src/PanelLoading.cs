@@ -59,9 +59,8 @@ public class PanelLoading : MonoBehaviour {
         AsyncOperation SceneAsyncOperation = new AsyncOperation();
         //相近场景之间加载使用LoadSceneAsync
         SceneAsyncOperation = SceneManager.LoadSceneAsync(sceneStr);
-        // This loop only runs while the operation is already done, which a freshly started load
-        // usually is not.
-        while (SceneAsyncOperation.isDone) {
+        // Follows the load's progress, a frame at a time, until the scene is in.
+        while (!SceneAsyncOperation.isDone) {
             ToProgress = SceneAsyncOperation.progress;
 
             while (DisplayProgress < ToProgress) {
@@ -69,6 +68,7 @@ public class PanelLoading : MonoBehaviour {
                 progressNum.text = ((int)(DisplayProgress * 100)).ToString() + "%";
                 yield return null;
             }
+            yield return null;
         }
         ToProgress = 1;
 

@@ -565,7 +565,7 @@ public class PlayerPrefsExtend : MonoBehaviour
             // are appended.
             if (length != mysupplychoice.Count)
             {
-                for (int i = 0; i < length; i++)
+                for (int i = mysupplychoice.Count; i < length; i++)
                 {
                     int id = UnityEngine.Random.Range(0, 7);
                     while (mysupplychoice.Contains(id))

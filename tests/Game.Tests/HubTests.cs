@@ -159,6 +159,16 @@ namespace Game.Tests
                 Assert.Equal(vip ? 2 : 1, Regex.Matches(After(output, "prefs"), "mySupplyIsGet\\d = 1").Count);
                 NoException(output);
             }
+
+            // A save holding two of the four crates on offer gets two more, not four.
+            string partial = GameRun.Play(Hub + "click supplyBtn\nseconds 1\nshow OuttransitPage\nprefs\nquit\n",
+                Save(("refreshSupplyTime", "999999999999999999"), ("mySupplyChoice0", 1), ("mySupplyChoice1", 2)));
+            string offered = After(partial, "show OuttransitPage").Split("> prefs")[0];
+            Assert.Equal(4, Regex.Matches(offered, "supplyBtn\\d").Count);
+            Assert.Contains("supplyBtn1", offered);
+            Assert.Contains("supplyBtn2", offered);
+            Assert.DoesNotContain("mySupplyChoice4", After(partial, "prefs"));
+            NoException(partial);
         }
 
         [Fact]

@@ -133,6 +133,14 @@ namespace Game.Tests
             Assert.Contains("\"The wait has been skipped\"", Shown(output, "sendmessageText"));
             Assert.Contains("levelID [Text] \"Level 6\"", Shown(output, "NormalLevelMess"));
             Assert.DoesNotContain("exception:", output);
+
+            // A VIP skips the wait at once, with no ad, and it is taken off the saved pass time once (level 6 waits 2 minutes).
+            string passed = Now;
+            string vip = GameRun.Play(ToStory + Node(5) + "seconds 1\nclick AdBtn\nseconds 1\nprefs\nquit\n",
+                SaveFolder(("savePassChapterI", 4), ("play0LV", 2), ("lastPassNormalLevelTime", passed), ("Item14Num", 1)));
+            Assert.DoesNotContain("ad: -11", vip);
+            Assert.Contains("lastPassNormalLevelTime = " + (long.Parse(passed) - 2 * 600000000L) + "\n", vip.Replace("\r", ""));
+            Assert.DoesNotContain("exception:", vip);
         }
 
         [Fact]

@@ -91,6 +91,21 @@ namespace Game.Tests
             Assert.DoesNotContain("exception:", output);
         }
 
+        // Experience for two levels at once, a level below the cap (15): the role stops at the cap and the rest is dropped.
+        [Fact]
+        public void ExperienceForTwoLevelsBelowTheCapStopsAtTheCap() { Isolated(typeof(ProgressionTests), nameof(TwoLevelsBelowTheCap)); }
+
+        static void TwoLevelsBelowTheCap()
+        {
+            Boot(Save(("play0LV", 14)));
+            Execute("seconds 5");
+            DataManager.Instance.addExpNum = (int)(ConfigData.Instance().roleConfigData[0][14].ep + ConfigData.Instance().roleConfigData[0][15].ep);
+            Assert.True(DataManager.Instance.ExpWithLevelUp(false));
+            Assert.Equal(15, DataManager.Instance.playerLevel);
+            Assert.Equal(0, UnityEngine.PlayerPrefs.GetInt("playCurEp"));
+            Assert.Equal(0, UnityEngine.Host.ExceptionCount);
+        }
+
         [Fact]
         public void RunSkillTalentUnlocksTheSkillAndSavesIt()
         {
