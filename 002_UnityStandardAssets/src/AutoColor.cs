@@ -14,11 +14,11 @@ public class AutoColor : MonoBehaviour {
         curLife = life;
         if (gameObject.GetComponent<UnityEngine.UI.Image>() != null)
         {
-            gameObject.GetComponent<UnityEngine.UI.Image>().color = new Color(255, 255, 255, 255);
+            gameObject.GetComponent<UnityEngine.UI.Image>().color = new Color(1, 1, 1, 1);
         }
         if (gameObject.GetComponent<UnityEngine.UI.Text>() != null)
         {
-            gameObject.GetComponent<UnityEngine.UI.Text>().color = new Color(255, 255, 255, 255);
+            gameObject.GetComponent<UnityEngine.UI.Text>().color = new Color(1, 1, 1, 1);
         }
     }
 

@@ -494,7 +494,7 @@ public class DataManager : MonoBehaviour
         int oldge = 0;
 		for (int i = 0; i < onlineGunClipAward.Count;i++)
 		{
-			if (randomindex < oldge) 
+			if (randomindex < oldge + onlineGunClipAward [i].Weigth) 
 			{
 				return (int)onlineGunClipAward [i].ID;
 			}

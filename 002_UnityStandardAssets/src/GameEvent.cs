@@ -31,31 +31,41 @@ public class GameEventDispatcher
             if (evt != null)
             {
                 // While this flag is set, add and remove calls are queued instead of changing the
-                // lists that are being iterated.
+                // lists that are being iterated. A dispatch from inside a listener leaves the queues
+                // to the outer one.
+                bool wasDispatching = isDispatching;
                 isDispatching = true;
-                if (events.ContainsKey(evt._TAG))
+                try
                 {
-                    List<OnEvent> evtList = events[evt._TAG];
-
-                    // The count is taken before the loop so listeners added during dispatch do not
-                    // run for this event.
-                    int n = evtList.Count;
-                    for (int i = 0; i < n; ++i)
+                    if (events.ContainsKey(evt._TAG))
                     {
-                        // The list can still shrink during the loop, for example through
-                        // ClearListener, so the bound is checked again before indexing.
-                        if (i >= evtList.Count)
-                            break;
-                        OnEvent evt1 = evtList[i];
-                        if (evt1 != null)
+                        List<OnEvent> evtList = events[evt._TAG];
+
+                        // The count is taken before the loop so listeners added during dispatch do not
+                        // run for this event.
+                        int n = evtList.Count;
+                        for (int i = 0; i < n; ++i)
                         {
-                            evt1(sender, evt);
+                            // The list can still shrink during the loop, for example through
+                            // ClearListener, so the bound is checked again before indexing.
+                            if (i >= evtList.Count)
+                                break;
+                            OnEvent evt1 = evtList[i];
+                            if (evt1 != null)
+                            {
+                                evt1(sender, evt);
+                            }
                         }
                     }
                 }
+                finally
+                {
+                    // The flag is reset only when evt is non-null; a null event changes nothing.
+                    isDispatching = wasDispatching;
+                }
                 // Deferred adds are applied before deferred removes, so an add and remove of the
                 // same handler in one dispatch leaves it unregistered.
-                if (cacheadd.Count > 0)
+                if (!wasDispatching && cacheadd.Count > 0)
                 {
                     foreach (KeyValuePair<string, OnEvent> pair in cacheadd)
                     {
@@ -73,7 +83,7 @@ public class GameEventDispatcher
                     cacheadd.Clear();
                 }
 
-                if (cacheRemove.Count > 0)
+                if (!wasDispatching && cacheRemove.Count > 0)
                 {
                     foreach (KeyValuePair<string, OnEvent> pair in cacheRemove)
                     {
@@ -86,9 +96,6 @@ public class GameEventDispatcher
                     }
                     cacheRemove.Clear();
                 }
-
-                // The flag is reset only when evt is non-null; a null event changes nothing.
-                isDispatching = false;
 
             }
         }

@@ -44,6 +44,8 @@ public class LevelManager : MonoBehaviour {
     public float distroyTaskTime;//破坏任务剩余时间
     public float gatherTaskTime;//收集任务剩余时间
     public float defendTaskTm;//防守任务剩余时间
+    // The goal whose own limits the three task timers above were last given.
+    private int timedGoalI = -1;
 
     public bool isStartTime;//是否开始同伴防守任务倒计时
     /// <summary>
@@ -82,6 +84,7 @@ public class LevelManager : MonoBehaviour {
         // Goals are handled strictly in order: only the goal at curFinishId is checked each frame,
         // and each completion advances it by one.
         curLevelInfo.curFinishId=0;
+        timedGoalI = -1;
         // Win countdown: one per goal, decremented on each completion; the level is won when it
         // reaches zero.
         GoalAchieves = curLevelInfo.levelGoals.Length;
@@ -270,6 +273,15 @@ public class LevelManager : MonoBehaviour {
             // goals are skipped.
             if (i == curLevelInfo.curFinishId)
             {
+                // A goal's own time limit starts when it becomes the current goal, so a second
+                // goal of the same type does not run on the first one's leftover time.
+                if (timedGoalI != i)
+                {
+                    timedGoalI = i;
+                    killTaskTime = curLevelInfo.levelGoals[i].curChapterKillEnemy.limitTime;
+                    distroyTaskTime = curLevelInfo.levelGoals[i].curChapterDistroyTask.limitTime;
+                    gatherTaskTime = curLevelInfo.levelGoals[i].curChapterGatherTask.limitTime;
+                }
                 switch (curLevelInfo.levelGoals[i].chapterTaskType)
                 {
                     case ChapterTaskType.防守任务:

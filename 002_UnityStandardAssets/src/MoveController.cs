@@ -153,8 +153,8 @@ public class MoveController : MonoBehaviour
         // Stamina is clamped to 0 to 100 before changing, so one frame can leave it just outside
         // that range.
         staminaAmount = Mathf.Clamp(staminaAmount, 0, 100);
-        // Stamina only changes at or below 50; above that it stays put, and it starts at 100.
-        if (staminaAmount <= 50)
+        // Running drains stamina and walking refills it, from 100 at the start.
+        if (staminaAmount <= 100)
         {
             if (running)
             {

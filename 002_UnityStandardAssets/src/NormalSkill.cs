@@ -110,10 +110,12 @@ public class NormalSkill : MonoBehaviour
     /// </summary>
     void SetCheckAnimState()
     {
-        if (CurSkillStep != null)
+        // Every started step is checked, so one whose hide time falls after the next step's start
+        // still hides.
+        for (int i = 0; i < CurSkillStepI; i++)
         {
-            if (CurSkillStep.isAutoHide && curAnimatorStateInfo.normalizedTime >= CurSkillStep.HideWithAnim)
-                CurSkillStep.skillStepTF.gameObject.SetActive(false);
+            if (SkillSteps[i].isAutoHide && curAnimatorStateInfo.normalizedTime >= SkillSteps[i].HideWithAnim)
+                SkillSteps[i].skillStepTF.gameObject.SetActive(false);
         }
         // Starts at most one step per frame, so steps sharing a start time come on over several
         // frames; steps are expected in rising StartWithAnim order.

@@ -103,9 +103,9 @@ public class NumberController : MonoBehaviour
 
     private void SetAnalysisNumber(int target)
         {
-        // Pads to at least four digits; example: 37 becomes 0037. Only as many slots fill as there
-        // are digits, and more than eight throws.
-        string number = target.ToString().PadLeft(4, '0');
+        // Pads to one digit a slot; example: 37 becomes 00000037, whose leading zeros stay hidden.
+        // More than eight digits throws.
+        string number = target.ToString().PadLeft(eachBitNums.Length, '0');
         char[] num = number.ToCharArray();
 
         for (int i = 0; i < num.Length; i++)

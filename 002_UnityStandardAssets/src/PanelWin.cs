@@ -116,6 +116,9 @@ public class PanelWin : MonoBehaviour {
         windata = ConfigData.Instance().levelConfigData[DataManager.Instance.curSelectChapterI];
         ExitBtn.gameObject.SetActive(false);
         isRestartPlay = false;
+        greenbox = 0;
+        redbox = 0;
+        goldbox = 0;
 
         if (windata.LevelType == ChapterType.赏金模式)
         {
@@ -268,8 +271,8 @@ public class PanelWin : MonoBehaviour {
         {
             goldbox = windata.BoxNum;
         }
-        // Only the field matching BoxType is set. The other two keep their earlier values, which
-        // start at zero.
+        // Only the field matching BoxType is set. The other two stay at the zero InitWinPanel gave
+        // them.
         DataManager.Instance.AddBoxData(greenbox, redbox, goldbox);
     }
 

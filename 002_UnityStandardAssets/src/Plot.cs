@@ -118,7 +118,8 @@ public class Plot : MonoBehaviour {
 			}
 			break;
 		case PlotActionType.碰撞加事件:
-			if (ActionTaskIsFinish () && isTrigger) {
+			// A task done outside the trigger stays done until the player walks in.
+			if ((taskIsFinish || ActionTaskIsFinish ()) && isTrigger) {
 				DoPlot ();
 			}
 			break;

@@ -113,13 +113,18 @@ public class ShootBullet : MonoBehaviour
     {
         if (isCanMove)
         {
-            curTransform.Translate(curMoveSpeed * Vector3.forward * Time.deltaTime);
             // Collision checks and steering run only in sniper chapters. Elsewhere the bullet just
-            // flies forward until its timer ends.
+            // flies forward until its timer ends. The check covers the stretch this frame's move
+            // is about to travel.
             if (GameManager.instance.curChapterType == ChapterType.狙击关卡)
             {
                 CheckCollision();
                 SetBulletTime();
+            }
+            // A bullet stopped by what it just hit (OnDisable clears isCanMove) stays there.
+            if (isCanMove)
+            {
+                curTransform.Translate(curMoveSpeed * Vector3.forward * Time.deltaTime);
             }
         }
 

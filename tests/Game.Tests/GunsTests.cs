@@ -211,6 +211,25 @@ namespace Game.Tests
             Assert.Equal(0, UnityEngine.Host.ExceptionCount);
         }
 
+        // At chapter 2 the offers are drawn from the five 1-star rows (LevelCondition -1), each of the same weight: each of
+        // them comes up in forty refreshes.
+        [Fact]
+        public void EveryOfferOfThePoolComesUpInTheDraws() { Isolated(typeof(GunsTests), nameof(EveryOfferDrawn)); }
+
+        static void EveryOfferDrawn()
+        {
+            Boot(Save(("savePassChapterI", 2)));
+            Execute(Hub);
+            var drawn = new System.Collections.Generic.HashSet<int>();
+            for (int i = 0; i < 40; i++)
+            {
+                DataManager.Instance.RefreshOnlineGunClipData();
+                foreach (onlineGunClipInfo offer in PlayerPrefsExtend.Instance().onlineGunClipId) drawn.Add(offer.GunJokpotID);
+            }
+            Assert.Equal(new[] { 0, 1, 2, 3, 4 }, drawn.OrderBy(id => id));
+            Assert.Equal(0, UnityEngine.Host.ExceptionCount);
+        }
+
         [Fact]
         public void TheJackpotSellsCardsOfItsStarForDiamondsThenWaits24HoursSavedPerPool()
         {

@@ -127,15 +127,17 @@ namespace Game.Tests
         public void TheSprintSkillDoublesTheStrideThenWaitsOutItsCooldown()
         {
             string walk = "swipe 300 300 0 200 30\ntransform Jack(Clone)\n";
-            string output = GameRun.Play(ToChapter(1) + walk + "click SkillBtn\n" + walk + "seconds 10\nshow skill\nclick SkillBtn\n" + walk
-                + "quit\n", Saved(1, Manual, ("_savePlayers0isHaveRunSkill", 1)));
+            string output = GameRun.Play(ToChapter(1) + walk + "click SkillBtn\n" + walk + "seconds 7\n" + walk + "seconds 2\nshow skill\nclick SkillBtn\n"
+                + walk + "quit\n", Saved(1, Manual, ("_savePlayers0isHaveRunSkill", 1)));
 
             float[] z = output.Split("> transform Jack(Clone)\n").Skip(1)
                 .Select(s => float.Parse(s.Substring(s.IndexOf(", 0.0, ") + 7).Split(')')[0], System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-            // Sprinting (10 s) goes twice as far as walking; once it ends, the button waits its cooldown (30 s).
+            // Sprinting (10 s) goes twice as far as walking, less as it drains the stamina (5 a second of 100); once it ends,
+            // the button waits its cooldown (30 s).
             Assert.InRange(z[1] - z[0], 1.8f * z[0], 2.2f * z[0]);
+            Assert.InRange(z[2] - z[1], 1.4f * z[0], 1.75f * z[0]);
             Assert.Matches("Process \\[Image\\] fill 0\\.0", Shown(output, "skill"));
-            Assert.InRange(z[2] - z[1], 0.9f * z[0], 1.1f * z[0]);
+            Assert.InRange(z[3] - z[2], 0.9f * z[0], 1.1f * z[0]);
             Assert.DoesNotContain("exception:", output);
         }
 

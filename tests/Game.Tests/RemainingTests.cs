@@ -122,14 +122,94 @@ namespace Game.Tests
 
             Assert.True(fire.activeSelf);
             Assert.False(a.activeSelf || b.activeSelf);
-            // The hint stays opaque for its life, then fades (a new fade each frame, from its 255 alpha).
+            // The hint stays opaque for its life, then fades (a new fade each frame, from full alpha).
             Host.Frames(14);
-            Assert.Equal(255f, hint.GetComponent<Image>().color.a);
+            Assert.Equal(1f, hint.GetComponent<Image>().color.a);
+            Host.Frames(4);
+            Assert.InRange(hint.GetComponent<Image>().color.a, 0.3f, 0.99f);
             Host.Frames(150);
             Assert.True(hint.GetComponent<Image>().color.a < 0.05f, "alpha " + hint.GetComponent<Image>().color.a);
             hint.SetActive(false);
             hint.SetActive(true);
-            Assert.Equal(255f, hint.GetComponent<Image>().color.a);
+            Assert.Equal(1f, hint.GetComponent<Image>().color.a);
+            Assert.Equal(0, Host.ExceptionCount);
+        }
+
+        [Fact]
+        public void AScoreShowsItsDigitsInTheLastColumns()
+        {
+            Boot();
+            var score = Hidden("score", typeof(NumberController));
+            var controller = score.GetComponent<NumberController>();
+            controller.numberObjs = Enumerable.Range(0, 8).Select(i => new GameObject("digit" + i)).ToArray();
+            controller.numberParents = controller.numberObjs.Select(d => new GameObject("column", typeof(RectTransform)).transform).ToArray();
+            controller.numberPanel = new GameObject("panel");
+            score.SetActive(true);
+            controller.SetTargetNumber(37);
+            Host.Frames(60);
+
+            // 37 fills the last two of the eight columns, the zeros before it stay hidden, and each column settles on its digit.
+            Assert.Equal(new[] { false, false, false, false, false, false, true, true }, controller.numberObjs.Select(d => d.activeSelf));
+            Near(150f, controller.numberParents[6].localPosition.y);
+            Near(350f, controller.numberParents[7].localPosition.y);
+            Assert.Equal(0, Host.ExceptionCount);
+        }
+
+        [Fact]
+        public void AListenerThatSendsAnotherEventLeavesTheRestOfTheListToRun()
+        {
+            Boot();
+            var calls = new System.Collections.Generic.List<string>();
+            OnEvent second = null;
+            second = (sender, e) => { calls.Add("second"); GameEventDispatcher.removeListener("TestOuter", second); };
+            GameEventDispatcher.addListener("TestInner", (sender, e) => calls.Add("inner"));
+            GameEventDispatcher.addListener("TestOuter", (sender, e) => { calls.Add("first"); GameEventDispatcher.dispatcherEvent(null, new GameEvent("TestInner")); });
+            GameEventDispatcher.addListener("TestOuter", second);
+            GameEventDispatcher.addListener("TestOuter", (sender, e) => calls.Add("third"));
+
+            GameEventDispatcher.dispatcherEvent(null, new GameEvent("TestOuter"));
+            Assert.Equal(new[] { "first", "inner", "second", "third" }, calls);
+            // The listener that took itself off is gone from the next dispatch.
+            calls.Clear();
+            GameEventDispatcher.dispatcherEvent(null, new GameEvent("TestOuter"));
+            Assert.Equal(new[] { "first", "inner", "third" }, calls);
+        }
+
+        [Fact]
+        public void ASkillStepHidesAtItsTimeWhileALaterStepIsOn()
+        {
+            Boot();
+            var enemy = Hidden("enemy", typeof(Animator), typeof(RoleBase));
+            Animator animator = enemy.GetComponent<Animator>();
+            animator.defaultState = "Attack";
+            animator.states = new[] { new AnimatorState { name = "Attack", length = 1 } };
+            var steps = new[] { new GameObject("slash"), new GameObject("dust") };
+            foreach (GameObject step in steps) { step.transform.SetParent(enemy.transform); step.SetActive(false); }
+            var skill = new GameObject("skill");
+            skill.transform.SetParent(enemy.transform);
+            skill.SetActive(false);
+            var normal = skill.AddComponent<NormalSkill>();
+            normal.showEffects = new NormalSkill.ShowEffect[0];
+            // The slash shows from the start to 0.6 of the clip, the dust from 0.3 to 0.9.
+            normal.SkillSteps = new[]
+            {
+                new NormalSkill.SkillStep { StartWithAnim = 0, HideWithAnim = 0.6f, isAutoHide = true, skillStepTF = steps[0].transform },
+                new NormalSkill.SkillStep { StartWithAnim = 0.3f, HideWithAnim = 0.9f, isAutoHide = true, skillStepTF = steps[1].transform },
+            };
+            enemy.SetActive(true);
+            skill.SetActive(true);
+            var role = enemy.GetComponent<RoleBase>();
+            var seen = new System.Collections.Generic.List<string>();
+            for (int frame = 0; frame < 33; frame++)
+            {
+                role.animaInfo = animator.GetCurrentAnimatorStateInfo(0);
+                Host.Frames(1);
+                if (frame == 12 || frame == 21) seen.Add(steps[0].activeSelf + " " + steps[1].activeSelf);
+            }
+
+            Assert.Equal(new[] { "True True", "False True" }, seen);
+            // With both steps hidden at the end of the clip, the skill ends.
+            Assert.False(skill.activeSelf);
             Assert.Equal(0, Host.ExceptionCount);
         }
 
