@@ -19,6 +19,7 @@ public class FirstPayGun : MonoBehaviour
     private void OnEnable()
     {
         life = OnEnableLife;
+        HideFlag = true;
         Content.gameObject.SetActive(false);
         Content.localScale = Vector3.one;
         ContentOpen();

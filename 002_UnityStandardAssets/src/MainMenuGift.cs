@@ -22,6 +22,7 @@ public class MainMenuGift : MonoBehaviour
         // Auto-close timer; counts on real time when the time scale is not normal so it still
         // closes during pause.
         life = OnEnableLife;
+        HideFlag = true;
         Content.gameObject.SetActive(false);
         Content.localScale = Vector3.one;
         ContentOpen();

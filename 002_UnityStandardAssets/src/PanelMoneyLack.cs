@@ -33,8 +33,7 @@ public class PanelMoneyLack : MonoBehaviour {
 
     // Use this for initialization
     void Start() {
-		// Purchase handlers are added once, in Start, but removed in every OnDisable, so a
-		// reopened instance has none.
+		// Purchase handlers are added once, in Start, and removed when the prompt is destroyed.
 		for (int i = 0; i < this.GoldList.Count; i++) {
 			this.GoldList[i].gameObject.SetActive(this.MoneyType == ItemIdEnum.金币);
 			this.GoldList[i].buySuccessAction += this.CloseFunction;
@@ -80,6 +79,9 @@ public class PanelMoneyLack : MonoBehaviour {
     }
 	private void OnDisable() {
 		GameManager.instance.NextDayEvent -= Refresh;
+	}
+
+	private void OnDestroy() {
         for (int i = 0; i < this.GoldList.Count; i++) {
             this.GoldList[i].buySuccessAction -= this.CloseFunction;
             if (this.SuccessPayCallback != null) {

@@ -27,8 +27,11 @@ public class PanelOnlineGunClip : MonoBehaviour {
         DataManager.Instance.isClickBtn = false;
         Content.DOScale(Vector3.zero, 0.3f).From();
 
-        // Children are created on every enable and never removed here, so reopening adds to List
-        // and gunClips.
+        // Children are made afresh on every enable, in place of those an earlier opening made.
+        for (int i = 0; i < gunClips.Count; i++) {
+            Destroy(gunClips[i].gameObject);
+        }
+        gunClips.Clear();
         for (int i = 0; i < PlayerPrefsExtend.Instance().onlineGunClipId.Count; i++) {
             GameObject obj = Instantiate(Resources.Load("Prefab/UI/OnlineGunClipChild")) as GameObject;
             obj.transform.SetParent(List);

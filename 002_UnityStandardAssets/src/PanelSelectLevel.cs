@@ -484,6 +484,12 @@ public class PanelSelectLevel : MonoBehaviour
     {
         if (isNormal)
         {
+            // The buttons an earlier opening made give way to new ones.
+            for (int i = 0; i < normallevels.Count; i++)
+            {
+                Pool.SetRecycleOrDestroy(normallevels[i].gameObject);
+            }
+            normallevels.Clear();
             for (int i = 0; i < DataManager.Instance.ChapterMaxNum; i++)
             {
                 GameObject go = GameManager.instance.UIPool.SetSpawn(normalLevelObjPrefab, Vector3.zero, Quaternion.identity, null, true); ;
@@ -496,9 +502,8 @@ public class PanelSelectLevel : MonoBehaviour
                 go.transform.localScale = new Vector3(1, 1, 1);
                 go.transform.localPosition = Vector3.zero;
                 normallevels.Add(go.GetComponent<Button>());
-                // The index registered here is the same as the position in normallevels. This only
-                // holds while the list starts out empty; buttons are appended on every enable and
-                // the list is never cleared here.
+                // The index registered here is the same as the position in normallevels, which
+                // starts out empty.
                 EventTriggerListener.Get(normallevels[i].gameObject).SetEventHandle(EnumTouchEventType.OnClick, OnButtonClick, i);
                 SetLevelPos(i);
             }
@@ -515,6 +520,11 @@ public class PanelSelectLevel : MonoBehaviour
         }
         else
         {
+            for (int i = 0; i < awardlevels.Count; i++)
+            {
+                Pool.SetRecycleOrDestroy(awardlevels[i].gameObject);
+            }
+            awardlevels.Clear();
             for (int i = 0; i < DataManager.Instance.saveAwardLevelGoalInfo.Count; i++)
             {
                 GameObject go = GameManager.instance.UIPool.SetSpawn(awardLevelObjPrefab, Vector3.zero, Quaternion.identity, null, true);

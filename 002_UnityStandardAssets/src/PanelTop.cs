@@ -27,20 +27,19 @@ public class PanelTop : MonoBehaviour {
         // From() starts the bar 100 units up at local Y and bounces it into its placed position
         // each time it is enabled.
         transform.DOLocalMoveY(100f, 0.5f).From().SetEase(Ease.OutBounce);
+        // The handler refreshes both currencies and experience on any item change. OnDisable
+        // clears the dispatcher's listeners, so it is added again on every enable.
+        GameEventDispatcher.addListener("ItemDataChange", (sender, e) => 
+        {
+            ShowGoldAndDiamond();
+            SetTopInit();
+        });
     }
     void Start () {
         diamondNum.text = ItemManager.Instance.GetItem(ItemIdEnum.钻石).ToString();
         goldNum.text = ItemManager.Instance.GetItem(ItemIdEnum.金币).ToString();
         EventTriggerListener.Get(ExitBtn.gameObject).SetEventHandle(EnumTouchEventType.OnClick, OnButtonClick);
         EventTriggerListener.Get(shopBtn.gameObject).SetEventHandle(EnumTouchEventType.OnClick, OnButtonClick);
-
-        // The handler refreshes both currencies and experience on any item change. OnDisable
-        // clears the dispatcher's listeners.
-        GameEventDispatcher.addListener("ItemDataChange", (sender, e) => 
-        {
-            ShowGoldAndDiamond();
-            SetTopInit();
-        });
         SetTopInit();
     }
     private void OnDisable()

@@ -218,6 +218,59 @@ namespace Game.Tests
             Assert.Equal(0, UnityEngine.Host.ExceptionCount);
         }
 
+        // Unity calls OnEnable again when a shown object is hidden and shown again (as when its parent is): the hub's popups,
+        // its top bar and the offers and level select panels then work as on their first showing.
+        [Fact]
+        public void PopupsBarsAndPanelsShownAgainWorkAsOnTheirFirstShowing() { Isolated(typeof(HubTests), nameof(ShownAgain)); }
+
+        static void ShownAgain()
+        {
+            var output = Boot(Save(("play0canAddTalentCount", 1), ("Item1Num", 100)));
+            Execute(Hub + "seconds 3");
+            UnityEngine.GameObject[] popups = { UnityEngine.GameObject.Find("MainMenuGiftObj"), UnityEngine.GameObject.Find("FirstPayGun") };
+            foreach (UnityEngine.GameObject popup in popups)
+            {
+                popup.SetActive(false);
+                popup.SetActive(true);
+            }
+            Execute("frames 2");
+            Assert.All(popups, p => Assert.True(p.transform.Find("Content").gameObject.activeSelf));
+            Execute("seconds 3");
+            Assert.All(popups, p => Assert.False(p.transform.Find("Content").gameObject.activeSelf, p.name + " closes by itself again"));
+
+            // Short of gold for a talent: the prompt, shown again, still closes when gold is bought there with diamonds.
+            Execute("click roleBtn\nseconds 1\nclick Talent0\nclick OKBtn\nframes 1");
+            UnityEngine.GameObject lack = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelMoneyLack);
+            lack.SetActive(false);
+            lack.SetActive(true);
+            Execute("seconds 1\nclick ShopItem5/btnBuy\nseconds 1\nclick PanelGetSomething/ExitBtn\nseconds 1\nclick PanelTop/ExitBtn\nseconds 1");
+            Assert.Equal(1000, ItemManager.Instance.GetItem(ItemIdEnum.金币));
+            Assert.Null(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelMoneyLack));
+
+            UnityEngine.GameObject top = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTop);
+            top.SetActive(false);
+            top.SetActive(true);
+            ItemManager.Instance.AddItem(ItemIdEnum.金币, 100);
+            Execute("frames 1\nshow goldNum");
+            Assert.Contains("goldNum [Text] \"1100\"", After(output.ToString(), "show goldNum"));
+
+            Execute("click RoleGunClipBtn\nseconds 1");
+            UnityEngine.GameObject offers = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelOnlineGunClip);
+            offers.SetActive(false);
+            offers.SetActive(true);
+            Execute("frames 1");
+            Assert.Equal(2, offers.GetComponentsInChildren<OnlineGunClipChild>().Length);
+
+            Execute("click PanelOnlineGunClip/Content/Close\nseconds 1\nclick StoryModel\nseconds 1");
+            UnityEngine.GameObject levels = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelSelectLevel);
+            levels.SetActive(false);
+            levels.SetActive(true);
+            Execute("frames 1\nclick Chapter1/LevelInfo(Clone)\nseconds 1\nshow levelID");
+            Assert.Equal(DataManager.Instance.ChapterMaxNum, levels.GetComponentsInChildren<LevelInfo>().Length);
+            Assert.Contains("levelID [Text] \"Level 2\"", After(output.ToString(), "show levelID"));
+            Assert.Equal(0, UnityEngine.Host.ExceptionCount);
+        }
+
         [Fact]
         public void DailyGiftPopsUpFromChapter2ClosesByItselfAndItsPurchaseAnsweredUnpaidGrantsNothing()
         {
