@@ -40,13 +40,12 @@ public class FPS : MonoBehaviour
         lastSample = newSample;
 
         timeleft -= deltaTime;
-        // Averages the instant frame rates rather than counting frames over time; for example
-        // frames of 0.01 s and 0.03 s give (100 + 33.3) / 2 = 66.7, not 50. A zero delta makes
-        // this infinite.
-        accum += 1.0 / deltaTime;
+        // Frames over the time they took; for example frames of 0.01 s and 0.03 s give
+        // 2 / 0.04 = 50.
+        accum += deltaTime;
         if (timeleft <= 0.0)
         {
-            fps = (float)(accum / frames);
+            fps = (float)(frames / accum);
             timeleft = updateInterval;
             accum = 0.0f;
             frames = 0;

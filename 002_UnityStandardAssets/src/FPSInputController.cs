@@ -42,7 +42,7 @@ public class FPSInputController : InputController
         }
         else
         {
-            inputInfo.stopFire = false;
+            inputInfo.stopFire = true;
         }
         if (Application.isEditor)
         {
@@ -80,10 +80,10 @@ public class FPSInputController : InputController
                 }
 
                 // A touch over UI is skipped only on the left half; on the right half it still
-                // reaches the shooting stick.
+                // reaches the shooting stick. A finger that lifts there is still released below.
                 if(CheckUI(Input.GetTouch(i)))
                 {
-                    if (touch.position.x < Screen.width / 2)
+                    if (touch.position.x < Screen.width / 2 && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
                     {
                         continue;
                     }

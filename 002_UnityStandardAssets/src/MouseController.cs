@@ -74,7 +74,8 @@ public class MouseController : MonoBehaviour
         }
         else
         {
-            angelV = curTransform.localEulerAngles.x;
+            // Update applies -angelV, and the Euler angle comes back as 0 to 360.
+            angelV = -Mathf.DeltaAngle(0, curTransform.localEulerAngles.x);
         }
     }
     public void GetAngleH()

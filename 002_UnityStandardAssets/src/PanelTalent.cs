@@ -143,8 +143,7 @@ public class PanelTalent : MonoBehaviour {
         if(go == OKBtn.gameObject)
         {
             SoundManager.self.SetPlayAudio(UIAudioType.普通按钮点击);
-            // Always applies to manTalentItems, whichever set tempTalentItems holds.
-            manTalentItems[curTalentId].AddTalentSkill();
+            tempTalentItems[curTalentId].AddTalentSkill();
         }
     }
 }

@@ -46,7 +46,7 @@ public class ShowGunImg : MonoBehaviour {
 
     public void HideGun()
     {
-        if (transform.position.x < pos2.x)
+        if (transform.localPosition.x < pos2.x)
             return;
         transform.DOKill();
        GunImg.DOKill();
