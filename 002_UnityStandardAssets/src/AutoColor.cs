@@ -27,8 +27,8 @@ public class AutoColor : MonoBehaviour {
 	}
 	
 	void Update () {
-        // When the game is paused or slowed, unscaled time keeps the countdown running at real
-        // speed.
+        // When the game is paused or slowed, unscaled time keeps the countdown, and the fade
+        // after it, running at real speed.
         if(Time.timeScale == 1)
         {
             curLife -= Time.deltaTime;
@@ -43,11 +43,11 @@ public class AutoColor : MonoBehaviour {
         {
             if (gameObject.GetComponent<UnityEngine.UI.Image>() != null)
             {
-                gameObject.GetComponent<UnityEngine.UI.Image>().DOFade(0, destroyTime).SetAutoKill();
+                gameObject.GetComponent<UnityEngine.UI.Image>().DOFade(0, destroyTime).SetUpdate(true).SetAutoKill();
             }
             if (gameObject.GetComponent<UnityEngine.UI.Text>() != null)
             {
-                gameObject.GetComponent<UnityEngine.UI.Text>().DOFade(0, destroyTime).SetAutoKill();
+                gameObject.GetComponent<UnityEngine.UI.Text>().DOFade(0, destroyTime).SetUpdate(true).SetAutoKill();
             }
         }
 	}

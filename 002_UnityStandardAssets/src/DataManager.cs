@@ -1349,7 +1349,7 @@ public class DataManager : MonoBehaviour
                                 {
                                     if (!enemyCard[m].enemyCards[n].isHave)
                                     {
-                                        SetShowRewardThing(at, "EnemyCard", 1, enemyCard[m].enemyCards[n].imageType,n);
+                                        SetShowRewardThing(at, "EnemyCard", 1, enemyCard[m].enemyCards[n].imageType,m);
 
                                         enemyCard[m].enemyCards[n].isHave = true;
                                         break;

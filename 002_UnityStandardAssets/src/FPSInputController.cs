@@ -230,9 +230,9 @@ public class FPSInputController : InputController
                             // Swipe turning uses the delta since the last Moved position of the
                             // same finger, so the first Moved frame of a swipe only records a
                             // position and does not turn.
-                            if (lastMoveTouch.phase == TouchPhase.Moved)
+                            if (lastMoveTouch.phase == TouchPhase.Moved || lastMoveTouch2.phase == TouchPhase.Moved)
                             {
-                                if (touch.fingerId == moveTouchFingerId)
+                                if (touch.fingerId == moveTouchFingerId && lastMoveTouch.phase == TouchPhase.Moved)
                                 {
                                     float xOffset = touch.position.x - lastMoveTouch.position.x;
                                     float yOffset = touch.position.y - lastMoveTouch.position.y;
@@ -249,7 +249,7 @@ public class FPSInputController : InputController
                                     cameraRotation.x = xOffset * cameraRotationXRatio;
                                     cameraRotation.y = yOffset * cameraRotationYRatio;
                                 }
-                                else if (touch.fingerId == moveTouchFingerId2)
+                                else if (touch.fingerId == moveTouchFingerId2 && lastMoveTouch2.phase == TouchPhase.Moved)
                                 {
                                     float xOffset = touch.position.x - lastMoveTouch2.position.x;
                                     float yOffset = touch.position.y - lastMoveTouch2.position.y;

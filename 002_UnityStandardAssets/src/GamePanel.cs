@@ -1836,7 +1836,7 @@ public class GamePanel : MonoBehaviour
         getSomething.GetComponent<Text>().text = LanguageManager.instance.GetLanguageText("Game-Get") + str;
         getSomething.localPosition = getSomethingVet;
         getSomething.localScale = new Vector3(3, 3, 3);
-        getSomething.GetComponent<Text>().color = new Color(255, 255, 255, 255);
+        getSomething.GetComponent<Text>().color = new Color(1, 1, 1, 1);
         getSomething.gameObject.SetActive(true);
         // The text pops from 3x to 1x, waits 0.5 seconds, then rises 150 units and fades over 0.5
         // seconds.

@@ -228,10 +228,8 @@ public class LevelManager : MonoBehaviour {
     /// </summary>
     /// <param name="tage">是否开启该关卡时间限制</param>
     /// <param name="limitTime">剩余时间</param>
-    public void GoalsLimitTime(bool tage,float limitTime)
+    public void GoalsLimitTime(bool tage,ref float limitTime)
     {
-        // limitTime is a value parameter, so the decrement here never reaches the caller's field;
-        // the check only sees this one frame's result.
         if (GameManager.instance.gamestate == GameState.游戏中)
         {
             if (tage)

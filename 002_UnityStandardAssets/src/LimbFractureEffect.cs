@@ -81,7 +81,7 @@ public class LimbFractureEffect : MonoBehaviour {
         // scales.
         transform.DOKill();
         transform.localScale = Vector3.one;
-        var sque = DOTween.Sequence();
+        var sque = DOTween.Sequence().SetTarget(transform);
         Img.DOKill();
         sque.Append(Img.DOFade(1, 0));       
         sque.AppendCallback(() => {  }); 

@@ -35,7 +35,7 @@ public class MonsterHelmet : MonoBehaviour
     private void PathMove()
     {
         // Endless spin of one turn every 0.1 seconds.
-        curTransform.DORotate(new Vector3(0, 360, 0), 0.1f).SetLoops(-1);
+        curTransform.DORotate(new Vector3(0, 360, 0), 0.1f, RotateMode.FastBeyond360).SetLoops(-1);
         curTransform.DOMoveY(curTransform.position.y + MoveDistanceY, MoveTm * moveHighTmPercent).SetEase(Ease.InQuad).OnComplete(() =>
         {
             curTransform.DOMoveY(tarPos.y, MoveTm * (1 - moveHighTmPercent)).SetEase(Ease.InQuad);

@@ -70,7 +70,7 @@ public class NumberController : MonoBehaviour
         // before the digit settles.
         numberparent.transform.localPosition = new Vector3(numberparent.transform.localPosition.x, originPosY + j * 50, numberparent.transform.localPosition.z);
 
-        numberparent.transform.DOLocalMoveY(originPosY + 450f - j * 50, intervalTime).SetUpdate(true).SetLoops(-1, LoopType.Restart);
+        numberparent.transform.DOLocalMoveY(originPosY + 450f, intervalTime).SetUpdate(true).SetLoops(-1, LoopType.Restart);
 
         }
 
@@ -142,7 +142,7 @@ public class NumberController : MonoBehaviour
                             isFinalState = true;
                         }
 
-                        numberPanel.transform.DOScale(new Vector3(2, 2, 1), 0.1f).SetLoops(1, LoopType.Yoyo).SetUpdate(true);
+                        numberPanel.transform.DOScale(new Vector3(2, 2, 1), 0.1f).SetLoops(2, LoopType.Yoyo).SetUpdate(true);
                         SetSlideNumber(numberParents[i], eachBitNums[i]);
                         // Digits settle left to right, one every intervalTime.
                         yield return new WaitForSeconds(intervalTime);

@@ -182,7 +182,7 @@ public class NunEnemy : Enemy
         if (curDodgeCd <= 0)
         {
             curDodgeCd = DodgeCd;
-            if (Random.Range(0, 100) <= Dodgeprobability * 100)
+            if (Random.Range(0, 100) < Dodgeprobability * 100)
             {
                 DodgePlayerAttack();
                 // A dodged hit does nothing else: no HP loss, hurt reaction, effect or base

@@ -69,9 +69,8 @@ public class OnLineBox : MonoBehaviour
 		long ticks=long.Parse(PlayerPrefsExtend.Instance().lastGetOnlineTime);
 		DateTimeOffset lastGetTime=new DateTimeOffset(ticks,TimeSpan.Zero);
 		DateTimeOffset lastRefreshTime=new DateTimeOffset(DataManager.Instance.OnlineAwardTime,TimeSpan.Zero);
-		// Compares day-of-year only, so a refresh on an earlier day of a later year gives a
-		// negative difference and no reset.
-		if(lastRefreshTime.DayOfYear-lastGetTime.DayOfYear>=1)
+		// Compares calendar days, so a refresh in a later year counts too.
+		if((lastRefreshTime.Date-lastGetTime.Date).Days>=1)
 		{
  			PlayerPrefsExtend.Instance().SetOnlineBoxNum (3);
 			PlayerPrefsExtend.Instance().lastGetOnlineTime = DateTime.Now.Ticks.ToString();

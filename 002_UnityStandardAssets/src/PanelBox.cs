@@ -219,7 +219,7 @@ public class PanelBox : MonoBehaviour {
                 SoundManager.self.SetPlayAudio(UIAudioType.普通按钮点击);
                 SDKManager.instance.SetGameButton("PanelBoxRemind", "click", "按钮点击");
                 RemindImgBtn.transform.DOScale(Vector3.zero, 0.3f).OnComplete(delegate { RemindImgBtn.gameObject.SetActive(false); DataManager.Instance.isClickBtn = true; });
-                RemindImgBtn.transform.DOLocalMove(remindpos, 0.3f, false);
+                RemindImgBtn.transform.DOMove(remindpos, 0.3f, false);
             }
         }
         if (DataManager.Instance.isClickBtn)

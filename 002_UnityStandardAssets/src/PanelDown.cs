@@ -95,9 +95,8 @@ public class PanelDown : MonoBehaviour {
         {
             for (int j = 0; j < achieves[i].achieveStages.Length; j++)
             {
-                // Strict greater-than: a stage whose target is met exactly does not light the
-                // badge.
-                if (achieves[i].curAchieveNum > achieves[i].achieveStages[j].target &&
+                // A stage whose target is met lights the badge.
+                if (achieves[i].curAchieveNum >= achieves[i].achieveStages[j].target &&
                     !achieves[i].achieveStages[j].isFinish)
                 {
                     AcRemind.SetActive(true);

@@ -699,7 +699,7 @@ public class PanelSelectLevel : MonoBehaviour
                 }
                 else
                 {
-                    GameManager.instance.loadGameLevel(DataManager.Instance.curSelectChapterI);
+                    GameManager.instance.loadGameLevel(choice);
                 }
             });
     }

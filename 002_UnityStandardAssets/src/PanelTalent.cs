@@ -50,6 +50,10 @@ public class PanelTalent : MonoBehaviour {
         {
             manTalentItems[i].Init();
         }
+        for (var i = 0; i < womenTalentItems.Length; i++)
+        {
+            womenTalentItems[i].Init();
+        }
         // The shown point count is read from the current player's save entry. curPlayerI must be a
         // valid index into _savePlayers.
         talentCount.text = DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].canAddTalentCount.ToString();

@@ -505,8 +505,8 @@ public class Plot : MonoBehaviour {
 	{
 		if (isCreatRoad) {
 			isCreatRoad = false;
-			// Spawned under roadSignPos but given its localPosition as the world position.
-			road = ResourcePool.Instance.Spawn (PlotManager.self.roadPerfab, roadSignPos.localPosition,Quaternion.identity,roadSignPos);
+			// Spawned under roadSignPos, at its position.
+			road = ResourcePool.Instance.Spawn (PlotManager.self.roadPerfab, roadSignPos.position,Quaternion.identity,roadSignPos);
 			road.localScale = new Vector3 (1, 1, 1);
 			GameEventDispatcher.dispatcherEvent (null, new ShowRoadDiatanceEvent (road));
 		}

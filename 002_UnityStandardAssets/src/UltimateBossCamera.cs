@@ -22,6 +22,7 @@ public class UltimateBossCamera : MonoBehaviour
         if (isShow)
         {
             followTf = pos;
+            isWaitForHide = false;
             GameSceneManager.Instance.curMoveController.SetBeCatch(true, this.transform);
             gameObject.SetActive(isShow);         
         }

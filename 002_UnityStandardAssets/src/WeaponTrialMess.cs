@@ -15,7 +15,7 @@ public class WeaponTrialMess : MonoBehaviour {
         domove.enabled = false;
         dofade.enabled = false;
         transform.localScale = Vector3.one;
-        var seq = DOTween.Sequence();
+        var seq = DOTween.Sequence().SetTarget(transform);
         seq.Append(transform.DOScale(Vector3.one * 2.5f, 0.2f).SetEase(Ease.OutBack));
         seq.Append(transform.DOScale(Vector3.one, 0.2f));
         seq.AppendInterval(1.2f);
@@ -31,6 +31,7 @@ public class WeaponTrialMess : MonoBehaviour {
     /// </summary>
     private void OnDisable()
     {
+        transform.DOKill();
         domove.enabled = false;
         dofade.enabled = false;
     }
