@@ -111,8 +111,8 @@ public class Plot : MonoBehaviour {
 			}
 			break;
 		case PlotActionType.事件触发:
-			// With the combined type this still runs before the trigger test, so the task counters
-			// and timer advance every frame either way.
+			// With the combined type the task is checked before the trigger test, so its counters
+			// and timer advance outside the trigger too, until the task is done.
 			if (ActionTaskIsFinish ()) {
 				DoPlot ();
 			}
