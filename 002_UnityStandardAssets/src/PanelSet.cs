@@ -50,7 +50,7 @@ public class PanelSet : MonoBehaviour
         EnglishOk.gameObject.SetActive(type == LanguageType.英文);
         ChineseOk.gameObject.SetActive(type == LanguageType.中文);
         OKTxt.text = LanguageManager.instance.GetLanguageText("Change-Code-Button");
-        CodeTxt.text = LanguageManager.instance.GetLanguageText("Change-Code");
+        ((Text)CodeTxt.placeholder).text = LanguageManager.instance.GetLanguageText("Change-Code");
     }
     /// <summary>
     /// 当面板隐藏时

@@ -140,6 +140,7 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public string text { get; set; } = "";
+        public Graphic placeholder { get; set; }
     }
 
     public abstract class LayoutGroup : UIBehaviour { }
