@@ -63,7 +63,11 @@ public class LevelInfo : MonoBehaviour {
             tm = DataManager.Instance.GetAwardLevlIsInCd(id);
             levelId.gameObject.SetActive(true);
             // For non-normal nodes, a selection effect is added as a sibling. It stays hidden
-            // while the node is in cooldown.
+            // while the node is in cooldown. The one of an earlier Init goes first.
+            if (effectTf != null)
+            {
+                Destroy(effectTf.gameObject);
+            }
             effectTf = (Instantiate(Resources.Load("Prefab/UI/Effect_Select")) as GameObject).transform;
             effectTf.SetParent(transform.parent);
             effectTf.localPosition = Vector3.zero;

@@ -34,6 +34,7 @@ public class PanelSelectLevel : MonoBehaviour
     public Transform normalLevelObjTran;
     public RectTransform[] normalLevelItems;
     public List<Button> normallevels = new List<Button>();
+    GameObject selectEffect;
 
     [Header("赏金模式")]
     public GameObject awardModelPanel;
@@ -508,10 +509,16 @@ public class PanelSelectLevel : MonoBehaviour
                 SetLevelPos(i);
             }
             // The selection effect goes on the next unplayed level, and is skipped when the last
-            // chapter has been passed because there is no next slot.
+            // chapter has been passed because there is no next slot. The effect of an earlier
+            // showing goes first.
             if ((int)DataManager.Instance.savePassChapterI < DataManager.Instance.ChapterMaxNum - 1)
             {
+                if (selectEffect != null)
+                {
+                    Destroy(selectEffect);
+                }
                 GameObject go = Instantiate(Resources.Load("Prefab/UI/Effect_Select")) as GameObject;
+                selectEffect = go;
                 go.transform.SetParent(normalLevelItems[(int)DataManager.Instance.savePassChapterI + 1]);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = new Vector3(3, 3, 3);
