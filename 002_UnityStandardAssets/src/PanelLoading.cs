@@ -72,10 +72,9 @@ public class PanelLoading : MonoBehaviour {
         }
         ToProgress = 1;
 
-        // DisplayProgress is raised here but never written to progressNum, so the text stays at
-        // its last value.
         while (DisplayProgress < ToProgress) {
             DisplayProgress += 0.02f;
+            progressNum.text = ((int)(Mathf.Min(DisplayProgress, 1f) * 100)).ToString() + "%";
             yield return null;
         }
         exitPanel();

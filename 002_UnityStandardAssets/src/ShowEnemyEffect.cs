@@ -18,11 +18,11 @@ public class ShowEnemyEffect : MonoBehaviour {
             enemyVet = GameSceneManager.Instance.curMoveController.playerCamera.WorldToScreenPoint(enemy.position + offset);
 
             tranPos = GameManager.instance.UICamera.ScreenToWorldPoint(enemyVet);
-            transform.position = new Vector3(tranPos.x, transform.position.y, tranPos.x);
+            transform.position = new Vector3(tranPos.x, transform.position.y, transform.position.z);
         }
         else
         {
-            transform.position = new Vector3(tranPos.x, transform.position.y, tranPos.x);
+            transform.position = new Vector3(tranPos.x, transform.position.y, transform.position.z);
         }
     }
 
