@@ -53,7 +53,7 @@ public class BaseEnemySpawn : MonoBehaviour
     /// </summary>
     protected Enemy InstateEnemy(EnemyClass enemyClass)
     {
-        GameObject enemyobj = (GameObject)Instantiate(ResourceConfigScript.Instance().GetEnemyObj(enemyClass.enemyType), enemyClass.creatPoint.position, enemyClass.creatPoint.rotation);
+        GameObject enemyobj = Instantiate(ResourceConfigScript.Instance().GetEnemyObj(enemyClass.enemyType), enemyClass.creatPoint.position, enemyClass.creatPoint.rotation);
         Enemy enemy = enemyobj.GetComponent<Enemy>();
         // 生成器按名字记录怪物，名字要唯一
         enemy.Name = enemyClass.enemyType.ToString() + GameSceneManager.Instance.GetNextEnemyID();

@@ -21,7 +21,7 @@ public class BulletCreat : MonoBehaviour
         aimScreenPos.z = 0;
 
         bool isShootAny = false;
-        for (int i = 0; i < (int)gunData.shrapnelNum; i++)
+        for (int i = 0; i < gunData.shrapnelNum; i++)
         {
             // 弹片散布在准星的当前半径内（屏幕像素）
             Vector2 spread = Random.insideUnitCircle * playerGun.curGunProperty.curShootRadius;
@@ -46,7 +46,7 @@ public class BulletCreat : MonoBehaviour
     /// </summary>
     private bool Shoot(Ray ray, GunSheet gunData)
     {
-        RaycastHit[] hits = Physics.RaycastAll(ray, (float)gunData.shootDistance, ~(ConstData.PlayerLayerMask | ConstData.TriggerLayerMask));
+        RaycastHit[] hits = Physics.RaycastAll(ray, gunData.shootDistance, ~(ConstData.PlayerLayerMask | ConstData.TriggerLayerMask));
         System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
         hitEnemys.Clear();
         for (int i = 0; i < hits.Length; i++)
@@ -55,7 +55,7 @@ public class BulletCreat : MonoBehaviour
             if (hitObj.GetComponent<EnemyDefendItem>() != null)
             {
                 // 敌人的护甲挡住子弹
-                hitObj.GetComponent<EnemyDefendItem>().ReceiveAttack((float)gunData.damage);
+                hitObj.GetComponent<EnemyDefendItem>().ReceiveAttack(gunData.damage);
                 GameSceneManager.Instance.curPlayerGun.bulletMark.Instantiate(hitObj, hits[i]);
                 break;
             }
@@ -67,7 +67,7 @@ public class BulletCreat : MonoBehaviour
                     continue;
                 hitEnemys.Add(enemy);
                 enemy.ReceiveAttack(GetAttackParam(enemy, hits[i], ray.direction, gunData));
-                if (hitEnemys.Count >= (int)gunData.throughNum)
+                if (hitEnemys.Count >= gunData.throughNum)
                     break;
             }
             else
@@ -98,8 +98,8 @@ public class BulletCreat : MonoBehaviour
         bool isHead = result.enemySite == EnemySite.左脑 || result.enemySite == EnemySite.右脑;
         result.damage = isHead ? (float)gunData.headDamage : (float)gunData.damage;
         result.isdanger = isHead;
-        result.shieldDamage = (float)gunData.shieldDamage;
-        result.addForce = direction.normalized * (float)gunData.bulletForce;
+        result.shieldDamage = gunData.shieldDamage;
+        result.addForce = direction.normalized * gunData.bulletForce;
         result.hitPoint = hit.point;
         return result;
     }

@@ -225,7 +225,7 @@ public class DataManager : MonoBehaviour
         // and grenade and second-gun lessons are marked done so they never show.
         if (InitData.self.isUnclockEveryLeve)
         {
-            savePassChapterI = (int)InitData.self.level;
+            savePassChapterI = InitData.self.level;
             isNeedGuide = false;
             PlayerPrefsExtend.Instance().isActiveGrenade = true;
             PlayerPrefsExtend.Instance().isTeachEquipSecondGun = true;
@@ -242,7 +242,7 @@ public class DataManager : MonoBehaviour
      PlayerPrefsExtend.Instance().lastGetOnlineTime = d1;
      // The first entry of the selected character's gun list becomes the selected gun; this needs
      // _savePlayers to be loaded, which Awake has already done.
-     curSelectGun = (int)_savePlayers[curPlayerI].gunId[0];
+     curSelectGun = _savePlayers[curPlayerI].gunId[0];
      // Passing -1 builds a full fresh set of bounty goals and restores their saved cooldowns
      // instead of starting a new one.
      InitAwardLevelGoalData(AwardChapterMaxNum, -1);
@@ -284,7 +284,7 @@ public class DataManager : MonoBehaviour
         #endregion
         // playerLevel mirrors the selected character's saved level. ExpWithLevelUp reads and
         // updates it.
-        playerLevel = (int)_savePlayers[curPlayerI].level;
+        playerLevel = _savePlayers[curPlayerI].level;
     }
     /// <summary>
     /// The remote value is a list of chapter indices joined by '_', for example "2_5_7" gives 2, 5
@@ -427,11 +427,11 @@ public class DataManager : MonoBehaviour
         // Walks backwards so that removing an entry does not skip the one after it.
         for (int i = onlineGunClipAward.Count-1; i >=0; i--) 
         {
-            SaveGunProperty gunProperty = Guns[(int)onlineGunClipAward[i].GunID];
+            SaveGunProperty gunProperty = Guns[onlineGunClipAward[i].GunID];
             // Offset of 1 reads the next level's clip cost for an owned gun below max level.
             // Otherwise the current level's row is used.
-            int temp= (bool)gunProperty.isHave && (int)gunProperty.gunLevel < ConfigData.Instance().gunConfigData[(int)gunProperty.gunId].Count ? 1 : 0;
-            int temp_nextLevel = (int)(ConfigData.Instance().gunConfigData[(int)gunProperty.gunId][(int)gunProperty.gunLevel + temp].clipNum);
+            int temp= gunProperty.isHave && gunProperty.gunLevel < ConfigData.Instance().gunConfigData[gunProperty.gunId].Count ? 1 : 0;
+            int temp_nextLevel = ConfigData.Instance().gunConfigData[gunProperty.gunId][gunProperty.gunLevel + temp].clipNum;
             float temp_nowpercent = (int)gunProperty.gunClipNum / (float)temp_nextLevel;
             if (temp_nowpercent < percent||temp_nowpercent>=1.0f)
             {
@@ -496,12 +496,12 @@ public class DataManager : MonoBehaviour
 		{
 			if (randomindex < oldge + onlineGunClipAward [i].Weigth) 
 			{
-				return (int)onlineGunClipAward [i].ID;
+				return onlineGunClipAward [i].ID;
 			}
 			oldge += onlineGunClipAward [i].Weigth;
 		}
 		// A draw that runs past every weight falls back to the last entry in the pool.
-		return (int)onlineGunClipAward [onlineGunClipAward.Count - 1].ID;
+		return onlineGunClipAward [onlineGunClipAward.Count - 1].ID;
 	}
 
     /// <summary>
@@ -581,7 +581,7 @@ public class DataManager : MonoBehaviour
       
         // Indexed by saved star tier and then by finished count. Both must be inside the config
         // table.
-        awarInfo = ConfigData.Instance().AwardEnemyInfoConfig[(int)PlayerPrefsExtend.Instance().awardHistoryGunStar][(int)PlayerPrefsExtend.Instance().finishAwardCount];
+        awarInfo = ConfigData.Instance().AwardEnemyInfoConfig[PlayerPrefsExtend.Instance().awardHistoryGunStar][PlayerPrefsExtend.Instance().finishAwardCount];
 
         return awarInfo;
     }
@@ -593,9 +593,9 @@ public class DataManager : MonoBehaviour
     /// </summary>
     public void AwardLevelWinFinish()
     {
-        int maxCount = ConfigData.Instance().AwardEnemyInfoConfig[(int)PlayerPrefsExtend.Instance().awardHistoryGunStar].Count;
-        int gunStarNum = (int)PlayerPrefsExtend.Instance().awardHistoryGunStar;
-        int branchId = (int)PlayerPrefsExtend.Instance().finishAwardCount;
+        int maxCount = ConfigData.Instance().AwardEnemyInfoConfig[PlayerPrefsExtend.Instance().awardHistoryGunStar].Count;
+        int gunStarNum = PlayerPrefsExtend.Instance().awardHistoryGunStar;
+        int branchId = PlayerPrefsExtend.Instance().finishAwardCount;
 
         // Example: with 4 stages, finishing stage 4 gives 5, which is over 4, so the tier rises
         // and the count becomes 1 when a higher star tier is owned.
@@ -723,7 +723,7 @@ public class DataManager : MonoBehaviour
         {
             if (_savePlayers[curPlayerI].heroSkill[i].heroSkillType == hkt)
             {
-                return (int)_savePlayers[curPlayerI].heroSkill[i].skillLevel;
+                return _savePlayers[curPlayerI].heroSkill[i].skillLevel;
             }
         }
 
@@ -1022,7 +1022,7 @@ public class DataManager : MonoBehaviour
         int Index = 0;
         for (int i = 0; i < tempGuns.Length; i++)
         {
-            if ((int)tempGuns[i].gunId == 10)
+            if (tempGuns[i].gunId == 10)
             {
                 Index = i;
                 break;
@@ -1434,8 +1434,8 @@ public class DataManager : MonoBehaviour
                 Instance.playerExp -= _savePlayers[curPlayerI].totalExp;
                 _savePlayers[curPlayerI].level++;
                 _savePlayers[curPlayerI].canAddTalentCount++;
-                _savePlayers[curPlayerI].totalExp = (int)ConfigData.Instance().roleConfigData[curPlayerI][(int)_savePlayers[curPlayerI].level].ep;
-                _savePlayers[curPlayerI].totalHp = (int)ConfigData.Instance().roleConfigData[curPlayerI][(int)_savePlayers[curPlayerI].level].life;
+                _savePlayers[curPlayerI].totalExp = (int)ConfigData.Instance().roleConfigData[curPlayerI][_savePlayers[curPlayerI].level].ep;
+                _savePlayers[curPlayerI].totalHp = (int)ConfigData.Instance().roleConfigData[curPlayerI][_savePlayers[curPlayerI].level].life;
 
                 res = true;
             }
@@ -1543,10 +1543,10 @@ public class DataManager : MonoBehaviour
     /// </summary>
     public int ReturnBombMax()
     {
-        int heroMaxBomb = (int)ConfigData.Instance().HeroSkillConfig[curPlayerI][ReturnHeroSkillLevel(HeroSkill.最大携带手雷数量)].GrenadeAdd;
+        int heroMaxBomb = ConfigData.Instance().HeroSkillConfig[curPlayerI][ReturnHeroSkillLevel(HeroSkill.最大携带手雷数量)].GrenadeAdd;
         if (heroMaxBomb == -1)
         {
-            heroMaxBomb = (int)ConfigData.Instance().roleConfigData[curPlayerI][_savePlayers[curPlayerI].level].GrenadeCnt;
+            heroMaxBomb = ConfigData.Instance().roleConfigData[curPlayerI][_savePlayers[curPlayerI].level].GrenadeCnt;
         }
 
         return BombNum > heroMaxBomb ? heroMaxBomb : BombNum;
@@ -1570,10 +1570,10 @@ public class DataManager : MonoBehaviour
     /// </summary>
     public int ReturnMedicineMax()
     {
-        int heroMaxMedicine = (int)ConfigData.Instance().HeroSkillConfig[curPlayerI][ReturnHeroSkillLevel(HeroSkill.药剂携带额外增加)].MedicineAdd;
+        int heroMaxMedicine = ConfigData.Instance().HeroSkillConfig[curPlayerI][ReturnHeroSkillLevel(HeroSkill.药剂携带额外增加)].MedicineAdd;
         if (heroMaxMedicine == -1)
         {
-            heroMaxMedicine = (int)ConfigData.Instance().roleConfigData[curPlayerI][_savePlayers[curPlayerI].level].MedicineCnt;
+            heroMaxMedicine = ConfigData.Instance().roleConfigData[curPlayerI][_savePlayers[curPlayerI].level].MedicineCnt;
         }
         return MedicineNum > heroMaxMedicine ? heroMaxMedicine : MedicineNum;
     }
@@ -1594,10 +1594,10 @@ public class DataManager : MonoBehaviour
     /// </summary>
     public float ReturnMedicineHp()
     {
-        float heroMedicineHp = (float)ConfigData.Instance().HeroSkillConfig[curPlayerI][ReturnHeroSkillLevel(HeroSkill.药剂回复额外增加)].MedicineHpAdd;
+        float heroMedicineHp = ConfigData.Instance().HeroSkillConfig[curPlayerI][ReturnHeroSkillLevel(HeroSkill.药剂回复额外增加)].MedicineHpAdd;
         if (heroMedicineHp == -1)
         {
-            heroMedicineHp = (float)ConfigData.Instance().roleConfigData[curPlayerI][_savePlayers[curPlayerI].level].MedicineHpAdd;
+            heroMedicineHp = ConfigData.Instance().roleConfigData[curPlayerI][_savePlayers[curPlayerI].level].MedicineHpAdd;
         }
         return heroMedicineHp;
     }

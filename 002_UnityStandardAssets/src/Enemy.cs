@@ -727,7 +727,7 @@ public class Enemy : RoleBase
     {
         // Casts up to 100 units straight down onto the ground layer. If nothing is hit, the
         // transform's own position is used.
-        if (Physics.Raycast(tf.position, -Vector3.up, out deadGroundhit, 100, (int)ConstData.GroundLayerMask))
+        if (Physics.Raycast(tf.position, -Vector3.up, out deadGroundhit, 100, ConstData.GroundLayerMask))
         {
             return deadGroundhit.point;
         }
@@ -1341,7 +1341,7 @@ public class Enemy : RoleBase
         // A 1-unit ray is cast from 0.1 above the link start toward its end. A hit without an
         // Interactive component, or no hit at all, counts as a plain vault.
         Ray ray = new Ray(start + Vector3.up * 0.1f, end - start);
-        if (Physics.Raycast(ray, out rayhit, 1f, (int)ConstData.GroundLayerMask | (int)ConstData.TriggerLayerMask))
+        if (Physics.Raycast(ray, out rayhit, 1f, ConstData.GroundLayerMask | ConstData.TriggerLayerMask))
         {
 
             if (rayhit.collider == null || rayhit.collider.gameObject.GetComponent<Interactive>() == null)

@@ -34,12 +34,12 @@ public class ExplosionEnemy : Enemy
 
     private void InitEnemyAttribute()
     {
-        HP = (float)ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].life;
+        HP = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].life;
         curHp = HP;
         ShieldNum = (int)ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].shieldValue;
-        attackCd = (float)(ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].attackCd);
-        findTargetRadius = (float)ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].targetFindradius;
-        attackRadius = (float)ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].attackRadius;
+        attackCd = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].attackCd;
+        findTargetRadius = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].targetFindradius;
+        attackRadius = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].attackRadius;
         // Half of spawns start with a full attack cooldown, so not every enemy is ready at once.
         if (UnityEngine.Random.Range(0, 100) < 50)
         {
@@ -222,8 +222,8 @@ public class ExplosionEnemy : Enemy
                     tempDir = tempDir.normalized;
                     // Push strength comes from the current player's role config, not from this
                     // enemy.
-                    tempDir *= (float)ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][(int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddHForce;
-                    tempDir.y = (float)ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][(int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddVForce;
+                    tempDir *= ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddHForce;
+                    tempDir.y = ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddVForce;
                     ap.addForce = tempDir;
                     GameSceneManager.Instance.LevelEnemys[i].ReceiveAttack(ap);
                 }
@@ -284,12 +284,12 @@ public class ExplosionEnemy : Enemy
         float sp = 0;
         if (state == EnemyState.行走)
         {
-            sp = (float)ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].walkSpeed;
+            sp = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].walkSpeed;
             SetEnemyStop(false);
         }
         else if (state == EnemyState.跑步)
         {
-            sp = (float)ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].runSpeed;
+            sp = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].runSpeed;
             SetEnemyStop(false);
         }
         SetMoveSpeed(sp);
@@ -298,6 +298,6 @@ public class ExplosionEnemy : Enemy
     public override void GetMonsterDrop(string drop)
     {
         // The drop argument is ignored; the drop comes from this enemy's config row.
-        base.GetMonsterDrop((string)ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].drop);
+        base.GetMonsterDrop(ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].drop);
     }
 }

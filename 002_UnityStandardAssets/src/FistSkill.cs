@@ -17,7 +17,7 @@ public class FistSkill : MonoBehaviour
         result.enemySite = EnemySite.身体;
 
         result.damage = (int)GameSceneManager.Instance.curPlayerGun.curGunProperty.gunData.damage;
-        float force = (float)GameSceneManager.Instance.curPlayerGun.curGunProperty.gunData.bulletForce;
+        float force = GameSceneManager.Instance.curPlayerGun.curGunProperty.gunData.bulletForce;
         float shootDis = 1;
         // A drunk player doubles damage, push and reach, and the hit is marked isdanger.
         if(GameSceneManager.Instance.curMoveController.isDrinkWine)

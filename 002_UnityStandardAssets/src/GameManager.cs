@@ -176,7 +176,7 @@ public class GameManager : MonoBehaviour
     {
         // Both lookups index levelConfigData by levelid, so an unknown id fails here before any
         // loading starts.
-        string chapterName = (string)ConfigData.Instance().levelConfigData[levelid].levelName;
+        string chapterName = ConfigData.Instance().levelConfigData[levelid].levelName;
         instance.curChapterType = (ChapterType)((int)ConfigData.Instance().levelConfigData[levelid].LevelType);
         yield return StartCoroutine(loadChapterScene(chapterName));
     }

@@ -279,10 +279,10 @@ public class GamePanel : MonoBehaviour
 
             // Both the grenade and recover buttons depend on isActiveGrenade. This overrides the
             // SetActive(true) in BMInit.
-            BoomBtn.gameObject.SetActive((bool)PlayerPrefsExtend.Instance().isActiveGrenade); // 激活手雷按钮
-            recoverBtn.gameObject.SetActive((bool)PlayerPrefsExtend.Instance().isActiveGrenade);// 激活烈酒按钮
+            BoomBtn.gameObject.SetActive(PlayerPrefsExtend.Instance().isActiveGrenade); // 激活手雷按钮
+            recoverBtn.gameObject.SetActive(PlayerPrefsExtend.Instance().isActiveGrenade);// 激活烈酒按钮
 
-            changeGunBtn.gameObject.SetActive((bool)PlayerPrefsExtend.Instance().isTeachEquipSecondGun); // 武器切换按钮
+            changeGunBtn.gameObject.SetActive(PlayerPrefsExtend.Instance().isTeachEquipSecondGun); // 武器切换按钮
         }
 
         // This runs after the chapter branch and applies to every chapter type, overriding line
@@ -409,7 +409,7 @@ public class GamePanel : MonoBehaviour
         // The flag is saved right away so the grenade button stays enabled in later levels.
         PlayerPrefsExtend.Instance().isActiveGrenade = true;//手动激活备忘录手雷按钮
         PlayerPrefsExtend.Instance().SaveGuideInfo();
-        BoomBtn.gameObject.SetActive((bool)PlayerPrefsExtend.Instance().isActiveGrenade); // 激活手雷按钮
+        BoomBtn.gameObject.SetActive(PlayerPrefsExtend.Instance().isActiveGrenade); // 激活手雷按钮
         BoomBtnEffect.gameObject.SetActive(true);
     }
 
@@ -671,7 +671,7 @@ public class GamePanel : MonoBehaviour
     public void ShowRoleInit()
     {
         // Start HP comes from role config row 0, indexed by the current player's level.
-        RecoverHpNum = (int)ConfigData.Instance().roleConfigData[0][(int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].life;
+        RecoverHpNum = ConfigData.Instance().roleConfigData[0][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].life;
         ShowRoleBlood(RecoverHpNum, RecoverHpNum);
     }
 
@@ -844,7 +844,7 @@ public class GamePanel : MonoBehaviour
             {
                 // Each character minus '0' gives the digit 0 to 9, used to index sprites. sprites
                 // therefore needs 10 entries.
-                int index = (int)(_num[i] - '0');
+                int index = _num[i] - '0';
 
                 // One pooled image is spawned per digit under bulletNumTran. For example 125
                 // spawns three images.
@@ -1040,7 +1040,7 @@ public class GamePanel : MonoBehaviour
                     DataManager.Instance.curSelectGunType = 0;
                     break;
             }
-            GameManager.instance.SwitchGun(DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].gunId[(int)gunLan]);
+            GameManager.instance.SwitchGun(DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].gunId[gunLan]);
         }
     }
     #endregion
@@ -1075,7 +1075,7 @@ public class GamePanel : MonoBehaviour
             {
                 // Spread ratio of the current shot radius inside the gun's damage radius range.
                 // For example, radius 15 with min 10 and max 30 gives (15-10)/(30-10) = 0.25.
-                float bili = ((float)GameSceneManager.Instance.curPlayerGun.curGunProperty.curShootRadius - GameSceneManager.Instance.curPlayerGun.curGunProperty.gunData.damageMinRadius) / (GameSceneManager.Instance.curPlayerGun.curGunProperty.gunData.damageMaxRadius - GameSceneManager.Instance.curPlayerGun.curGunProperty.gunData.damageMinRadius);
+                float bili = (GameSceneManager.Instance.curPlayerGun.curGunProperty.curShootRadius - GameSceneManager.Instance.curPlayerGun.curGunProperty.gunData.damageMinRadius) / (GameSceneManager.Instance.curPlayerGun.curGunProperty.gunData.damageMaxRadius - GameSceneManager.Instance.curPlayerGun.curGunProperty.gunData.damageMinRadius);
 
                 // The ratio scales how far this crosshair piece may travel. With oriPos 20,
                 // goalPos 60 and a ratio of 0.25, it moves 0.25*(60-20) = 10 units out from

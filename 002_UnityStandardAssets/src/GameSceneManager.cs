@@ -137,7 +137,7 @@ public class GameSceneManager : MonoBehaviour
         InitInputControl();
 
         // Player prefab is chosen by the current player index and placed at creatPoint.
-        GameObject playerAnim = (GameObject)Instantiate(ResourceConfigScript.Instance().GetPlayerObj(DataManager.Instance.curPlayerI), creatPoint.position, creatPoint.rotation);
+        GameObject playerAnim = Instantiate(ResourceConfigScript.Instance().GetPlayerObj(DataManager.Instance.curPlayerI), creatPoint.position, creatPoint.rotation);
         curMoveController = playerAnim.GetComponent<MoveController>();
         curPlayerGun = playerAnim.GetComponentInChildren<PlayerGun>();
 
@@ -146,7 +146,7 @@ public class GameSceneManager : MonoBehaviour
         // Each companion config needs a creatPoint and a prefab with an NPC component.
         for (int i = 0; i < npcCreatConfigs.Count; i++)
         {
-            GameObject npcObj = (GameObject)Instantiate(ResourceConfigScript.Instance().GetNpcObj(npcCreatConfigs[i].curNpcType), npcCreatConfigs[i].creatPoint.position, npcCreatConfigs[i].creatPoint.rotation);
+            GameObject npcObj = Instantiate(ResourceConfigScript.Instance().GetNpcObj(npcCreatConfigs[i].curNpcType), npcCreatConfigs[i].creatPoint.position, npcCreatConfigs[i].creatPoint.rotation);
             NPC npc = npcObj.GetComponent<NPC>();
 
             npc.level = npcCreatConfigs[i].creatLevel;
@@ -255,7 +255,7 @@ public class GameSceneManager : MonoBehaviour
             // Freeze strength comes from the current player's level config; dead enemies are
             // skipped.
             if(!LevelEnemys[i].GetIsAlreadDead())
-                LevelEnemys[i].ForzenEnemy(true, tm, (float)ConfigData.Instance().roleConfigData[(int)DataManager.Instance.curPlayerI][(int)DataManager.Instance._savePlayers[(int)DataManager.Instance.curPlayerI].level].iceSkillReducePercent);
+                LevelEnemys[i].ForzenEnemy(true, tm, ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].iceSkillReducePercent);
         }
     }
 
@@ -442,22 +442,22 @@ public class GameSceneManager : MonoBehaviour
         // toward the minimum.
         if (GameManager.instance.comboAttackCnt > 1 ||  curMoveController.GetInput() != Vector2.zero)
         {
-            if (curPlayerGun.curGunProperty.curShootRadius < (float)curPlayerGun.curGunProperty.gunData.damageMaxRadius)
+            if (curPlayerGun.curGunProperty.curShootRadius < curPlayerGun.curGunProperty.gunData.damageMaxRadius)
             {
                 // Example: speed 10 at 60 fps adds about 0.17 per frame, clamped between the min
                 // and max radius.
-                curPlayerGun.curGunProperty.curShootRadius += (float)curPlayerGun.curGunProperty.gunData.damageRadiusOffsetSpeed * Time.deltaTime;
-                curPlayerGun.curGunProperty.curShootRadius = Mathf.Clamp(curPlayerGun.curGunProperty.curShootRadius, (float)curPlayerGun.curGunProperty.gunData.damageMinRadius, (float)curPlayerGun.curGunProperty.gunData.damageMaxRadius);
+                curPlayerGun.curGunProperty.curShootRadius += curPlayerGun.curGunProperty.gunData.damageRadiusOffsetSpeed * Time.deltaTime;
+                curPlayerGun.curGunProperty.curShootRadius = Mathf.Clamp(curPlayerGun.curGunProperty.curShootRadius, curPlayerGun.curGunProperty.gunData.damageMinRadius, curPlayerGun.curGunProperty.gunData.damageMaxRadius);
             }
 
             GameManager.instance.SetCrossChangeScale(true);
         }
         else
         {
-            if (curPlayerGun.curGunProperty.curShootRadius > (float)curPlayerGun.curGunProperty.gunData.damageMinRadius)
+            if (curPlayerGun.curGunProperty.curShootRadius > curPlayerGun.curGunProperty.gunData.damageMinRadius)
             {
-                curPlayerGun.curGunProperty.curShootRadius -= (float)curPlayerGun.curGunProperty.gunData.damageRadiusOffsetSpeed * Time.deltaTime;
-                curPlayerGun.curGunProperty.curShootRadius = Mathf.Clamp(curPlayerGun.curGunProperty.curShootRadius, (float)curPlayerGun.curGunProperty.gunData.damageMinRadius, (float)curPlayerGun.curGunProperty.gunData.damageMaxRadius);
+                curPlayerGun.curGunProperty.curShootRadius -= curPlayerGun.curGunProperty.gunData.damageRadiusOffsetSpeed * Time.deltaTime;
+                curPlayerGun.curGunProperty.curShootRadius = Mathf.Clamp(curPlayerGun.curGunProperty.curShootRadius, curPlayerGun.curGunProperty.gunData.damageMinRadius, curPlayerGun.curGunProperty.gunData.damageMaxRadius);
             }
             GameManager.instance.SetCrossChangeScale(false);
         }
@@ -477,7 +477,7 @@ public class GameSceneManager : MonoBehaviour
         // wins and the default is 1.
         if ((ChapterType)((int)ConfigData.Instance().levelConfigData[DataManager.Instance.curSelectChapterI].LevelType) == ChapterType.寻宝关卡)
         {
-            return (int)DataManager.Instance.GetAwardEnemyInfo().EnemyLevel;
+            return DataManager.Instance.GetAwardEnemyInfo().EnemyLevel;
         }
         for (int i = 0; i < enemyLevelConfigs.Count; i++)
         {
@@ -558,7 +558,7 @@ public class GameSceneManager : MonoBehaviour
     {
         for (int i = 0; i < SceneEnemyCreatConfigs.Count; i++)
         {
-            GameObject enemyobj = (GameObject)Instantiate(ResourceConfigScript.Instance().GetEnemyObj(SceneEnemyCreatConfigs[i].enemyType), SceneEnemyCreatConfigs[i].creatPos.position, SceneEnemyCreatConfigs[i].creatPos.rotation);
+            GameObject enemyobj = Instantiate(ResourceConfigScript.Instance().GetEnemyObj(SceneEnemyCreatConfigs[i].enemyType), SceneEnemyCreatConfigs[i].creatPos.position, SceneEnemyCreatConfigs[i].creatPos.rotation);
             Enemy enemy = enemyobj.GetComponent<Enemy>();
             enemy.SpawnInit(SceneEnemyCreatConfigs[i].enemyType, GameSceneManager.Instance.GetEnemyCreatLevel(SceneEnemyCreatConfigs[i].enemyType), SceneEnemyCreatConfigs[i].findTargetState, SceneEnemyCreatConfigs[i].enemyComeStateI, 0, true, SceneEnemyCreatConfigs[i].wakeupRadius);
         }

@@ -21,8 +21,8 @@ public class HatchetEnemy : Enemy
         float temHp = HP;
         // Size of each hurt step as a fraction of max HP; with 0.3 and HP 100 the thresholds are
         // 70, 40 and 10.
-        float tempPer= (float)ConfigData.Instance().hatchetEnemyConfig[0][level].hurt0Per;
-        findTargetRadius = (float)ConfigData.Instance().hatchetEnemyConfig[0][level].targetFindRadius;
+        float tempPer= ConfigData.Instance().hatchetEnemyConfig[0][level].hurt0Per;
+        findTargetRadius = ConfigData.Instance().hatchetEnemyConfig[0][level].targetFindRadius;
         // A step of zero or less would never end this loop.
         while (temHp > HP * tempPer)
         {
@@ -34,7 +34,7 @@ public class HatchetEnemy : Enemy
 
     private void InitEnemyAttribute()
     {
-        HP = (float)ConfigData.Instance().hatchetEnemyConfig[0][level].life;
+        HP = ConfigData.Instance().hatchetEnemyConfig[0][level].life;
         curHp = HP;
         attackCd = 0.5f;
     }
@@ -85,7 +85,7 @@ public class HatchetEnemy : Enemy
             {
                 isArriveGoal = false;
                 ChangerEnemyState(EnemyState.技能, GetAnimationPlayI(EnemyState.技能));
-                curDamage = (float)ConfigData.Instance().hatchetEnemyConfig[0][level].attack2Damage;
+                curDamage = ConfigData.Instance().hatchetEnemyConfig[0][level].attack2Damage;
             }
             if (Vector3.Distance(target.position, curTransform.position) <= findTargetRadius)
             {
@@ -159,10 +159,10 @@ public class HatchetEnemy : Enemy
             {
                 // Crossing the berserk threshold takes priority over the ordinary hurt thresholds
                 // for that hit.
-                if (beforeHp > HP * (float)ConfigData.Instance().hatchetEnemyConfig[0][level].hurt1Per && curHp <= HP * (float)ConfigData.Instance().hatchetEnemyConfig[0][level].hurt1Per)
+                if (beforeHp > HP * ConfigData.Instance().hatchetEnemyConfig[0][level].hurt1Per && curHp <= HP * ConfigData.Instance().hatchetEnemyConfig[0][level].hurt1Per)
                 {
                     isKuangBao = true;
-                    ChangerEnemyState(EnemyState.受伤, (int)1);
+                    ChangerEnemyState(EnemyState.受伤, 1);
                     ShowTalkPanelEvent ste = new ShowTalkPanelEvent((int)EnemyTalkType.怪物狂暴, string.Empty);
                     ste.id = 1;
                     GameEventDispatcher.dispatcherEvent(null, ste);
@@ -173,7 +173,7 @@ public class HatchetEnemy : Enemy
                     {
                         if (beforeHp > HurtHpPercent[i] && curHp <= HurtHpPercent[i])
                         {
-                            ChangerEnemyState(EnemyState.受伤, (int)0);
+                            ChangerEnemyState(EnemyState.受伤, 0);
                             SoundManager.self.SetEffectAC(HurtOrDeadAudioClip);
                             SetEnemyHurtType(ap);
                             break;
@@ -213,12 +213,12 @@ public class HatchetEnemy : Enemy
         float sp = 0;
         if (state == EnemyState.行走)
         {
-            sp = (float)ConfigData.Instance().hatchetEnemyConfig[0][level].normalSpeed;
+            sp = ConfigData.Instance().hatchetEnemyConfig[0][level].normalSpeed;
             SetEnemyStop(false);
         }
         else if (state == EnemyState.技能)
         {
-            sp = (float)ConfigData.Instance().hatchetEnemyConfig[0][level].violentSpeed;
+            sp = ConfigData.Instance().hatchetEnemyConfig[0][level].violentSpeed;
             SetEnemyStop(false);
         }
         SetMoveSpeed(sp);
@@ -232,17 +232,17 @@ public class HatchetEnemy : Enemy
             // About 30% of attacks use the second attack and its damage.
             tempI = UnityEngine.Random.Range(0, 100) >= 70 ? 1 : 0;
             curAttackI = tempI;
-            curDamage = (float)(tempI == 0 ? ConfigData.Instance().hatchetEnemyConfig[0][level].attack0Damage : ConfigData.Instance().hatchetEnemyConfig[0][level].attack1Damage);
+            curDamage = (tempI == 0 ? ConfigData.Instance().hatchetEnemyConfig[0][level].attack0Damage : ConfigData.Instance().hatchetEnemyConfig[0][level].attack1Damage);
         }
         else if (state == EnemyState.行走 || state == EnemyState.跑步)
         {
             if (isKuangBao)
             {
-                curMoveSpeed = (float)ConfigData.Instance().hatchetEnemyConfig[0][level].violentSpeed;
+                curMoveSpeed = ConfigData.Instance().hatchetEnemyConfig[0][level].violentSpeed;
             }
             else
             {
-                curMoveSpeed = (float)ConfigData.Instance().hatchetEnemyConfig[0][level].normalSpeed;
+                curMoveSpeed = ConfigData.Instance().hatchetEnemyConfig[0][level].normalSpeed;
             }
         }
         return tempI;
@@ -273,19 +273,19 @@ public class HatchetEnemy : Enemy
         float AngleC = 90;
         if (isKuangBao)
         {
-            AngleC = (float)ConfigData.Instance().hatchetEnemyConfig[0][level].attack2Angle;
-            attackRadius = (float)ConfigData.Instance().hatchetEnemyConfig[0][level].attack2Raiuds;
+            AngleC = ConfigData.Instance().hatchetEnemyConfig[0][level].attack2Angle;
+            attackRadius = ConfigData.Instance().hatchetEnemyConfig[0][level].attack2Raiuds;
         }
         else
         {
-            AngleC = (float)(curAttackI == 0 ? ConfigData.Instance().hatchetEnemyConfig[0][level].attack0Angle : ConfigData.Instance().hatchetEnemyConfig[0][level].attack1Angle);
-            attackRadius = (float)(curAttackI == 0 ? ConfigData.Instance().hatchetEnemyConfig[0][level].attack0Raiuds : ConfigData.Instance().hatchetEnemyConfig[0][level].attack1Raiuds);
+            AngleC = (curAttackI == 0 ? ConfigData.Instance().hatchetEnemyConfig[0][level].attack0Angle : ConfigData.Instance().hatchetEnemyConfig[0][level].attack1Angle);
+            attackRadius = (curAttackI == 0 ? ConfigData.Instance().hatchetEnemyConfig[0][level].attack0Raiuds : ConfigData.Instance().hatchetEnemyConfig[0][level].attack1Raiuds);
         }
 
         return tempAng <= AngleC && Vector3.Distance(curTransform.position, target.position) <= attackRadius;
     }
     public override void GetMonsterDrop(string drop)
     {
-        base.GetMonsterDrop((string)ConfigData.Instance().hatchetEnemyConfig[0][level].drop);
+        base.GetMonsterDrop(ConfigData.Instance().hatchetEnemyConfig[0][level].drop);
     }
 }

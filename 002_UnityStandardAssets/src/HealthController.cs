@@ -22,7 +22,7 @@ public class HealthController : RoleBase
     /// </summary>
     public void Init()
     {
-        HP = (int)ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][(int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].life;
+        HP = (int)ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].life;
         // The bonus is truncated to int before adding.
         float skillAdd = (int)ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.体力额外增加)].HpAdd;
         if(skillAdd > 0)
@@ -51,7 +51,7 @@ public class HealthController : RoleBase
         {
             // Each surviving hit resets the all-gun damage bonus timer to the skill's configured
             // duration.
-            GameSceneManager.Instance.curMoveController.AllGunDamageAddTime = (float)ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.被攻击后所有枪支伤害额外增加持续时间)].AllGunDamageAddTime;
+            GameSceneManager.Instance.curMoveController.AllGunDamageAddTime = ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.被攻击后所有枪支伤害额外增加持续时间)].AllGunDamageAddTime;
         }
         // About a 40% chance of a spoken hurt line; otherwise a hurt effect sound plays.
         if (Random.Range(0, 100) < 40)

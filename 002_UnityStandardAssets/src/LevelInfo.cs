@@ -47,11 +47,11 @@ public class LevelInfo : MonoBehaviour {
 
             LevelSheet Level = ConfigData.Instance().levelConfigData[id];
             //是否有箱子
-            if (id > (int)(DataManager.Instance.savePassChapterI) && (int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level >= Level.LevelCondition && Level.BoxNum != 0)
+            if (id > DataManager.Instance.savePassChapterI && DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level >= Level.LevelCondition && Level.BoxNum != 0)
             {
                 BoxImg.gameObject.SetActive(true);
 
-                BoxImg.sprite = ImageManager.instance.ReturnImageSprite((ItemIdEnum)Level.BoxType).curSprite;
+                BoxImg.sprite = ImageManager.instance.ReturnImageSprite(Level.BoxType).curSprite;
                 BoxNumTxt.text = "X" + Level.BoxNum;
             }
             else

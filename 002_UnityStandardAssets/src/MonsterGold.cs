@@ -98,14 +98,14 @@ public class MonsterGold : MonoBehaviour
     private void ChackDistance()
     {
         // A skill distance of -1 means unset, so the role's own pickup distance is used instead.
-        if ((float)ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.道具收集距离)].ItemGetDistance != -1)
+        if (ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.道具收集距离)].ItemGetDistance != -1)
         {
-            tempDistance = (float)ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.道具收集距离)].ItemGetDistance;
+            tempDistance = ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.道具收集距离)].ItemGetDistance;
         }
         else
         {
-            Debug.LogError("role +" + ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][(int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].ItemGetDistance);
-            tempDistance = (float)ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][(int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].ItemGetDistance;
+            Debug.LogError("role +" + ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].ItemGetDistance);
+            tempDistance = ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].ItemGetDistance;
         }
     }
 

@@ -58,7 +58,7 @@ public class MoveController : MonoBehaviour
         if (isOri)
         {
             walkingSpeed = oriWalkingSpeed;
-            float skillAdd = (float)ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.移动速度额外增加)].MoveSpeedAdd;
+            float skillAdd = ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.移动速度额外增加)].MoveSpeedAdd;
             if (skillAdd > 0)
             {
                 walkingSpeed += skillAdd;

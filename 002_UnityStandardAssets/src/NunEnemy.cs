@@ -300,7 +300,7 @@ public class NunEnemy : Enemy
         if (state == EnemyState.行走)
         {
             // Only walking has a speed. Every other state gets 0.
-            speed = (float)ConfigData.Instance().NunEnemyConfig[0][level].normalSpeed;
+            speed = ConfigData.Instance().NunEnemyConfig[0][level].normalSpeed;
 
             SetEnemyStop(false);
         }

@@ -55,8 +55,8 @@ public class OilBox : MonoBehaviour
             if (!enemy.GetIsAlreadDead() && Vector3.Distance(enemy.GetTransform().position, center) <= radius)
             {
                 Vector3 dir = (enemy.GetTransform().position - center).normalized;
-                dir *= (float)ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][(int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddHForce;
-                dir.y = (float)ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][(int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddVForce;
+                dir *= ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddHForce;
+                dir.y = ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddVForce;
                 boomParam.addForce = dir;
                 boomParam.hitPoint = enemy.DeadEffectCreatPoint.position;
                 enemy.ReceiveAttack(boomParam);

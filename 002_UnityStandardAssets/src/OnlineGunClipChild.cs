@@ -40,7 +40,7 @@ public class OnlineGunClipChild : MonoBehaviour {
 		PriceTxt.text = (childdata.Price*childdata.GunNum).ToString();
 		IsGetImg.gameObject.SetActive(InfoData.IsGet);
 		BuyBtn.gameObject.SetActive(!InfoData.IsGet);
-		MoneyTypeImg.sprite = MoneyTypeImgArr[(int)childdata.PriceType];
+		MoneyTypeImg.sprite = MoneyTypeImgArr[childdata.PriceType];
 		 SaveGunProperty gunData= DataManager.Instance.Guns[childdata.GunID];
 		 Dictionary<int,GunSheet> gunConfig= ConfigData.Instance().gunConfigData[childdata.GunID];
 		 int hasNextGun;

@@ -545,7 +545,7 @@ public class PanelBox : MonoBehaviour {
         //选取相应几率信息
         for (int i = 0; i < DataManager.Instance.BoxGunInfoConfig.Length; i++)
         {
-            if (DataManager.Instance.BoxGunInfoConfig[i].openStep == (int)DataManager.Instance.openGoldBoxStep)
+            if (DataManager.Instance.BoxGunInfoConfig[i].openStep == DataManager.Instance.openGoldBoxStep)
             {
                 for (int j = 0; j < DataManager.Instance.BoxGunInfoConfig[i].curBoxGunProperty.Length; j++)
                 {

@@ -220,8 +220,8 @@ public class PanelGetSomething : MonoBehaviour
         // Chapter config for the last passed chapter supplies the type, count and card id of the
         // substitute reward.
         ItemIdEnum SpecalyType = (ItemIdEnum)ConfigData.Instance().levelConfigData[DataManager.Instance.savePassChapterI].BoxDropId;
-        int SpecalyNum = (int)ConfigData.Instance().levelConfigData[DataManager.Instance.savePassChapterI].DropNum;
-        int SpecalyClid = (int)ConfigData.Instance().levelConfigData[DataManager.Instance.savePassChapterI].CardId;
+        int SpecalyNum = ConfigData.Instance().levelConfigData[DataManager.Instance.savePassChapterI].DropNum;
+        int SpecalyClid = ConfigData.Instance().levelConfigData[DataManager.Instance.savePassChapterI].CardId;
         DataManager.Instance.SetShowRewardThing(SpecalyType, "special", SpecalyNum, SpecalyClid);
     }
     public void CreatAwardItemInGame(RewardThings rt, Transform tranParent)
@@ -250,9 +250,9 @@ public class PanelGetSomething : MonoBehaviour
         SaveGunProperty sgp = DataManager.Instance.Guns[rt.ClipId];
         // Goal is taken from the next level's row when the gun is owned, or from row gunLevel when
         // it is not. For a level 2 owned gun, row 3 gives the denominator.
-        GunSheet gunSheet = ConfigData.Instance().gunConfigData[rt.ClipId][(int)sgp.gunLevel + (sgp.isHave ? 1 : 0)];
-        item.totalClipNum = (int)gunSheet.clipNum;
-        item.curClipNum = (int)DataManager.Instance.Guns[rt.ClipId].gunClipNum;
+        GunSheet gunSheet = ConfigData.Instance().gunConfigData[rt.ClipId][sgp.gunLevel + (sgp.isHave ? 1 : 0)];
+        item.totalClipNum = gunSheet.clipNum;
+        item.curClipNum = DataManager.Instance.Guns[rt.ClipId].gunClipNum;
         item.scheduleNum.text = DataManager.Instance.Guns[rt.ClipId].gunClipNum.ToString() + "/" + gunSheet.clipNum.ToString();
         tran.DOScale(new Vector3(1.35f, 1.35f, 1.35f), 0.3f).SetUpdate(true);
     }

@@ -34,7 +34,7 @@ public class PanelLost : MonoBehaviour {
     }
     void OnButtonClick(GameObject go, object _args, params object[] _params) {
         // Casting the first extra argument to int throws if it is not a boxed int.
-        int adLookCounr = (int)_params.Length == 0 ? 0 : (int)_params[0];
+        int adLookCounr = _params.Length == 0 ? 0 : (int)_params[0];
         if (go == ExitBtn.gameObject || go == RedCrossBtn.gameObject) {
             SoundManager.self.SetPlayAudio(UIAudioType.返回);
             ExitWinPanel();

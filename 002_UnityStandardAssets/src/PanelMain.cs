@@ -43,9 +43,9 @@ public class PanelMain : MonoBehaviour {
         }
         // The reminder is checked every frame until it shows; IDs from 31 upward mean the 30-day
         // cycle is over.
-        if ((int)PlayerPrefsExtend.Instance().Sign30DayID < 31 && !SignIn30dayRemind.activeInHierarchy) {
+        if (PlayerPrefsExtend.Instance().Sign30DayID < 31 && !SignIn30dayRemind.activeInHierarchy) {
             // A result of zero or less means the 24-hour wait since the last sign-in has passed.
-            long sub = DataManager.Instance.TimeCalculagraph((string)PlayerPrefsExtend.Instance().lastGetSign30DayTime, 36000000000L, 24);
+            long sub = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSign30DayTime, 36000000000L, 24);
             if (sub <= 0) {
                 SignIn30dayRemind.SetActive(true);
             }
@@ -118,7 +118,7 @@ public class PanelMain : MonoBehaviour {
 
     public void SetStart() {
         // 关卡小于0时开启开始动画
-        if ((int)DataManager.Instance.savePassChapterI < 0) {
+        if (DataManager.Instance.savePassChapterI < 0) {
             GameManager.instance.uiSence.SetActive(false);
             Singleton<UIManager>.mInstance.CloseUI(EnumUIType.PanelMain);
             DataManager.Instance.curSelectChapterI = 0;

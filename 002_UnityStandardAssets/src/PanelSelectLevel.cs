@@ -132,21 +132,21 @@ public class PanelSelectLevel : MonoBehaviour
         ReFresh();
         if (DataManager.Instance.isNeedGuide)
         {
-            if ((int)DataManager.Instance.savePassChapterI <= 1 && (int)DataManager.Instance.curPanelLevelState == 0)
+            if (DataManager.Instance.savePassChapterI <= 1 && DataManager.Instance.curPanelLevelState == 0)
             {
                 TeachStep step = new TeachStep();
                 // The button one past savePassChapterI is the next unplayed level. It is moved
                 // under this panel so the guide can highlight it above other UI, with the original
                 // parents kept so the guide can put it back. Only runs when savePassChapterI is 0
                 // or 1, so the index is 1 or 2.
-                step.TeachTF = normallevels[(int)DataManager.Instance.savePassChapterI + 1].GetComponent<RectTransform>();
-                step.OriginalParentTF = normalLevelItems[(int)DataManager.Instance.savePassChapterI + 1];
-                step.OriginalTopTF = normalLevelItems[(int)DataManager.Instance.savePassChapterI + 1];
+                step.TeachTF = normallevels[DataManager.Instance.savePassChapterI + 1].GetComponent<RectTransform>();
+                step.OriginalParentTF = normalLevelItems[DataManager.Instance.savePassChapterI + 1];
+                step.OriginalTopTF = normalLevelItems[DataManager.Instance.savePassChapterI + 1];
                 step.TeachTF.transform.SetParent(this.transform);
                 step.isSetPos = true;
                 // Fixed on-screen spot for the highlighted button: one position when no level has
                 // been passed yet, the other when one has.
-                step.pos = (int)DataManager.Instance.savePassChapterI == 0 ? new Vector3(-232, -64, 0) : new Vector3(-13, -20, 0);
+                step.pos = DataManager.Instance.savePassChapterI == 0 ? new Vector3(-232, -64, 0) : new Vector3(-13, -20, 0);
                 step.anchorMax = new Vector2(0.5f, 0.5f);
                 step.anchorMin = new Vector2(0.5f, 0.5f);
                 DataManager.Instance.OpenGuide(step);
@@ -239,7 +239,7 @@ public class PanelSelectLevel : MonoBehaviour
     {
         // Called every frame for the next unplayed level, and not just on click. This keeps the
         // cooldown text and its visibility current while the panel is open.
-        JudgeTime((int)DataManager.Instance.savePassChapterI + 1);
+        JudgeTime(DataManager.Instance.savePassChapterI + 1);
         if (CheckOpen)
         {
             if (boxAnim.GetCurrentAnimatorStateInfo(0).IsName("Open"))
@@ -350,7 +350,7 @@ public class PanelSelectLevel : MonoBehaviour
         {
             // Only passed levels and the one directly after the last passed level can be entered.
             // Anything further ahead ignores the click.
-            if ((int)DataManager.Instance.savePassChapterI + 1 < i)
+            if (DataManager.Instance.savePassChapterI + 1 < i)
             {
                 return;
             }
@@ -461,11 +461,11 @@ public class PanelSelectLevel : MonoBehaviour
         // waitTime as the wait and 600000000 ticks per unit, which is one minute since a DateTime
         // tick is 100 ns. The result is also written to a field and displayed, so every call
         // updates the shared timer text.
-        lastPassLevelTime = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastPassNormalLevelTime, 600000000L, (int)ConfigData.Instance().levelConfigData[i].waitTime); // 和当前局部时间相减的所用时间
+        lastPassLevelTime = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastPassNormalLevelTime, 600000000L, ConfigData.Instance().levelConfigData[i].waitTime); // 和当前局部时间相减的所用时间
         DataManager.Instance.ShowTime(lastPassLevelTime, playLevelTimeText, TiemUnit.分);
         // Levels already passed are never locked by the cooldown. Only a level beyond
         // savePassChapterI waits.
-        if (lastPassLevelTime <= 0 || i <= (int)DataManager.Instance.savePassChapterI)
+        if (lastPassLevelTime <= 0 || i <= DataManager.Instance.savePassChapterI)
         {
             playLevelTimeText.gameObject.SetActive(false);
             return true;
@@ -498,7 +498,7 @@ public class PanelSelectLevel : MonoBehaviour
                 // level 1 gets 11, and level 2 gets -11.
                 float _ku = i % 2;
                 Vector3 localPos = new Vector3(0, 0, _ku == 0 ? -11 : 11);
-                go.GetComponent<LevelInfo>().Init(isNormal, i, i <= (int)DataManager.Instance.savePassChapterI, localPos);
+                go.GetComponent<LevelInfo>().Init(isNormal, i, i <= DataManager.Instance.savePassChapterI, localPos);
                 go.transform.SetParent(normalLevelItems[i]);
                 go.transform.localScale = new Vector3(1, 1, 1);
                 go.transform.localPosition = Vector3.zero;
@@ -511,7 +511,7 @@ public class PanelSelectLevel : MonoBehaviour
             // The selection effect goes on the next unplayed level, and is skipped when the last
             // chapter has been passed because there is no next slot. The effect of an earlier
             // showing goes first.
-            if ((int)DataManager.Instance.savePassChapterI < DataManager.Instance.ChapterMaxNum - 1)
+            if (DataManager.Instance.savePassChapterI < DataManager.Instance.ChapterMaxNum - 1)
             {
                 if (selectEffect != null)
                 {
@@ -519,7 +519,7 @@ public class PanelSelectLevel : MonoBehaviour
                 }
                 GameObject go = Instantiate(Resources.Load("Prefab/UI/Effect_Select")) as GameObject;
                 selectEffect = go;
-                go.transform.SetParent(normalLevelItems[(int)DataManager.Instance.savePassChapterI + 1]);
+                go.transform.SetParent(normalLevelItems[DataManager.Instance.savePassChapterI + 1]);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = new Vector3(3, 3, 3);
                 go.SetActive(true);
@@ -537,7 +537,7 @@ public class PanelSelectLevel : MonoBehaviour
                 GameObject go = GameManager.instance.UIPool.SetSpawn(awardLevelObjPrefab, Vector3.zero, Quaternion.identity, null, true);
                 // AwardLevelPos maps each goal entry to a slot, so positions come from
                 // LevelManager and not from the loop index.
-                go.transform.SetParent(awardLevelItems[(int)LevelManager.instance.AwardLevelPos[i]]);
+                go.transform.SetParent(awardLevelItems[LevelManager.instance.AwardLevelPos[i]]);
                 go.transform.localScale = new Vector3(1, 1, 1);
                 go.transform.localPosition = Vector3.zero;
                 awardlevels.Add(go.GetComponent<Button>());
@@ -552,7 +552,7 @@ public class PanelSelectLevel : MonoBehaviour
     {
         // Only the slot of the last passed level, from index 4 on, scrolls the strip. Earlier
         // levels already fit without moving it.
-        if (level != (int)DataManager.Instance.savePassChapterI || level < 4)
+        if (level != DataManager.Instance.savePassChapterI || level < 4)
         {
             return;
         }
@@ -583,7 +583,7 @@ public class PanelSelectLevel : MonoBehaviour
         boxAnim = box.GetComponentInChildren<Animator>();
         // One jump 170 units high over 0.8 s, landing at the panel's local origin. It runs
         // alongside the 0.8 s scale-up.
-        box.transform.DOLocalJump(new Vector3(0, 0, 0), (float)170, 1, 0.8f, false);
+        box.transform.DOLocalJump(new Vector3(0, 0, 0), 170f, 1, 0.8f, false);
         box.transform.DOScale(new Vector3(1, 1, 1), 0.8f);
 
     }
@@ -621,7 +621,7 @@ public class PanelSelectLevel : MonoBehaviour
 
         // The grow-in effect plays once, only for the just-passed level, and the flag is cleared
         // so a later rebuild places the logo without animating.
-        if ((int)DataManager.Instance.savePassChapterI == i && levelItem[i].isPass && DataManager.Instance.isShowPassLogo)
+        if (DataManager.Instance.savePassChapterI == i && levelItem[i].isPass && DataManager.Instance.isShowPassLogo)
         {
             DataManager.Instance.isShowPassLogo = false;
             go.transform.localScale = new Vector3(3, 3, 3);
@@ -732,11 +732,11 @@ public class PanelSelectLevel : MonoBehaviour
         NormalNone.SetActive(false);
         // gunId[0] is the main gun and gunId[1] the standby gun. The standby image is shown only
         // if that gun is owned; otherwise the "none" marker is shown.
-        normalLevelMainGun.GetComponent<Image>().sprite = ImageManager.instance.ReturnImageSprite((int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].gunId[0]).curGunImage;
-        int gunid = (int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].gunId[1];
-        if (((bool)DataManager.Instance.Guns[gunid].isHave))
+        normalLevelMainGun.GetComponent<Image>().sprite = ImageManager.instance.ReturnImageSprite(DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].gunId[0]).curGunImage;
+        int gunid = DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].gunId[1];
+        if (DataManager.Instance.Guns[gunid].isHave)
         {
-            normalLevelStandbyGun.GetComponent<Image>().sprite = ImageManager.instance.ReturnImageSprite((int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].gunId[1]).curGunImage;
+            normalLevelStandbyGun.GetComponent<Image>().sprite = ImageManager.instance.ReturnImageSprite(DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].gunId[1]).curGunImage;
         }
         else
         {
@@ -753,7 +753,7 @@ public class PanelSelectLevel : MonoBehaviour
         normalBoomCount.text = BoomMax + "/" + BoomNum;
 
         // 关卡id  
-        if((int)ConfigData.Instance().levelConfigData[id].LevelType==0)
+        if(ConfigData.Instance().levelConfigData[id].LevelType == 0)
         {
             levelID.gameObject.SetActive(true);
             levelID.text = "Level " + (id + 1).ToString();
@@ -765,7 +765,7 @@ public class PanelSelectLevel : MonoBehaviour
 
         goldText.text = ConfigData.Instance().levelConfigData[id].awardGold.ToString();
         // Diamonds are hidden for replays of passed levels and for levels with no diamond reward.
-        if (DataManager.Instance.curSelectChapterI <= (int)DataManager.Instance.savePassChapterI || ConfigData.Instance().levelConfigData[id].awradDiamond <= 0)
+        if (DataManager.Instance.curSelectChapterI <= DataManager.Instance.savePassChapterI || ConfigData.Instance().levelConfigData[id].awradDiamond <= 0)
         {
             demondText.transform.parent.gameObject.SetActive(false);
         }
@@ -788,11 +788,11 @@ public class PanelSelectLevel : MonoBehaviour
         awardLevelMessPage.transform.DOLocalMoveX(1000, levelMessPageMoveTime).SetUpdate(true).From().SetEase(Ease.OutBack); //滑屏物体（到达位置，持续时间）滑入之前位置
 
         AwardNone.SetActive(false);
-        awardLevelMainGun.GetComponent<Image>().sprite = ImageManager.instance.ReturnImageSprite((int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].gunId[0]).curGunImage;
-        int gunid = (int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].gunId[1];
-        if (((bool)DataManager.Instance.Guns[gunid].isHave))
+        awardLevelMainGun.GetComponent<Image>().sprite = ImageManager.instance.ReturnImageSprite(DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].gunId[0]).curGunImage;
+        int gunid = DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].gunId[1];
+        if (DataManager.Instance.Guns[gunid].isHave)
         {
-            awardLevelStandbyGun.GetComponent<Image>().sprite = ImageManager.instance.ReturnImageSprite((int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].gunId[1]).curGunImage;
+            awardLevelStandbyGun.GetComponent<Image>().sprite = ImageManager.instance.ReturnImageSprite(DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].gunId[1]).curGunImage;
         }
         else
         {
@@ -814,7 +814,7 @@ public class PanelSelectLevel : MonoBehaviour
             {
                 awardMess = DataManager.Instance.saveAwardLevelGoalInfo[i].awardLevelGoal[0].awardLevelGoalMess;
                 awardMess2 = DataManager.Instance.saveAwardLevelGoalInfo[i].awardLevelGoal[1].awardLevelGoalMess;
-                int awardHistoryGunStar = (int)PlayerPrefsExtend.Instance().awardHistoryGunStar;
+                int awardHistoryGunStar = PlayerPrefsExtend.Instance().awardHistoryGunStar;
                 LevelManager.instance.curAwardLevelInfo.awardLevelGoal[0].AwardLevelType = DataManager.Instance.saveAwardLevelGoalInfo[i].awardLevelGoal[0].AwardLevelType;
                 // The goal target scales with awardHistoryGunStar: initNum + stars × upNum. For
                 // example, initNum 10, upNum 5 and 2 stars gives 15. curNum starts at that target.

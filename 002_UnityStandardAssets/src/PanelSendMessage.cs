@@ -123,7 +123,7 @@ public class PanelSendMessage : MonoBehaviour
         }
         if (DataManager.Instance.SendMessageType == DataManager.MessageState.AD)
         {
-            long time = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastPassNormalLevelTime, 600000000, (int)ConfigData.Instance().levelConfigData[DataManager.Instance.savePassChapterI + 1].waitTime);
+            long time = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastPassNormalLevelTime, 600000000, ConfigData.Instance().levelConfigData[DataManager.Instance.savePassChapterI + 1].waitTime);
             DataManager.Instance.ShowTime(time, TimeTxt, TiemUnit.天);
         }
     }

@@ -168,7 +168,7 @@ public class PanelSupply : MonoBehaviour {
             // Recomputed every frame while in transit. The whole-unit value that ShowTime returns
             // drives the truck position, so the truck moves in steps, not smoothly.
             cutTime = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSupplyTime, timeScale,timeCount);
-            int i = (int)DataManager.Instance.ShowTime(cutTime, CutTimeText, TiemUnit.时);
+            int i = DataManager.Instance.ShowTime(cutTime, CutTimeText, TiemUnit.时);
             ShowCarMove(i);
             // Arrival switches state once and rebuilds the page. After that Update stops entering
             // this branch.

@@ -153,7 +153,7 @@ public class PanelTop : MonoBehaviour {
     void SetTopInit()
     {
         curExpNum = (int)DataManager.Instance.playerExp;
-        curLvTotalExp = (int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].totalExp;
+        curLvTotalExp = DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].totalExp;
         ExpText.text = (int)curExpNum + "/" + curLvTotalExp;
         // Float division gives the fill from 0 to 1, for example 50 / 200 = 0.25. A totalExp of 0
         // gives Infinity or NaN.

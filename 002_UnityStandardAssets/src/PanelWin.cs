@@ -255,7 +255,7 @@ public class PanelWin : MonoBehaviour {
     {
         // This local hides the windata field and reads the config entry at the updated progress
         // index.
-        LevelSheet windata = ConfigData.Instance().levelConfigData[(int)DataManager.Instance.savePassChapterI];
+        LevelSheet windata = ConfigData.Instance().levelConfigData[DataManager.Instance.savePassChapterI];
 
         DataManager.Instance.GetRewardThings((ItemIdEnum)windata.BoxDropId, windata.DropNum, windata.CardId);
 
@@ -365,10 +365,10 @@ public class PanelWin : MonoBehaviour {
 
         // Currency is granted immediately, before the animation finishes, so leaving early still
         // keeps the rewards.
-        ItemManager.Instance.AddItem(ItemIdEnum.金币, (int)levelGold + (int)dropGoldNum);
+        ItemManager.Instance.AddItem(ItemIdEnum.金币, levelGold + dropGoldNum);
         if (flag)
         {
-            ItemManager.Instance.AddItem(ItemIdEnum.钻石, (int)diamondNum);
+            ItemManager.Instance.AddItem(ItemIdEnum.钻石, diamondNum);
         }
         PlayerPrefsExtend.Instance().SavePassChapterInfo();
     }

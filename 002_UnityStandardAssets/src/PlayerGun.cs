@@ -161,32 +161,32 @@ public class PlayerGun : MonoBehaviour
 
         // The table row is copied, so the range bonuses below change only this instance and never
         // the shared config.
-        curGunProperty.gunData = SetGunData(ConfigData.Instance().gunConfigData[curGunI][(int)DataManager.Instance.Guns[curGunI].gunLevel]);
+        curGunProperty.gunData = SetGunData(ConfigData.Instance().gunConfigData[curGunI][DataManager.Instance.Guns[curGunI].gunLevel]);
 
         if (curGunProperty.curGuntype == GameGunType.散弹枪)
         {
-            float addTm = (float)ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.散弹枪射程额外增加)].ShotGun;
+            float addTm = ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.散弹枪射程额外增加)].ShotGun;
             // The bonus is added only while the range still equals the table value, so applying it
             // twice cannot stack.
-            if (addTm > 0 && (float)curGunProperty.gunData.shootDistance == (float)ConfigData.Instance().gunConfigData[curGunI][(int)DataManager.Instance.Guns[curGunI].gunLevel].shootDistance)
+            if (addTm > 0 && curGunProperty.gunData.shootDistance == ConfigData.Instance().gunConfigData[curGunI][DataManager.Instance.Guns[curGunI].gunLevel].shootDistance)
             {
                 curGunProperty.gunData.shootDistance = curGunProperty.gunData.shootDistance + addTm;
             }
         }
         if (curGunProperty.curGuntype == GameGunType.机关枪)
         {
-            float addTm = (float)ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.机枪射程额外增加)].MachineGunShootDistaneAdd;
-            if (addTm > 0 && (float)curGunProperty.gunData.shootDistance == (float)ConfigData.Instance().gunConfigData[curGunI][(int)DataManager.Instance.Guns[curGunI].gunLevel].shootDistance)
+            float addTm = ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.机枪射程额外增加)].MachineGunShootDistaneAdd;
+            if (addTm > 0 && curGunProperty.gunData.shootDistance == ConfigData.Instance().gunConfigData[curGunI][DataManager.Instance.Guns[curGunI].gunLevel].shootDistance)
             {
                 curGunProperty.gunData.shootDistance = curGunProperty.gunData.shootDistance + addTm;
             }
         }
 
 
-        curGunProperty.curShootRadius = (float)curGunProperty.gunData.damageMinRadius;
+        curGunProperty.curShootRadius = curGunProperty.gunData.damageMinRadius;
         // Guns that can fire during reload refill the whole magazine. All others load one round
         // per reload cycle.
-        curGunProperty.bulletReloadNum = curGunProperty.isCanShootWhenRefreshBullet ? (int)curGunProperty.gunData.bulletMaxNum : 1;
+        curGunProperty.bulletReloadNum = curGunProperty.isCanShootWhenRefreshBullet ? curGunProperty.gunData.bulletMaxNum : 1;
         armAnimator.transform.localPosition = curGunProperty.animatorFather.localPosition;
         armAnimator.transform.localRotation = curGunProperty.animatorFather.localRotation;
         // Fists have no separate arm rig, so the arm animator is hidden for them.
@@ -209,7 +209,7 @@ public class PlayerGun : MonoBehaviour
     /// </summary>
     public void RefreshBullet()
     {
-        if (curGunProperty == null || curBulletNum >= (int)curGunProperty.gunData.bulletMaxNum || curGunStateType == GunState.装弹)
+        if (curGunProperty == null || curBulletNum >= curGunProperty.gunData.bulletMaxNum || curGunStateType == GunState.装弹)
         {
             return;
         }
@@ -325,7 +325,7 @@ public class PlayerGun : MonoBehaviour
     {
         if (isReset)
         {
-            curBulletNum = (int)curGunProperty.gunData.bulletMaxNum;
+            curBulletNum = curGunProperty.gunData.bulletMaxNum;
             curBulletReloadNum = curGunProperty.bulletReloadNum;
         }
         else
@@ -335,9 +335,9 @@ public class PlayerGun : MonoBehaviour
             {
                 curBulletNum = 0;
             }
-            if (curBulletNum >= (int)curGunProperty.gunData.bulletMaxNum)
+            if (curBulletNum >= curGunProperty.gunData.bulletMaxNum)
             {
-                curBulletNum = (int)curGunProperty.gunData.bulletMaxNum;
+                curBulletNum = curGunProperty.gunData.bulletMaxNum;
             }
         }
         // This overwrites the reload value set in the reset branch, so after every call it equals

@@ -167,7 +167,7 @@ public class PlayerPrefsExtend : MonoBehaviour
             // Row [1] is the level-1 config row. It supplies id, name, price and buy type, which
             // do not change with level.
             gun.gunId = ConfigData.Instance().gunConfigData[i][1].id;
-            gun.isGunMain = (int)(ConfigData.Instance().gunConfigData[i][1].GunMain) == 1 ? true : false;
+            gun.isGunMain = ConfigData.Instance().gunConfigData[i][1].GunMain == 1 ? true : false;
             gun.gunName = ConfigData.Instance().gunConfigData[i][1].name;
             // An unsaved gun starts at level 1, unowned and unequipped, so a fresh install yields
             // level-1 data for every gun.
@@ -176,7 +176,7 @@ public class PlayerPrefsExtend : MonoBehaviour
             gun.isUse = (PlayerPrefs.GetInt("gun" + i.ToString() + "use", 0) == 1) ? true : false;
             gun.buyType = ConfigData.Instance().gunConfigData[i][1].buyType;
             gun.price = ConfigData.Instance().gunConfigData[i][1].price;
-            gun.isDiscount = ((int)ConfigData.Instance().gunConfigData[i][1].isDiscount == 1) ? true : false;
+            gun.isDiscount = (ConfigData.Instance().gunConfigData[i][1].isDiscount == 1) ? true : false;
             gun.gunClipNum = PlayerPrefs.GetInt("gunClipNum" + i, 0);
             // madeState defaults to 1 when no value has been stored. madeTimeStr defaults to "0".
             gun.madeState = (GunMadeState)PlayerPrefs.GetInt("madeState" + i, 1);
@@ -202,8 +202,8 @@ public class PlayerPrefsExtend : MonoBehaviour
         for (int i = 0; i < Guns.Length; i++)
         {
             PlayerPrefs.SetInt("gun" + i.ToString() + "LV", Guns[i].gunLevel);
-            PlayerPrefs.SetInt("gun" + i.ToString() + "have", (bool)Guns[i].isHave ? 1 : 0);
-            PlayerPrefs.SetInt("gun" + i.ToString() + "use", (bool)Guns[i].isUse ? 1 : 0);
+            PlayerPrefs.SetInt("gun" + i.ToString() + "have", Guns[i].isHave ? 1 : 0);
+            PlayerPrefs.SetInt("gun" + i.ToString() + "use", Guns[i].isUse ? 1 : 0);
             PlayerPrefs.SetInt("gunClipNum" + i, Guns[i].gunClipNum);
             PlayerPrefs.SetInt("madeState" + i, (int)Guns[i].madeState);
             PlayerPrefs.SetString("madeTimeStr" + i, Guns[i].madeTimeStr);
@@ -219,22 +219,22 @@ public class PlayerPrefsExtend : MonoBehaviour
     public void RefreshGunData(SaveGunProperty sgp, int id)
     {
         Dictionary<int, GunSheet> dic = ConfigData.Instance().gunConfigData[id];
-        sgp.damage = dic[(int)sgp.gunLevel].damage;
-        sgp.gunStarNum = dic[(int)sgp.gunLevel].startNum;
+        sgp.damage = dic[sgp.gunLevel].damage;
+        sgp.gunStarNum = dic[sgp.gunLevel].startNum;
         // t selects the next level's row for upgrade and quick-buy costs. It only does so for an
         // owned gun below the level count. An unowned gun, or one at the last level, shows its
         // current row. Example: owned, level 3 of 10 reads row 4's prices. Level 10 of 10 reads
         // row 10.
         int t = (sgp.isHave == true && sgp.gunLevel < dic.Count) ? 1 : 0;
-        sgp.upgradePayType = dic[(int)sgp.gunLevel + t].upgradeType;
-        sgp.upgradePayPrice = dic[(int)sgp.gunLevel + t].upgradePrice;
-        sgp.quickPayType = dic[(int)sgp.gunLevel + t].quickPayType;
-        sgp.quickPayPrice = dic[(int)sgp.gunLevel + t].quickPrice;
+        sgp.upgradePayType = dic[sgp.gunLevel + t].upgradeType;
+        sgp.upgradePayPrice = dic[sgp.gunLevel + t].upgradePrice;
+        sgp.quickPayType = dic[sgp.gunLevel + t].quickPayType;
+        sgp.quickPayPrice = dic[sgp.gunLevel + t].quickPrice;
         // Star count and level are weighted by 100000 so that they outrank raw damage in this
         // score. Example: 2 stars at level 3 with damage 50, 1 shrapnel and shootspeed 0.5 gives
         // (2*6+3)*100000 + 50*1*2 = 1500100.
-        sgp.gunPerSecondDamage = ((int)dic[(int)sgp.gunLevel].startNum * 6 + (int)sgp.gunLevel) * 100000 + (int)dic[(int)sgp.gunLevel].damage * (int)dic[(int)sgp.gunLevel].shrapnelNum * (1.0f / dic[(int)sgp.gunLevel].shootspeed);
-        sgp.mGunType = (GameGunType)(int)dic[(int)sgp.gunLevel].gunType;
+        sgp.gunPerSecondDamage = (dic[sgp.gunLevel].startNum * 6 + sgp.gunLevel) * 100000 + (int)dic[sgp.gunLevel].damage * dic[sgp.gunLevel].shrapnelNum * (1.0f / dic[sgp.gunLevel].shootspeed);
+        sgp.mGunType = (GameGunType)(int)dic[sgp.gunLevel].gunType;
     }
 
     /// <summary>
@@ -311,7 +311,7 @@ public class PlayerPrefsExtend : MonoBehaviour
             PlayerPrefs.SetInt("play" + i.ToString() + "canAddTalentCount", _savePlayers[i].canAddTalentCount);
             // isHave is stored for hero 0 too, but GetRoleData ignores it and always treats hero 0
             // as owned.
-            PlayerPrefs.SetInt("play" + i.ToString() + "isHave", (bool)_savePlayers[i].isHave ? 1 : 0);
+            PlayerPrefs.SetInt("play" + i.ToString() + "isHave", _savePlayers[i].isHave ? 1 : 0);
             PlayerPrefs.SetInt("play" + i.ToString() + "curHp", _savePlayers[i].curHp);
             for (int j = 0; j < _savePlayers[i].gunId.Length; j++)
             {
@@ -325,8 +325,8 @@ public class PlayerPrefsExtend : MonoBehaviour
             {
                 PlayerPrefs.SetInt("_savePlayers" + i.ToString() + "heroSkill" + j.ToString(), _savePlayers[i].heroSkill[j].skillLevel);
             }
-            PlayerPrefs.SetInt("_savePlayers" + i.ToString() + "isHaveRunSkill", (bool)_savePlayers[i].isHaveRunSkill ? 1 : 0);
-            PlayerPrefs.SetInt("_savePlayers" + i.ToString() + "isHaveBigHeadSkill", (bool)_savePlayers[i].isHaveBigHeadSkill ? 1 : 0);
+            PlayerPrefs.SetInt("_savePlayers" + i.ToString() + "isHaveRunSkill", _savePlayers[i].isHaveRunSkill ? 1 : 0);
+            PlayerPrefs.SetInt("_savePlayers" + i.ToString() + "isHaveBigHeadSkill", _savePlayers[i].isHaveBigHeadSkill ? 1 : 0);
             RefreshRoleData(_savePlayers[i], i);
         }
         // Stores the shared experience from DataManager, not from any SavePlayer entry.
@@ -385,7 +385,7 @@ public class PlayerPrefsExtend : MonoBehaviour
     {
         for (int i = 0; i < DataManager.Instance.achieves.Length; i++)
         {
-            PlayerPrefs.SetInt("Achieve" + DataManager.Instance.achieves[i].achieveId.ToString() + "Num", (int)DataManager.Instance.achieves[i].curAchieveNum);
+            PlayerPrefs.SetInt("Achieve" + DataManager.Instance.achieves[i].achieveId.ToString() + "Num", DataManager.Instance.achieves[i].curAchieveNum);
             for (int j = 0; j < DataManager.Instance.achieves[i].achieveStages.Length; j++)
             {
                 PlayerPrefs.SetInt("Achieve" + DataManager.Instance.achieves[i].achieveId.ToString() + "Num" + j + "stage", DataManager.Instance.achieves[i].achieveStages[j].isFinish ? 1 : 0);

@@ -48,7 +48,7 @@ public class ResourceConfigScript : MonoBehaviour
     {
        // Guns that need no download load from Resources; others come from the "gunprefab" bundle,
        // or from an editor-only folder in the editor.
-       if ((int)ConfigData.Instance().gunConfigData[gunId][1].isNeedDownload == 0)
+       if (ConfigData.Instance().gunConfigData[gunId][1].isNeedDownload == 0)
        {
             return Resources.Load("GUNS/GunBody/" + GunObjects[gunId] + "_GunBody") as GameObject;
        }

@@ -35,10 +35,10 @@ public class RoleGunClipBtn : MonoBehaviour {
 
     void Refresh()
     {
-        int index1 = (int)PlayerPrefsExtend.Instance().onlineGunClipId[0].GunJokpotID;
-        int index2 = (int)PlayerPrefsExtend.Instance().onlineGunClipId[1].GunJokpotID;
-        Gun1Img.sprite = ImageManager.instance.ReturnImageSprite((int)ConfigData.Instance().OnlineGunConfig[index1].GunID).curGunIcon;
-        Gun2Img.sprite = ImageManager.instance.ReturnImageSprite((int)ConfigData.Instance().OnlineGunConfig[index2].GunID).curGunIcon;
+        int index1 = PlayerPrefsExtend.Instance().onlineGunClipId[0].GunJokpotID;
+        int index2 = PlayerPrefsExtend.Instance().onlineGunClipId[1].GunJokpotID;
+        Gun1Img.sprite = ImageManager.instance.ReturnImageSprite(ConfigData.Instance().OnlineGunConfig[index1].GunID).curGunIcon;
+        Gun2Img.sprite = ImageManager.instance.ReturnImageSprite(ConfigData.Instance().OnlineGunConfig[index2].GunID).curGunIcon;
         Gun1Num.text = "X" + ConfigData.Instance().OnlineGunConfig[index1].GunNum;
         Gun2Num.text = "X" + ConfigData.Instance().OnlineGunConfig[index2].GunNum;
     }

@@ -32,7 +32,7 @@ public class SceneModelCreat : MonoBehaviour {
 		GameObject _Object = ResourceConfigScript.Instance().GetSceneMode(SceneColliderPath);						
 		if(_Object!=null)
 		{
-			GameObject _prefab = GameObject.Instantiate(_Object) as GameObject;
+			GameObject _prefab = GameObject.Instantiate(_Object);
 			_prefab.transform.SetParent(ColliderFa);
 			_prefab.transform.localPosition = Vector3.zero;
 			_prefab.transform.localRotation = Quaternion.identity;
@@ -40,7 +40,7 @@ public class SceneModelCreat : MonoBehaviour {
 		}
 		GameObject obj = ResourceConfigScript.Instance ().GetSceneMode (SceneModelConfigPath);
 		if (obj != null) {
-			GameObject objPrefab = GameObject.Instantiate (obj,Vector3.zero,Quaternion.identity) as GameObject;
+			GameObject objPrefab = GameObject.Instantiate (obj,Vector3.zero,Quaternion.identity);
 			objPrefab.transform.SetParent (transform);
 			objPrefab.transform.localPosition = Vector3.zero;
 			objPrefab.transform.localRotation = Quaternion.identity;

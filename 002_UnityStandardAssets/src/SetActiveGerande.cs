@@ -9,7 +9,7 @@ public class SetActiveGerande : MonoBehaviour {
 			if (other.CompareTag ("Player")) {
 				// Fires only once, and only if the grenade is not yet active. The collider is
 				// switched off, so no further entries are reported.
-				if (!(bool)PlayerPrefsExtend.Instance ().isActiveGrenade) {
+				if (!PlayerPrefsExtend.Instance ().isActiveGrenade) {
 					isOnTrigger = true;
 					GetComponent<BoxCollider> ().enabled = false;
 					GameEventDispatcher.dispatcherEvent (null, new ActiveGrenade ());

@@ -96,7 +96,7 @@ public class Surface : MonoBehaviour
 	{
 		// Enum value 0 means the box drops health, and the spawned object's Surface is set to heal
 		// hpAdd.
-		if ((int)curPropType == 0) {
+		if (curPropType == 0) {
 			Transform item = ResourcePool.Instance.Spawn (hpAddObj, curTransform.position, curTransform.rotation);
 			item.GetComponent<Surface> ().SetInit (SurfaceType.血量, hpAdd);
 		} else if (curPropType == PropsType.猪头) {

@@ -86,7 +86,7 @@ public class TalentItem : MonoBehaviour {
 
 	public void Init () {
 		// The talent stays locked while the player's talent stage is below this talent's stage.
-		if ((int)DataManager.Instance._savePlayers [DataManager.Instance.curPlayerI].curTalentStage < talentStage) {
+		if (DataManager.Instance._savePlayers [DataManager.Instance.curPlayerI].curTalentStage < talentStage) {
 			LockImg.SetActive (true);
 		} else {
 			LockImg.SetActive (false);

@@ -138,7 +138,7 @@ public class UltimateBoss : Enemy
                 {
                     // If the boss is too close to attack, it drops out of its move state into 待机
                     // and turns in place below.
-                    if (curState == (EnemyState)stopBeforeState)
+                    if (curState == stopBeforeState)
                     {
                         ChangerEnemyState(EnemyState.待机, 0);
                     }
@@ -155,7 +155,7 @@ public class UltimateBoss : Enemy
             else if (Vector3.Distance(curTransform.position, target.position) <= curBossConfig.attack1FindRadius && Vector3.Angle(curTransform.forward, target.position - curTransform.position) <= 20f)
             {
                 // Unlike attack 0, attack 1 may also start straight from the move state.
-                if ((curState == EnemyState.待机 || curState == (EnemyState)stopBeforeState))
+                if ((curState == EnemyState.待机 || curState == stopBeforeState))
                 {
                     if (UnityEngine.Random.Range(0, 100) <= (curBossConfig.attack1Probability) * 100f)
                     {
@@ -168,7 +168,7 @@ public class UltimateBoss : Enemy
             else if (Vector3.Distance(curTransform.position, target.position) >= curBossConfig.skill0CatchMinDistance &&
                     Vector3.Distance(curTransform.position, target.position) <= curBossConfig.skill0CatchMaxDistance)
             {
-                if ((curState == EnemyState.待机 || curState == (EnemyState)stopBeforeState))
+                if ((curState == EnemyState.待机 || curState == stopBeforeState))
                 {                   
                     // The cooldown is reset when the skill starts. It only counts down again once
                     // the boss leaves that skill, as the checks further down show.
@@ -186,7 +186,7 @@ public class UltimateBoss : Enemy
             else if (Vector3.Distance(curTransform.position, target.position) >= curBossConfig.skill1CatchMinDistance &&
                     Vector3.Distance(curTransform.position, target.position) <= curBossConfig.skill1CatchMaxDistance)
             {
-                if ((curState == EnemyState.待机 || curState == (EnemyState)stopBeforeState))
+                if ((curState == EnemyState.待机 || curState == stopBeforeState))
                 {                   
                     if (skill1Cd <= 0 &&
                     Random.Range(0, 100) <= (curBossConfig.skill1Probability * 100f)

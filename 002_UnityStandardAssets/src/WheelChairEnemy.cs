@@ -122,8 +122,8 @@ public class WheelChairEnemy : Enemy
                     // The knockback strength comes from the current player's role config at the
                     // player's level, not from this enemy. Horizontal force is along the direction
                     // away from the blast, and vertical force replaces y.
-                    moveDir *= ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][(int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddHForce;
-                    moveDir.y = ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][(int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddVForce;
+                    moveDir *= ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddHForce;
+                    moveDir.y = ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].AddVForce;
                     ap.addForce = moveDir;
                     ap.hitPoint = GameSceneManager.Instance.LevelEnemys[i].GetTransform().position;
 
@@ -213,7 +213,7 @@ public class WheelChairEnemy : Enemy
         isBeWake = true;
         if (!isWillDead)
         {
-            ChangerEnemyState((EnemyState)stopBeforeState, GetAnimationPlayI((EnemyState)stopBeforeState));
+            ChangerEnemyState(stopBeforeState, GetAnimationPlayI(stopBeforeState));
         }
     }
 
