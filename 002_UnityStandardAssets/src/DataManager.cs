@@ -764,10 +764,10 @@ public class DataManager : MonoBehaviour
 
     /// <summary>
     /// Time left before `n` periods of `time` ticks pass since `lastTime`, never below 0. The
-    /// default period is one day (864,000,000,000 ticks). Example: one day with n = 1, stored 20
+    /// default period is one day. Example: one day with n = 1, stored 20
     /// hours ago, gives 4 hours left.
     /// </summary>
-    public long TimeCalculagraph(string lastTime, long time = 864000000000L, int n = 1)
+    public long TimeCalculagraph(string lastTime, long time = TimeSpan.TicksPerDay, int n = 1)
     {
         long tempCur = DateTimeOffset.Now.Ticks;
         long tempLast = long.Parse(lastTime);
@@ -796,10 +796,10 @@ public class DataManager : MonoBehaviour
     /// </summary>
     public string ShowTimeLog(long time)
     {
-        day = (int)(time / 864000000000);
-        hour = (int)(time % 864000000000 / 36000000000);
-        minute = (int)(time % 864000000000 % 36000000000 / 600000000);
-        second = (int)(time % 864000000000 % 36000000000 % 600000000 / 10000000);
+        day = (int)(time / TimeSpan.TicksPerDay);
+        hour = (int)(time % TimeSpan.TicksPerDay / TimeSpan.TicksPerHour);
+        minute = (int)(time % TimeSpan.TicksPerDay % TimeSpan.TicksPerHour / TimeSpan.TicksPerMinute);
+        second = (int)(time % TimeSpan.TicksPerDay % TimeSpan.TicksPerHour % TimeSpan.TicksPerMinute / TimeSpan.TicksPerSecond);
 
         string dd = day > 0 ? day.ToString() + " day " : string.Empty;
         string tmp_h = hour > 9 ? hour.ToString() + ":" : 0 < hour ? "0" + hour.ToString() + ":" : string.Empty;
@@ -816,10 +816,10 @@ public class DataManager : MonoBehaviour
     /// <param name="t">返回的时间类型</param>
     public int ShowTime(long time, Text text = null, TiemUnit t = TiemUnit.天)
     {
-        day = (int)(time / 864000000000);
-        hour = (int)(time % 864000000000 / 36000000000);
-        minute = (int)(time % 864000000000 % 36000000000 / 600000000);
-        second = (int)(time % 864000000000 % 36000000000 % 600000000 / 10000000);
+        day = (int)(time / TimeSpan.TicksPerDay);
+        hour = (int)(time % TimeSpan.TicksPerDay / TimeSpan.TicksPerHour);
+        minute = (int)(time % TimeSpan.TicksPerDay % TimeSpan.TicksPerHour / TimeSpan.TicksPerMinute);
+        second = (int)(time % TimeSpan.TicksPerDay % TimeSpan.TicksPerHour % TimeSpan.TicksPerMinute / TimeSpan.TicksPerSecond);
 
         string dd = day > 0 ? day.ToString() + " day " : string.Empty;
         string tmp_h = hour > 9 ? hour.ToString() + ":" : 0 < hour ? "0" + hour.ToString() + ":" : string.Empty;
@@ -1081,7 +1081,7 @@ public class DataManager : MonoBehaviour
                 if (statisticsKillEnemyNumber[i].enemyType == enemyType)
                 {
                     statisticsKillEnemyNumber[i].taskKillNum++;
-                    statisticsKillEnemyNumber[19].taskKillNum++;
+                    statisticsKillEnemyNumber[(int)EnemyType.不限种类].taskKillNum++;
                 }
             }
         }
@@ -1127,7 +1127,7 @@ public class DataManager : MonoBehaviour
                 if (statisticsKillEnemyNumber[i].enemyType == enemyType)
                 {
                     statisticsKillEnemyNumber[i].plotKillNum++;
-                    statisticsKillEnemyNumber[19].plotKillNum++;
+                    statisticsKillEnemyNumber[(int)EnemyType.不限种类].plotKillNum++;
                 }
             }
         }
@@ -1713,7 +1713,7 @@ public class DataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A cooldown ends 3 minutes (3 × 600,000,000 ticks) after its stored time. The list is only
+    /// A cooldown ends 3 minutes after its stored time. The list is only
     /// saved when at least one cooldown is removed.
     /// </summary>
     public void CheckAwardLevelCd()
@@ -1721,7 +1721,7 @@ public class DataManager : MonoBehaviour
         bool flag = false;
         for (int i = CurAwardLevelTypeInfo.Count - 1; i >= 0; i--)
         {
-            if (Instance.TimeCalculagraph(CurAwardLevelTypeInfo[i].cd, 600000000, 3) <= 0)
+            if (Instance.TimeCalculagraph(CurAwardLevelTypeInfo[i].cd, TimeSpan.TicksPerMinute, 3) <= 0)
             {
                 CurAwardLevelTypeInfo.RemoveAt(i);
                 flag = true;

@@ -379,9 +379,9 @@ public class GameManager : MonoBehaviour
     public void CheckOnlineGunCd()
     {
 
-        // 600000000 ticks is 60 seconds (10,000,000 ticks per second); when the remaining time
+        // Ten periods of one minute; when the remaining time
         // reaches zero the clip data refills and the timer restarts.
-        OnlineGunCdTime = DataManager.Instance.TimeCalculagraph(OnlineGunTime.ToString(),600000000, 10);
+        OnlineGunCdTime = DataManager.Instance.TimeCalculagraph(OnlineGunTime.ToString(),TimeSpan.TicksPerMinute, 10);
         if (OnlineGunCdTime <= 0)
         {
             OnlineGunTime = DateTimeOffset.Now.Ticks;

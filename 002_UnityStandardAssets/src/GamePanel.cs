@@ -193,7 +193,7 @@ public class GamePanel : MonoBehaviour
         for (int i = 0; i < LevelManager.instance.curLevelInfo.specailGoaal.Length; i++)
         {
             //判断是否超过需要击杀数量并且判断特殊任务是否完成
-            if (LevelManager.instance.curLevelInfo.specailGoaal[i].killnum <= DataManager.Instance.statisticsKillEnemyNumber[19].allKillNum && LevelManager.instance.curLevelInfo.specailGoaal[i].isFinish == false)
+            if (LevelManager.instance.curLevelInfo.specailGoaal[i].killnum <= DataManager.Instance.statisticsKillEnemyNumber[(int)EnemyType.不限种类].allKillNum && LevelManager.instance.curLevelInfo.specailGoaal[i].isFinish == false)
             {
                 LevelManager.instance.curLevelInfo.specailGoaal[i].isFinish = true;
                 specialTaskFinishs[i].SetActive(true);
@@ -1661,9 +1661,9 @@ public class GamePanel : MonoBehaviour
             if (enemyType == DataManager.Instance.statisticsKillEnemyNumber[i].enemyType)
             {
                 DataManager.Instance.statisticsKillEnemyNumber[i].allKillNum++;
-                // Slot 19 is incremented for every counted kill. JudgeSpecialLevelTaskIsFinish
+                // The 不限种类 slot is incremented for every counted kill. JudgeSpecialLevelTaskIsFinish
                 // compares against it as the running total.
-                DataManager.Instance.statisticsKillEnemyNumber[19].allKillNum++;
+                DataManager.Instance.statisticsKillEnemyNumber[(int)EnemyType.不限种类].allKillNum++;
 
                 // Kills are credited to the primary or secondary weapon according to
                 // curSelectGunType at the moment of the kill.

@@ -72,8 +72,8 @@ public class LevelInfo : MonoBehaviour {
             effectTf.SetParent(transform.parent);
             effectTf.localPosition = Vector3.zero;
             effectTf.localScale = new Vector3(2, 2, 2);
-            // 600000000 ticks is one minute, so the cooldown lasts 3 minutes from the stored time.
-            effectTf.gameObject.SetActive(DataManager.Instance.TimeCalculagraph(tm,600000000, 3) <= 0);
+            // The cooldown lasts 3 minutes from the stored time.
+            effectTf.gameObject.SetActive(DataManager.Instance.TimeCalculagraph(tm,TimeSpan.TicksPerMinute, 3) <= 0);
 
         }
     }
@@ -83,7 +83,7 @@ public class LevelInfo : MonoBehaviour {
     {
         if (!isNormalLevel)
         {
-            long time = DataManager.Instance.TimeCalculagraph(tm,600000000, 3);
+            long time = DataManager.Instance.TimeCalculagraph(tm,TimeSpan.TicksPerMinute, 3);
             DataManager.Instance.ShowTime(time, levelId,TiemUnit.分);
             // Once the timer runs out, the countdown text is hidden and the effect is shown. The
             // activeSelf check makes this happen only once.

@@ -88,8 +88,8 @@ public class OnLineBox : MonoBehaviour
 	{
 		if(onlineBoxNum!=0)
 		{
-			// 600000000 ticks is 60 seconds; the last argument's meaning is not shown here.
-			onlineBoxTime=DataManager.Instance.TimeCalculagraph(DataManager.Instance.OnlineAwardTime.ToString(),600000000,10);
+			// The period is one minute; the last argument's meaning is not shown here.
+			onlineBoxTime=DataManager.Instance.TimeCalculagraph(DataManager.Instance.OnlineAwardTime.ToString(),TimeSpan.TicksPerMinute,10);
 			DataManager.Instance.ShowTime(onlineBoxTime,ShowTimeTxt,TiemUnit.分);
 			if(onlineBoxTime<=0)
 			{
@@ -99,10 +99,10 @@ public class OnLineBox : MonoBehaviour
 		}
 		else
 		{
-			// 864000000000 ticks is one day; subtracting the stored time-of-day makes the wait end
+			// One day less the stored time-of-day makes the wait end
 			// at the next day boundary, e.g. last grant at 18:00 leaves 6 hours.
-			RefreshBoxTime=DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetOnlineTime,864000000000-waittommorrow,1);
-			onlineBoxTime=DataManager.Instance.TimeCalculagraph(DataManager.Instance.OnlineAwardTime.ToString(),600000000,5);
+			RefreshBoxTime=DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetOnlineTime,TimeSpan.TicksPerDay-waittommorrow,1);
+			onlineBoxTime=DataManager.Instance.TimeCalculagraph(DataManager.Instance.OnlineAwardTime.ToString(),TimeSpan.TicksPerMinute,5);
 			DataManager.Instance.ShowTime(onlineBoxTime,ShowTimeTxt,TiemUnit.分);
 			if(onlineBoxTime<=0)
 			{

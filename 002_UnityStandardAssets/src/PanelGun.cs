@@ -404,10 +404,10 @@ public class PanelGun : MonoBehaviour
         {
             gunMaskImg.SetActive(true);
             exchangeBtn.gameObject.SetActive(false);
-            // 600000000 ticks of 100 ns are one minute, which matches the minute unit given to
+            // The period is one minute, which matches the minute unit given to
             // ShowTime. The config madeTime is read at the current level, since building does not
             // change the level.
-            madeTime = DataManager.Instance.TimeCalculagraph(DataManager.Instance.Guns[curClickGun].madeTimeStr, 600000000L, ConfigData.Instance().gunConfigData[curClickGun][DataManager.Instance.Guns[curClickGun].gunLevel].madeTime);
+            madeTime = DataManager.Instance.TimeCalculagraph(DataManager.Instance.Guns[curClickGun].madeTimeStr, TimeSpan.TicksPerMinute, ConfigData.Instance().gunConfigData[curClickGun][DataManager.Instance.Guns[curClickGun].gunLevel].madeTime);
             DataManager.Instance.ShowTime(madeTime, madeTimeText, TiemUnit.分);
             // This runs every frame from Update. ExchangeSuccess sets madeState back to 未制造, so
             // completion fires once.
@@ -423,7 +423,7 @@ public class PanelGun : MonoBehaviour
             updateBtn.gameObject.SetActive(false);
             // An upgrade in progress reads the timer from the level + 1 row, because gunLevel is
             // only raised in UpdateSuccess when the timer ends.
-            madeTime = DataManager.Instance.TimeCalculagraph(DataManager.Instance.Guns[curClickGun].madeTimeStr, 600000000L, ConfigData.Instance().gunConfigData[curClickGun][DataManager.Instance.Guns[curClickGun].gunLevel + 1].madeTime);
+            madeTime = DataManager.Instance.TimeCalculagraph(DataManager.Instance.Guns[curClickGun].madeTimeStr, TimeSpan.TicksPerMinute, ConfigData.Instance().gunConfigData[curClickGun][DataManager.Instance.Guns[curClickGun].gunLevel + 1].madeTime);
             DataManager.Instance.ShowTime(madeTime, madeTimeText, TiemUnit.分);
             if (madeTime <= 0)
             {

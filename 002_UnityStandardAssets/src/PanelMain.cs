@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -45,7 +46,7 @@ public class PanelMain : MonoBehaviour {
         // cycle is over.
         if (PlayerPrefsExtend.Instance().Sign30DayID < 31 && !SignIn30dayRemind.activeInHierarchy) {
             // A result of zero or less means the 24-hour wait since the last sign-in has passed.
-            long sub = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSign30DayTime, 36000000000L, 24);
+            long sub = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSign30DayTime, TimeSpan.TicksPerHour, 24);
             if (sub <= 0) {
                 SignIn30dayRemind.SetActive(true);
             }

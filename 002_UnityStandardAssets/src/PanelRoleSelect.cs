@@ -1,3 +1,4 @@
+using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 using UnityEngine;
@@ -79,10 +80,9 @@ public class PanelRoleSelect : MonoBehaviour
         // badge is visible.
         if (PlayerPrefsExtend.Instance().Sign7DayID < 8 && DataManager.Instance.isBuyVip && !SignIn7dayRemind.activeInHierarchy)
         {
-            // 60L * 60 * 1000 * 1000 * 10 is 36,000,000,000, which is one hour in 100-nanosecond
-            // ticks. It is passed with 24, so the wait measured from the last sign-in claim is 24
+            // One hour is passed with 24, so the wait measured from the last sign-in claim is 24
             // hours. A result of zero or less means the cooldown has ended.
-            long cooldownTime = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSign7DayTime, 60L * 60 * 1000 * 1000 * 10, 24);
+            long cooldownTime = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSign7DayTime, TimeSpan.TicksPerHour, 24);
             if (cooldownTime <= 0)
             {
                 SignIn7dayRemind.SetActive(true);
@@ -91,7 +91,7 @@ public class PanelRoleSelect : MonoBehaviour
 
         if (PlayerPrefsExtend.Instance().Sign30DayID < 31 && !SignIn30dayRemind.activeInHierarchy)
         {
-            long cooldownTime = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSign30DayTime, 60L * 60 * 1000 * 1000 * 10, 24);
+            long cooldownTime = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSign30DayTime, TimeSpan.TicksPerHour, 24);
             if (cooldownTime <= 0)
             {
                 SignIn30dayRemind.SetActive(true);
@@ -102,7 +102,7 @@ public class PanelRoleSelect : MonoBehaviour
         // has run out. RemindShows covers every state other than in transit.
         if (PlayerPrefsExtend.Instance().curSupplyState == SupplyState.运输中 && !SupplyRemind.activeInHierarchy)
         {
-            long cooldownTime = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSupplyTime, 60L * 60 * 1000 * 1000 * 10, 24);
+            long cooldownTime = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSupplyTime, TimeSpan.TicksPerHour, 24);
             if (cooldownTime <= 0)
             {
                 SupplyRemind.SetActive(true);

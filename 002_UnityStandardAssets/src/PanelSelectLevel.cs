@@ -69,7 +69,7 @@ public class PanelSelectLevel : MonoBehaviour
 
     public Transform levelMessPageMovePos;
     public float levelMessPageMoveTime;
-    public long timeScale = 600000000;
+    public long timeScale = TimeSpan.TicksPerMinute;
     private Dictionary<int, LevelSheet> levels;
     public Sprite passLevelImg;
     public GameObject lockPrefab;
@@ -132,7 +132,7 @@ public class PanelSelectLevel : MonoBehaviour
         ReFresh();
         if (DataManager.Instance.isNeedGuide)
         {
-            if (DataManager.Instance.savePassChapterI <= 1 && DataManager.Instance.curPanelLevelState == 0)
+            if (DataManager.Instance.savePassChapterI <= 1 && DataManager.Instance.curPanelLevelState == PanelLevelState.打开普通模式关卡)
             {
                 TeachStep step = new TeachStep();
                 // The button one past savePassChapterI is the next unplayed level. It is moved
@@ -384,10 +384,10 @@ public class PanelSelectLevel : MonoBehaviour
         else if (go.GetComponent<Button>() != null && awardlevels.Contains(go.GetComponent<Button>()))
         {
             SoundManager.self.SetPlayAudio(UIAudioType.普通按钮点击);
-            // The bounty cooldown is checked with the same 600000000 tick scale as the story
+            // The bounty cooldown is checked with the same one-minute period as the story
             // cooldown, 3 being passed as the wait amount. A positive remainder means the level is
             // still cooling down.
-            if (DataManager.Instance.TimeCalculagraph(DataManager.Instance.GetAwardLevlIsInCd(i), 600000000L, 3) > 0)
+            if (DataManager.Instance.TimeCalculagraph(DataManager.Instance.GetAwardLevlIsInCd(i), TimeSpan.TicksPerMinute, 3) > 0)
             {
                 DataManager.Instance.SetSendMessage("Time-Is-Cd", DataManager.MessageState.None, string.Empty, string.Empty);
             }
@@ -458,10 +458,9 @@ public class PanelSelectLevel : MonoBehaviour
     public bool JudgeTime(int i)
     {
         // The remaining cooldown is measured from the last story-level clear, using this level's
-        // waitTime as the wait and 600000000 ticks per unit, which is one minute since a DateTime
-        // tick is 100 ns. The result is also written to a field and displayed, so every call
-        // updates the shared timer text.
-        lastPassLevelTime = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastPassNormalLevelTime, 600000000L, ConfigData.Instance().levelConfigData[i].waitTime); // 和当前局部时间相减的所用时间
+        // waitTime as the wait in minutes. The result is also written to a field and displayed,
+        // so every call updates the shared timer text.
+        lastPassLevelTime = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastPassNormalLevelTime, TimeSpan.TicksPerMinute, ConfigData.Instance().levelConfigData[i].waitTime); // 和当前局部时间相减的所用时间
         DataManager.Instance.ShowTime(lastPassLevelTime, playLevelTimeText, TiemUnit.分);
         // Levels already passed are never locked by the cooldown. Only a level beyond
         // savePassChapterI waits.
@@ -753,7 +752,7 @@ public class PanelSelectLevel : MonoBehaviour
         normalBoomCount.text = BoomMax + "/" + BoomNum;
 
         // 关卡id  
-        if(ConfigData.Instance().levelConfigData[id].LevelType == 0)
+        if(ConfigData.Instance().levelConfigData[id].LevelType == ChapterType.基础模式)
         {
             levelID.gameObject.SetActive(true);
             levelID.text = "Level " + (id + 1).ToString();

@@ -1,3 +1,4 @@
+using System;
 using SeldaLor.Common.Extensions.UI;
 using DG.Tweening;
 using System.Collections.Generic;
@@ -123,7 +124,7 @@ public class PanelSendMessage : MonoBehaviour
         }
         if (DataManager.Instance.SendMessageType == DataManager.MessageState.AD)
         {
-            long time = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastPassNormalLevelTime, 600000000, ConfigData.Instance().levelConfigData[DataManager.Instance.savePassChapterI + 1].waitTime);
+            long time = DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastPassNormalLevelTime, TimeSpan.TicksPerMinute, ConfigData.Instance().levelConfigData[DataManager.Instance.savePassChapterI + 1].waitTime);
             DataManager.Instance.ShowTime(time, TimeTxt, TiemUnit.天);
         }
     }
@@ -149,7 +150,7 @@ public class PanelSendMessage : MonoBehaviour
     {
         long occTime = ConfigData.Instance().levelConfigData[DataManager.Instance.savePassChapterI + 1].waitTime;
         Debug.Log(DataManager.Instance.ShowTimeLog(long.Parse(PlayerPrefsExtend.Instance().lastPassNormalLevelTime)));
-        long occLastPassNormalLevelTime = long.Parse(PlayerPrefsExtend.Instance().lastPassNormalLevelTime) - occTime * 600000000;
+        long occLastPassNormalLevelTime = long.Parse(PlayerPrefsExtend.Instance().lastPassNormalLevelTime) - occTime * TimeSpan.TicksPerMinute;
         PlayerPrefsExtend.Instance().lastPassNormalLevelTime = occLastPassNormalLevelTime.ToString();
         PlayerPrefsExtend.Instance().SavePassChapterInfo();
         DataManager.Instance.SetSendMessage("Cross-FrezzeTime", DataManager.MessageState.None);

@@ -46,7 +46,7 @@ public class SignAward : MonoBehaviour {
         isCanGet = id == SignDayID();
         if (CanSign() && isCanGet && !IsTimeOut)
         {
-            cutTime = is30Day ? DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSign30DayTime, 36000000000L, 24)
+            cutTime = is30Day ? DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSign30DayTime, TimeSpan.TicksPerHour, 24)
                 : DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSign7DayTime);
 
             CutTimeText().gameObject.SetActive(true);

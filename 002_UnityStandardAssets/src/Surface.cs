@@ -94,9 +94,9 @@ public class Surface : MonoBehaviour
 
 	void CreatSceneItem ()
 	{
-		// Enum value 0 means the box drops health, and the spawned object's Surface is set to heal
+		// 血量 means the box drops health, and the spawned object's Surface is set to heal
 		// hpAdd.
-		if (curPropType == 0) {
+		if (curPropType == PropsType.血量) {
 			Transform item = ResourcePool.Instance.Spawn (hpAddObj, curTransform.position, curTransform.rotation);
 			item.GetComponent<Surface> ().SetInit (SurfaceType.血量, hpAdd);
 		} else if (curPropType == PropsType.猪头) {
