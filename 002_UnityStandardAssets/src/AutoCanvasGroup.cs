@@ -4,7 +4,7 @@ using UnityEngine;
 public class AutoCanvasGroup : MonoBehaviour
 {
     private CanvasGroup canvasGr;
-    private Tween t;
+    private Tween fadeTween;
     private void OnEnable()
     {
         // Adds a CanvasGroup if the object lacks one, so the fade always has a target.
@@ -17,8 +17,8 @@ public class AutoCanvasGroup : MonoBehaviour
             canvasGr=  gameObject.AddComponent<CanvasGroup>();
         }
         // Fades alpha to 0 over 6 seconds, slow at first, then hides the object.
-        t=  DOTween.To(() => { return canvasGr.alpha; }, x => canvasGr.alpha = x, 0, 6).SetEase(Ease.InQuart);
-        t.OnComplete(() => this.gameObject.SetActive(false));
+        fadeTween=  DOTween.To(() => { return canvasGr.alpha; }, x => canvasGr.alpha = x, 0, 6).SetEase(Ease.InQuart);
+        fadeTween.OnComplete(() => this.gameObject.SetActive(false));
     }
     // Use this for initialization
     void Start()
@@ -30,6 +30,6 @@ public class AutoCanvasGroup : MonoBehaviour
     {
         // Restores full alpha so the next enable fades from 1 again.
         canvasGr.alpha = 1;
-        t.Kill();
+        fadeTween.Kill();
     }
 }

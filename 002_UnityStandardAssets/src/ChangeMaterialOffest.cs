@@ -4,7 +4,7 @@ public class ChangeMaterialOffest : MonoBehaviour {
     public float x;
     public float y;
     Renderer thisRenderer;
-    private Vector2 V2 = Vector2.zero;
+    private Vector2 offset = Vector2.zero;
 
     public bool isIgnoreTimeScale;
 
@@ -32,30 +32,30 @@ public class ChangeMaterialOffest : MonoBehaviour {
     {
         if (isIgnoreTimeScale == true)
         {
-            V2 = new Vector2(V2.x + MoveX * Time.unscaledDeltaTime, V2.y + MoveY * Time.unscaledDeltaTime);
+            offset = new Vector2(offset.x + MoveX * Time.unscaledDeltaTime, offset.y + MoveY * Time.unscaledDeltaTime);
         }else{
-            V2 = new Vector2(V2.x + MoveX * Time.deltaTime, V2.y + MoveY * Time.deltaTime);
+            offset = new Vector2(offset.x + MoveX * Time.deltaTime, offset.y + MoveY * Time.deltaTime);
         }
         // Wraps the offset back by one whole tile, which looks the same on a repeating texture,
         // keeping it within about -1..1; for example 1.02 becomes 0.02.
-        if (V2.x > 1)
+        if (offset.x > 1)
         {
-            V2.x--;
+            offset.x--;
         }
-        else if (V2.x < -1)
+        else if (offset.x < -1)
         {
-            V2.x++;
+            offset.x++;
         }
-        if (V2.y > 1)
+        if (offset.y > 1)
         {
-            V2.y--;
+            offset.y--;
         }
-        else if (V2.y < -1)
+        else if (offset.y < -1)
         {
-            V2.y++;
+            offset.y++;
         }
 
-        thisRenderer.sharedMaterial.mainTextureOffset = V2;
+        thisRenderer.sharedMaterial.mainTextureOffset = offset;
     }
     public void setMove(float moveX, float moveY)
     {

@@ -9,20 +9,20 @@ public class CutTimeShow : MonoBehaviour {
     void OnEnable()
     {
         // The countdown restarts from cutTime on every enable.
-        ShowcCuntDown(cutTime);
+        ShowCountDown(cutTime);
 
     }
-    public void ShowcCuntDown(int mtime)
+    public void ShowCountDown(int mtime)
     {
-        StartCoroutine(WaitShowcCuntDown(mtime));
+        StartCoroutine(WaitShowCountDown(mtime));
     }
-    IEnumerator WaitShowcCuntDown(int mtime)
+    IEnumerator WaitShowCountDown(int mtime)
     {
         // Zero is shown too. A cutTime of 3 shows 3, 2, 1, 0 and ends after four seconds.
         while (mtime >= 0)
         {
-            ShowBulletNum(mtime);
-            // ShowBulletNum touches only as many images as there are digits, so the two higher
+            ShowTimeNum(mtime);
+            // ShowTimeNum touches only as many images as there are digits, so the two higher
             // slots are hidden here. timeImg needs at least three entries.
             if (mtime < 10)
             {
@@ -49,7 +49,7 @@ public class CutTimeShow : MonoBehaviour {
 
         }
     }
-    public void ShowBulletNum(int num)
+    public void ShowTimeNum(int num)
     {
         string tempNum = num.ToString();
 

@@ -430,9 +430,9 @@ public class DataManager : MonoBehaviour
             SaveGunProperty gunProperty = Guns[onlineGunClipAward[i].GunID];
             // Offset of 1 reads the next level's clip cost for an owned gun below max level.
             // Otherwise the current level's row is used.
-            int temp= gunProperty.isHave && gunProperty.gunLevel < ConfigData.Instance().gunConfigData[gunProperty.gunId].Count ? 1 : 0;
-            int temp_nextLevel = ConfigData.Instance().gunConfigData[gunProperty.gunId][gunProperty.gunLevel + temp].clipNum;
-            float temp_nowpercent = (int)gunProperty.gunClipNum / (float)temp_nextLevel;
+            int levelOffset= gunProperty.isHave && gunProperty.gunLevel < ConfigData.Instance().gunConfigData[gunProperty.gunId].Count ? 1 : 0;
+            int nextLevelClipNum = ConfigData.Instance().gunConfigData[gunProperty.gunId][gunProperty.gunLevel + levelOffset].clipNum;
+            float temp_nowpercent = (int)gunProperty.gunClipNum / (float)nextLevelClipNum;
             if (temp_nowpercent < percent||temp_nowpercent>=1.0f)
             {
                 onlineGunClipAward.Remove(onlineGunClipAward[i]);
@@ -491,14 +491,14 @@ public class DataManager : MonoBehaviour
         while (randomindex == oldrand)
             randomindex = UnityEngine.Random.Range(0, weigth + 1);
         oldrand = randomindex;
-        int oldge = 0;
+        int weightSum = 0;
 		for (int i = 0; i < onlineGunClipAward.Count;i++)
 		{
-			if (randomindex < oldge + onlineGunClipAward [i].Weigth) 
+			if (randomindex < weightSum + onlineGunClipAward [i].Weigth) 
 			{
 				return onlineGunClipAward [i].ID;
 			}
-			oldge += onlineGunClipAward [i].Weigth;
+			weightSum += onlineGunClipAward [i].Weigth;
 		}
 		// A draw that runs past every weight falls back to the last entry in the pool.
 		return onlineGunClipAward [onlineGunClipAward.Count - 1].ID;
@@ -510,10 +510,10 @@ public class DataManager : MonoBehaviour
     /// </summary>
     void LevelLimitSort()
     {
-        int playerLevelId = Instance.savePassChapterI;
+        int passChapterI = Instance.savePassChapterI;
         for (int i = onlineGunClipAward.Count-1; i >=0 ; i--)
         {
-            if (playerLevelId < onlineGunClipAward[i].LevelCondition)
+            if (passChapterI < onlineGunClipAward[i].LevelCondition)
             {
                 onlineGunClipAward.Remove(onlineGunClipAward[i]);
             }
@@ -1718,17 +1718,17 @@ public class DataManager : MonoBehaviour
     /// </summary>
     public void CheckAwardLevelCd()
     {
-        bool flag = false;
+        bool isRemoved = false;
         for (int i = CurAwardLevelTypeInfo.Count - 1; i >= 0; i--)
         {
             if (Instance.TimeCalculagraph(CurAwardLevelTypeInfo[i].cd, TimeSpan.TicksPerMinute, 3) <= 0)
             {
                 CurAwardLevelTypeInfo.RemoveAt(i);
-                flag = true;
+                isRemoved = true;
             }
         }
 
-        if (flag)
+        if (isRemoved)
             PlayerPrefsExtend.Instance().SetAwardLevelGoal();
     }
 
@@ -1757,15 +1757,15 @@ public class DataManager : MonoBehaviour
         List<AwardLevelInfo> tmp_awardLevelGoal = new List<AwardLevelInfo>();
         for (int i = 0; i < LevelInfo.Count; i++)
         {
-            bool isTrue = true;
+            bool hasNoSuchGoal = true;
             for (int j = 0; j < LevelInfo[i].awardLevelGoal.Length; j++)
             {
                 if (LevelInfo[i].awardLevelGoal[j].AwardLevelType == AwardLevelType)
                 {
-                    isTrue = false;
+                    hasNoSuchGoal = false;
                 }
             }
-            if (isTrue)
+            if (hasNoSuchGoal)
                 tmp_awardLevelGoal.Add(LevelInfo[i]);
         }
         LevelInfo = tmp_awardLevelGoal;

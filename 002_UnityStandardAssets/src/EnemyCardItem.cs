@@ -22,9 +22,9 @@ public class EnemyCardItem : MonoBehaviour {
     /// <summary>
     /// 怪物卡详情
     /// </summary>
-    private string str;
-    private string namestr;
-    private Sprite img;
+    private string cardMess;
+    private string cardName;
+    private Sprite cardSprite;
 
     void Start()
     {
@@ -38,11 +38,11 @@ public class EnemyCardItem : MonoBehaviour {
 
         if(cardData.cardId == 0)
         {
-            str = cardData.enemyCards[0].cardMess;
-            img = ImageManager.instance.ReturnImageSprite(EnemyCardImg.怪物卡1).curSprite;
-            namestr = cardData.name;
+            cardMess = cardData.enemyCards[0].cardMess;
+            cardSprite = ImageManager.instance.ReturnImageSprite(EnemyCardImg.怪物卡1).curSprite;
+            cardName = cardData.name;
             // Preselects card 1 in the detail panel, but only for the entry whose cardId is 0.
-            PanelEnemyCard.self.SetEnemyCardMess(str, cardData.enemyCards[0].isHave, img, card1.transform, 1, namestr);
+            PanelEnemyCard.self.SetEnemyCardMess(cardMess, cardData.enemyCards[0].isHave, cardSprite, card1.transform, 1, cardName);
         }
 
         nameText1.text = cardData.name;
@@ -90,12 +90,12 @@ public class EnemyCardItem : MonoBehaviour {
     ///  <param name="tran"></param>
     private void ShowEnemyCardMess(int id, Transform tran)
     {
-        str = cardData.enemyCards[id].cardMess;
+        cardMess = cardData.enemyCards[id].cardMess;
         // The sprite depends only on cardId, not on which of the three cards was clicked.
-        img = ImageManager.instance.ReturnImageSprite((EnemyCardImg)cardData.cardId).curSprite;
-        namestr = cardData.name;
+        cardSprite = ImageManager.instance.ReturnImageSprite((EnemyCardImg)cardData.cardId).curSprite;
+        cardName = cardData.name;
         // The panel takes a 1-based card number, so index 0 is shown as 1.
-        PanelEnemyCard.self.SetEnemyCardMess(str, cardData.enemyCards[id].isHave, img, tran, id +1, namestr);
+        PanelEnemyCard.self.SetEnemyCardMess(cardMess, cardData.enemyCards[id].isHave, cardSprite, tran, id +1, cardName);
     }
 
     /// <summary>

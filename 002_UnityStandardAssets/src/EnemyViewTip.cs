@@ -49,11 +49,11 @@ public class EnemyViewTip : MonoBehaviour
         // unit.
         dir.y = 0;
         Vector2 viewPos = GameSceneManager.Instance.curMoveController.playerCamera.WorldToViewportPoint(followPoint.position);
-        float forwardAngle = Vector3.Dot(GameSceneManager.Instance.curMoveController.playerCamera.transform.forward, dir);
-        float rightDir = Vector3.Dot(GameSceneManager.Instance.curMoveController.playerCamera.transform.right, dir);
+        float forwardDot = Vector3.Dot(GameSceneManager.Instance.curMoveController.playerCamera.transform.forward, dir);
+        float rightDot = Vector3.Dot(GameSceneManager.Instance.curMoveController.playerCamera.transform.right, dir);
         // Visible means in front of the camera and inside the horizontal viewport range; the
         // vertical range is not checked.
-        if (forwardAngle > 0 && viewPos.x >= 0 && viewPos.x <= 1)
+        if (forwardDot > 0 && viewPos.x >= 0 && viewPos.x <= 1)
         {
             enemyTipColor.a = 0;
             curImage.color = enemyTipColor;
@@ -63,7 +63,7 @@ public class EnemyViewTip : MonoBehaviour
             float angle = Vector3.Angle(GameSceneManager.Instance.curMoveController.transform.forward, dir);
             // The angle is signed by which side of the camera the enemy is on, giving a Z rotation
             // that points the marker left or right.
-            angle *= -Mathf.Sign(rightDir);
+            angle *= -Mathf.Sign(rightDot);
             float distance = Vector3.Distance(followPoint.position, GameSceneManager.Instance.curMoveController.playerCamera.transform.position);
             curTransform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle));
             // Beyond the largest configured distance the marker stays fully transparent.

@@ -22,9 +22,9 @@ public class FPSInputController : InputController
     /// 备用判断手指
     /// </summary>
     protected TouchInfo lastMoveTouch2 = new TouchInfo();
-    bool CheckUI(Touch pos)
+    bool CheckUI(Touch touch)
     {
-        if (EventSystem.current.IsPointerOverGameObject(pos.fingerId))//pos是Input.GetTouch(i)返回的结果
+        if (EventSystem.current.IsPointerOverGameObject(touch.fingerId))//pos是Input.GetTouch(i)返回的结果
         {
             return true;
         }
@@ -109,9 +109,9 @@ public class FPSInputController : InputController
                     }
                     else
                     {
-                        Vector2 d = touch.position - shootThumbCenterToScreen;
-                        bool md = d.sqrMagnitude < thumbRadius * thumbRadius;
-                        if (md)
+                        Vector2 shootDir = touch.position - shootThumbCenterToScreen;
+                        bool isInShootThumb = shootDir.sqrMagnitude < thumbRadius * thumbRadius;
+                        if (isInShootThumb)
                         {
                             shootingTouchFingerId = touch.fingerId;
                         }
@@ -159,30 +159,30 @@ public class FPSInputController : InputController
                     }
                     else if (EnableShootingInput)
                     {
-                        Vector2 d = touch.position - shootThumbCenterToScreen;
-                        bool md = d.sqrMagnitude < thumbRadius * thumbRadius;
+                        Vector2 shootDir = touch.position - shootThumbCenterToScreen;
+                        bool isInShootThumb = shootDir.sqrMagnitude < thumbRadius * thumbRadius;
                         if (shootingTouchFingerId == touch.fingerId)
                         {
-                            if (md)
+                            if (isInShootThumb)
                             {
                                 // Holding still on the shooting stick turns at up to radius ×
                                 // 0.005 per frame, and at radius × 0.01 once the finger is outside
                                 // the circle.
-                                cameraRotation.x = Mathf.Clamp(d.x, -thumbRadius, thumbRadius) * 0.005f;
+                                cameraRotation.x = Mathf.Clamp(shootDir.x, -thumbRadius, thumbRadius) * 0.005f;
                                 lastShootTouch = touch.position;
-                                shootThunmPos.x = (d.x / thumbRadius) * 50;
-                                shootThunmPos.y = (d.y / thumbRadius) * 50;
+                                shootThunmPos.x = (shootDir.x / thumbRadius) * 50;
+                                shootThunmPos.y = (shootDir.y / thumbRadius) * 50;
 
                             }
                             else
                             {
-                                cameraRotation.x = Mathf.Sign(d.x) * thumbRadius * 0.01f;
+                                cameraRotation.x = Mathf.Sign(shootDir.x) * thumbRadius * 0.01f;
                                 Vector2 direction = (touch.position - shootThumbCenterToScreen).normalized;
                                 // Outside the circle the stored touch is pinned to the stick rim
                                 // along the finger's direction.
                                 lastShootTouch = shootThumbCenterToScreen + direction * thumbRadius;
-                                shootThunmPos.x = d.normalized.x * 50;
-                                shootThunmPos.y = d.normalized.y * 50;
+                                shootThunmPos.x = shootDir.normalized.x * 50;
+                                shootThunmPos.y = shootDir.normalized.y * 50;
                             }
                             shootingTouchFingerId = touch.fingerId;
                         }

@@ -18,13 +18,13 @@ public class FistSkill : MonoBehaviour
 
         result.damage = (int)GameSceneManager.Instance.curPlayerGun.curGunProperty.gunData.damage;
         float force = GameSceneManager.Instance.curPlayerGun.curGunProperty.gunData.bulletForce;
-        float shootDis = 1;
+        float reachMultiplier = 1;
         // A drunk player doubles damage, push and reach, and the hit is marked isdanger.
         if(GameSceneManager.Instance.curMoveController.isDrinkWine)
         {
             result.damage *= 2;
             force *= 2;
-            shootDis = 2;
+            reachMultiplier = 2;
             result.isdanger = true;
         }
         // Walks backwards and rechecks Count so enemies leaving the list during ReceiveAttack do
@@ -36,7 +36,7 @@ public class FistSkill : MonoBehaviour
                 continue;
             }
             if (
-                Vector3.Distance(GameSceneManager.Instance.curMoveController.groundPoint.position, GameSceneManager.Instance.LevelEnemys[i].GetTransform().position) < GameSceneManager.Instance.curPlayerGun.curGunProperty.gunData.shootDistance*shootDis &&
+                Vector3.Distance(GameSceneManager.Instance.curMoveController.groundPoint.position, GameSceneManager.Instance.LevelEnemys[i].GetTransform().position) < GameSceneManager.Instance.curPlayerGun.curGunProperty.gunData.shootDistance*reachMultiplier &&
                 Vector3.Angle(GameSceneManager.Instance.LevelEnemys[i].GetTransform().position - GameSceneManager.Instance.curMoveController.groundPoint.position, GameSceneManager.Instance.curMoveController.playerCamera.transform.forward) < 90f)
             {
                 //计算命中位置

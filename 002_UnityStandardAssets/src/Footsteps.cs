@@ -40,10 +40,10 @@ public class Footsteps : MonoBehaviour
     }
 
     /// <summary>
-    /// audioLength is the wait before the next step may sound, not the clip length; the state
+    /// stepInterval is the wait before the next step may sound; the state
     /// argument is unused here.
     /// </summary>
-    IEnumerator PlayFootStep(float audioLength, MoveState s)
+    IEnumerator PlayFootStep(float stepInterval, MoveState s)
     {
         if (canPlay && moveController.GetInput() != Vector2.zero)
         {
@@ -51,7 +51,7 @@ public class Footsteps : MonoBehaviour
             // ends.
             canPlay = false;
             SoundManager.self.SetPlayFootAC(moveAudioClip);
-            yield return new WaitForSeconds(audioLength);
+            yield return new WaitForSeconds(stepInterval);
             canPlay = true;
         }
     }

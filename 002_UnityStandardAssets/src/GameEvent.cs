@@ -50,10 +50,10 @@ public class GameEventDispatcher
                             // ClearListener, so the bound is checked again before indexing.
                             if (i >= evtList.Count)
                                 break;
-                            OnEvent evt1 = evtList[i];
-                            if (evt1 != null)
+                            OnEvent listener = evtList[i];
+                            if (listener != null)
                             {
-                                evt1(sender, evt);
+                                listener(sender, evt);
                             }
                         }
                     }
@@ -186,12 +186,12 @@ public class EnemyBeHeadShootEvent : GameEvent
 public class EnemyBeShootPointEvent : GameEvent
 {
     public const string EVENT_TAG = "EnemyBeShootPoint";
-    public EnemySite hurtType;
+    public EnemySite enemySite;
     public Transform enemy;
     public EnemyBeShootPointEvent(EnemySite type, Transform enemy)
         : base(EVENT_TAG)
     {
-        this.hurtType = type;
+        this.enemySite = type;
         this.enemy = enemy;
     }
 }

@@ -309,9 +309,9 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    public void SetCrossChangeColor(bool isChangeBig)
+    public void SetCrossChangeColor(bool isRed)
     {
-        Singleton<UIManager>.mInstance.uiGamePanel.SetCrossChangeColor(isChangeBig);
+        Singleton<UIManager>.mInstance.uiGamePanel.SetCrossChangeColor(isRed);
     }
 
     //設置子彈不夠射到敵人

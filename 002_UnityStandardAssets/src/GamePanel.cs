@@ -312,7 +312,7 @@ public class GamePanel : MonoBehaviour
         GameEventDispatcher.addListener("EnemyBeShootPoint", (sender, e) =>
         {
             EnemyBeShootPointEvent eventType = (EnemyBeShootPointEvent)e;
-            ShowHitEnemyEffect(eventType.hurtType, eventType.enemy);
+            ShowHitEnemyEffect(eventType.enemySite, eventType.enemy);
         });
         GameEventDispatcher.addListener("CreatEnemyBlood", (sender, e) =>
         {
@@ -1170,19 +1170,19 @@ public class GamePanel : MonoBehaviour
     /// <summary>
     /// 显示剧情对话方法
     /// </summary>
-    /// <param name="i">剧情对话里面的id</param>
-    /// <param name="str">对话显示的文本文件中的key值</param>
-    public void ShowTalkPanel(int i, string str)
+    /// <param name="id">剧情对话里面的id</param>
+    /// <param name="key">对话显示的文本文件中的key值</param>
+    public void ShowTalkPanel(int id, string key)
     {
-        if (i == -1)
+        if (id == -1)
         {
             talkPanel.gameObject.SetActive(true);
-            talkPanel.ShowTalk(i, LanguageManager.instance.GetLanguageText(str));
+            talkPanel.ShowTalk(id, LanguageManager.instance.GetLanguageText(key));
         }
         else
         {
             talkPanel.gameObject.SetActive(true);
-            talkPanel.ShowTalk(i, LanguageManager.instance.GetLanguageText(str));
+            talkPanel.ShowTalk(id, LanguageManager.instance.GetLanguageText(key));
         }
     }
     #region 射击命中头脑爆头记录（爆头比例）
@@ -1191,11 +1191,11 @@ public class GamePanel : MonoBehaviour
     /// <summary>
     /// 用于记录角色受伤害的位置
     /// </summary>
-    /// <param name="hurtType"></param>
+    /// <param name="enemySite"></param>
     /// <param name="enemy"></param>
-    public void ShowHitEnemyEffect(EnemySite hurtType, Transform enemy)
+    public void ShowHitEnemyEffect(EnemySite enemySite, Transform enemy)
     {
-        switch (hurtType)
+        switch (enemySite)
         {
             case EnemySite.左脑:
                 {
@@ -1594,9 +1594,9 @@ public class GamePanel : MonoBehaviour
         }
     }
 
-    public void OpenDoorEvent(bool tag)
+    public void OpenDoorEvent(bool isOpen)
     {
-        if (tag)
+        if (isOpen)
         {
             SoundManager.self.SetPlayAudio(UIAudioType.普通按钮点击);
             openDoorBtn.SetActive(false);

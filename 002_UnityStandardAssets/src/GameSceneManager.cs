@@ -137,9 +137,9 @@ public class GameSceneManager : MonoBehaviour
         InitInputControl();
 
         // Player prefab is chosen by the current player index and placed at creatPoint.
-        GameObject playerAnim = Instantiate(ResourceConfigScript.Instance().GetPlayerObj(DataManager.Instance.curPlayerI), creatPoint.position, creatPoint.rotation);
-        curMoveController = playerAnim.GetComponent<MoveController>();
-        curPlayerGun = playerAnim.GetComponentInChildren<PlayerGun>();
+        GameObject playerObj = Instantiate(ResourceConfigScript.Instance().GetPlayerObj(DataManager.Instance.curPlayerI), creatPoint.position, creatPoint.rotation);
+        curMoveController = playerObj.GetComponent<MoveController>();
+        curPlayerGun = playerObj.GetComponentInChildren<PlayerGun>();
 
         RenderSettings.fog = isShowFog;
 

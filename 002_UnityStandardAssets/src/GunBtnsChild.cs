@@ -80,14 +80,14 @@ public class GunBtnsChild : MonoBehaviour {
             // Owned guns look at the next level's row and unowned ones at the current row, so the
             // row index is gunLevel+1 or gunLevel. An owned gun one level below max still reads a
             // row past Count only if the table has no extra row beyond the last level.
-            int m = ConfigData.Instance().gunConfigData[GunData.gunId][GunData.gunLevel + (GunData.isHave ? 1 : 0)].clipNum;
-            Remind.gameObject.SetActive(GunData.gunClipNum >= m);
+            int needClipNum = ConfigData.Instance().gunConfigData[GunData.gunId][GunData.gunLevel + (GunData.isHave ? 1 : 0)].clipNum;
+            Remind.gameObject.SetActive(GunData.gunClipNum >= needClipNum);
             // Example: 12 cards toward a cost of 40 gives 0.3; SoonImg shows once this reaches
             // ShowGunFullPercent.
-            GunPrecent = (float)GunData.gunClipNum / m;
+            GunPrecent = (float)GunData.gunClipNum / needClipNum;
             SoonImg.gameObject.SetActive(GunPrecent >= ShowGunFullPercent);
             ProcessImg.fillAmount = GunPrecent;
-            ProcessTxt.text = "<color='yellow'>" + GunData.gunClipNum + "</color>" + "/" + m;
+            ProcessTxt.text = "<color='yellow'>" + GunData.gunClipNum + "</color>" + "/" + needClipNum;
         }
         else
         {

@@ -55,13 +55,13 @@ public class GunBtnsControl : MonoBehaviour {
         {
             // The row index is gunLevel+1 for owned guns and gunLevel for unowned ones, the same
             // as GunBtnsChild.
-            int m = ConfigData.Instance().gunConfigData[GunData.gunId][GunData.gunLevel + (GunData.isHave ? 1 : 0)].clipNum;
-            Remind.gameObject.SetActive(GunData.gunClipNum >= m);
+            int needClipNum = ConfigData.Instance().gunConfigData[GunData.gunId][GunData.gunLevel + (GunData.isHave ? 1 : 0)].clipNum;
+            Remind.gameObject.SetActive(GunData.gunClipNum >= needClipNum);
             // Example: 5 of 20 cards gives 0.25, which is compared against gunPercent to show
             // SoonImg.
-            float p = (float)GunData.gunClipNum / m;
-            SoonImg.gameObject.SetActive(p >= gunPercent);
-            SoonTxt.text = "" + GunData.gunClipNum + "/" + m;
+            float clipPercent = (float)GunData.gunClipNum / needClipNum;
+            SoonImg.gameObject.SetActive(clipPercent >= gunPercent);
+            SoonTxt.text = "" + GunData.gunClipNum + "/" + needClipNum;
         }
         else
         {

@@ -23,7 +23,7 @@ public class GunClipJackpot : MonoBehaviour {
     int buyprice;
     int gunstar;
     int gunclipnum;
-    long temptime;
+    long remainingTime;
 
     // Use this for initialization
     void Awake () {
@@ -48,8 +48,8 @@ public class GunClipJackpot : MonoBehaviour {
         lastgettime = PlayerPrefsExtend.Instance().GetGunClipJackpotTime(ID);
         // The cooldown is 24 hours counted from the saved draw time for this pool ID. Pools that
         // share an ID share one cooldown.
-        temptime = DataManager.Instance.TimeCalculagraph(lastgettime, TimeSpan.TicksPerHour, 24);
-        cd = temptime > 0;
+        remainingTime = DataManager.Instance.TimeCalculagraph(lastgettime, TimeSpan.TicksPerHour, 24);
+        cd = remainingTime > 0;
         Refresh();
     }
     void Start () {
@@ -59,9 +59,9 @@ public class GunClipJackpot : MonoBehaviour {
     {
         if (cd)
         {
-            temptime = DataManager.Instance.TimeCalculagraph(lastgettime, TimeSpan.TicksPerHour, 24);
-            DataManager.Instance.ShowTime(temptime, CDTime,TiemUnit.时);
-            if(temptime <= 0)
+            remainingTime = DataManager.Instance.TimeCalculagraph(lastgettime, TimeSpan.TicksPerHour, 24);
+            DataManager.Instance.ShowTime(remainingTime, CDTime,TiemUnit.时);
+            if(remainingTime <= 0)
             {
                 cd = false;
                 Refresh();
@@ -96,16 +96,16 @@ public class GunClipJackpot : MonoBehaviour {
     }
     void GetReward()
     {
-        BoxGunStarProperty Gun = DataManager.Instance.BoxGunStarPropertys[gunstar-1];
+        BoxGunStarProperty starGuns = DataManager.Instance.BoxGunStarPropertys[gunstar-1];
         //--生成随机值，从宝箱配置表中读取限定枪ID
-        int gunRandom = UnityEngine.Random.Range(0, Gun.gunId.Length);
+        int gunRandom = UnityEngine.Random.Range(0, starGuns.gunId.Length);
         for (int i = 0;i < gunclipnum;i++)
         {
-            DataManager.Instance.GetRewardThings(ItemIdEnum.枪械卡, 1, Gun.gunId[gunRandom]);
+            DataManager.Instance.GetRewardThings(ItemIdEnum.枪械卡, 1, starGuns.gunId[gunRandom]);
             int oldId = gunRandom;
-            while (oldId == gunRandom && Gun.gunId.Length > 1)
+            while (oldId == gunRandom && starGuns.gunId.Length > 1)
             {
-                gunRandom = UnityEngine.Random.Range(0, Gun.gunId.Length);
+                gunRandom = UnityEngine.Random.Range(0, starGuns.gunId.Length);
             }
         }
         UIManager.mInstance.OpenUI(EnumUIType.PanelGetSomething);

@@ -210,29 +210,29 @@ public class HatchetEnemy : Enemy
     public override void SetEnemyMoveState(EnemyState state)
     {
         base.SetEnemyMoveState(state);
-        float sp = 0;
+        float speed = 0;
         if (state == EnemyState.行走)
         {
-            sp = ConfigData.Instance().hatchetEnemyConfig[0][level].normalSpeed;
+            speed = ConfigData.Instance().hatchetEnemyConfig[0][level].normalSpeed;
             SetEnemyStop(false);
         }
         else if (state == EnemyState.技能)
         {
-            sp = ConfigData.Instance().hatchetEnemyConfig[0][level].violentSpeed;
+            speed = ConfigData.Instance().hatchetEnemyConfig[0][level].violentSpeed;
             SetEnemyStop(false);
         }
-        SetMoveSpeed(sp);
+        SetMoveSpeed(speed);
     }
 
     public override int GetAnimationPlayI(EnemyState state)
     {
-        int tempI = 0;
+        int animI = 0;
         if (state == EnemyState.攻击)
         {
             // About 30% of attacks use the second attack and its damage.
-            tempI = UnityEngine.Random.Range(0, 100) >= 70 ? 1 : 0;
-            curAttackI = tempI;
-            curDamage = (tempI == 0 ? ConfigData.Instance().hatchetEnemyConfig[0][level].attack0Damage : ConfigData.Instance().hatchetEnemyConfig[0][level].attack1Damage);
+            animI = UnityEngine.Random.Range(0, 100) >= 70 ? 1 : 0;
+            curAttackI = animI;
+            curDamage = (animI == 0 ? ConfigData.Instance().hatchetEnemyConfig[0][level].attack0Damage : ConfigData.Instance().hatchetEnemyConfig[0][level].attack1Damage);
         }
         else if (state == EnemyState.行走 || state == EnemyState.跑步)
         {
@@ -245,7 +245,7 @@ public class HatchetEnemy : Enemy
                 curMoveSpeed = ConfigData.Instance().hatchetEnemyConfig[0][level].normalSpeed;
             }
         }
-        return tempI;
+        return animI;
     }
 
     public override void ReduceHp(AttackParam ap)
@@ -270,19 +270,19 @@ public class HatchetEnemy : Enemy
         // The angle and radius used depend on berserk state and the last attack picked;
         // attackRadius is overwritten on each call.
         float tempAng = Vector3.Angle(curTransform.forward, target.position - curTransform.position);
-        float AngleC = 90;
+        float attackAngle = 90;
         if (isKuangBao)
         {
-            AngleC = ConfigData.Instance().hatchetEnemyConfig[0][level].attack2Angle;
+            attackAngle = ConfigData.Instance().hatchetEnemyConfig[0][level].attack2Angle;
             attackRadius = ConfigData.Instance().hatchetEnemyConfig[0][level].attack2Raiuds;
         }
         else
         {
-            AngleC = (curAttackI == 0 ? ConfigData.Instance().hatchetEnemyConfig[0][level].attack0Angle : ConfigData.Instance().hatchetEnemyConfig[0][level].attack1Angle);
+            attackAngle = (curAttackI == 0 ? ConfigData.Instance().hatchetEnemyConfig[0][level].attack0Angle : ConfigData.Instance().hatchetEnemyConfig[0][level].attack1Angle);
             attackRadius = (curAttackI == 0 ? ConfigData.Instance().hatchetEnemyConfig[0][level].attack0Raiuds : ConfigData.Instance().hatchetEnemyConfig[0][level].attack1Raiuds);
         }
 
-        return tempAng <= AngleC && Vector3.Distance(curTransform.position, target.position) <= attackRadius;
+        return tempAng <= attackAngle && Vector3.Distance(curTransform.position, target.position) <= attackRadius;
     }
     public override void GetMonsterDrop(string drop)
     {

@@ -87,9 +87,9 @@ public class HealthController : RoleBase
         curHurtStayTm = hurtTm;
         isInHurt = true;
     }
-    public override void AddHp(int rate)
+    public override void AddHp(int amount)
     {
-        base.AddHp(rate);
+        base.AddHp(amount);
         Singleton<UIManager>.mInstance.uiGamePanel.ShowRoleBlood(HP, curHp);
         ResourcePool.Instance.Spawn(GameManager.instance.hpAddEffect, curTransform.position, Quaternion.identity, curTransform);
     }

@@ -80,12 +80,12 @@ public class HurtNumChild : MonoBehaviour
         fadetime = Initfadetime;
     }
     public bool isDanger;
-    private Color randcolor;
+    private Color numColor;
     public void Init()
     {
         float randval = 0.2f;
         randvet = new Vector3(UnityEngine.Random.Range(-randval, randval), UnityEngine.Random.Range(-randval, randval), 0);
-        randcolor = isDanger ? Color.red : Color.white;
+        numColor = isDanger ? Color.red : Color.white;
         enemypos = Enemy;
         transform.DOKill();
         HurtNumList.Clear();
@@ -99,7 +99,7 @@ public class HurtNumChild : MonoBehaviour
                 // Digits are stored lowest first, so image 0 gets the highest digit; 305 gives
                 // [5,0,3] and image 0 shows 3.
                 NumImgList[i].sprite = NumSpriteList[HurtNumList[HurtNumList.Count - 1 - i]];
-                NumImgList[i].color = randcolor;
+                NumImgList[i].color = numColor;
             }
             else
             {
@@ -114,19 +114,19 @@ public class HurtNumChild : MonoBehaviour
         {
             seq.Join(NumImgList[i].DOFade(0.2f, 0));
         }
-        float randScaleVal = 1;
+        float numScale = 1;
         // Critical hits are recognised by the red colour chosen from isDanger.
-        if (randcolor == Color.red)
+        if (numColor == Color.red)
         {
-            randScaleVal = 1.5f;
+            numScale = 1.5f;
         }
-        seq.Append(transform.DOScale(new Vector3(1, 3, 1) * randScaleVal, 0.05f).SetEase(Ease.InBack));
+        seq.Append(transform.DOScale(new Vector3(1, 3, 1) * numScale, 0.05f).SetEase(Ease.InBack));
         seq.Append(NumImgList[0].DOFade(0.8f, 0.1f));
         for (int i = 0; i < NumImgList.Count; i++)
         {
             seq.Join(NumImgList[i].DOFade(0.7f, 0.1f));
         }
-        seq.Append(transform.DOScale(Vector3.one * randScaleVal, 0.1f).SetEase(Ease.OutBack));
+        seq.Append(transform.DOScale(Vector3.one * numScale, 0.1f).SetEase(Ease.OutBack));
         seq.AppendInterval(0.05f);
         // Rising starts only after the pop-in, about 0.3 s in; the following 1.3 s of fades finish
         // before the 1.5 s countdown disables the object.

@@ -422,14 +422,14 @@ public class LevelManager : MonoBehaviour {
         //检查是否有满血通关的奖励关卡
         if (GoalAchieves <= 0)
         {
-            JudgeAwardLevelGoalEvent e = new JudgeAwardLevelGoalEvent(AwardLevelGoalType.满血通关);
-            e.algt = AwardLevelGoalType.满血通关;
-            GameEventDispatcher.dispatcherEvent(null, e);
+            JudgeAwardLevelGoalEvent fullHpEvent = new JudgeAwardLevelGoalEvent(AwardLevelGoalType.满血通关);
+            fullHpEvent.algt = AwardLevelGoalType.满血通关;
+            GameEventDispatcher.dispatcherEvent(null, fullHpEvent);
 
             //检查是否有同伴满血的奖励关卡
-            JudgeAwardLevelGoalEvent f = new JudgeAwardLevelGoalEvent(AwardLevelGoalType.NPC满血);
-            f.algt = AwardLevelGoalType.NPC满血;
-            GameEventDispatcher.dispatcherEvent(null, f);
+            JudgeAwardLevelGoalEvent npcFullHpEvent = new JudgeAwardLevelGoalEvent(AwardLevelGoalType.NPC满血);
+            npcFullHpEvent.algt = AwardLevelGoalType.NPC满血;
+            GameEventDispatcher.dispatcherEvent(null, npcFullHpEvent);
 
             GameManager.instance.gamestate = GameState.胜利;
             Singleton<UIManager>.mInstance.uiGamePanel.SetGameWin(true);

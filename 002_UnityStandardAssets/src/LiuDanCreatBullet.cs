@@ -9,12 +9,12 @@ public class LiuDanCreatBullet : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        Transform b = ResourcePool.Instance.Spawn
+        Transform bullet = ResourcePool.Instance.Spawn
             (GameSceneManager.Instance.curPlayerGun.curGunProperty.BulletObj, creatPoint.position,
                 GameSceneManager.Instance.curMoveController.playerCamera.transform.rotation);
         // Velocity is set along the player camera's forward, since the spawn rotation is the
         // camera's.
-        b.GetComponent<Rigidbody>().velocity = b.transform.TransformDirection(Vector3.forward) * throwForce; 
+        bullet.GetComponent<Rigidbody>().velocity = bullet.transform.TransformDirection(Vector3.forward) * throwForce; 
         GameSceneManager.Instance.curPlayerGun.SetBulletNum(false, -1);
     }
 }

@@ -19,17 +19,17 @@ public class LocalizationManager
         string text = data.text;
         // Lines split on newline only, so a carriage return from Windows line endings stays at the
         // end of each value.
-        string[] temp = text.Split('\n');
-        foreach (var item in temp)
+        string[] lines = text.Split('\n');
+        foreach (var item in lines)
         {
             if (string.IsNullOrEmpty(item))
                 continue;
             // Text after a second equals sign is dropped, since only s[1] is kept.
-            string[] s = item.Split('=');
-            if (s.Length < 2)
+            string[] pair = item.Split('=');
+            if (pair.Length < 2)
                 continue;
             // A key repeated in the file makes Add throw and stops loading.
-            dic.Add(s[0], s[1]);
+            dic.Add(pair[0], pair[1]);
         }
     }
 

@@ -17,7 +17,7 @@ public class MonsterGold : MonoBehaviour
     public float moveHighTmPercent;
 
     private float distance;
-    private float tempDistance;
+    private float pickupDistance;
 
     public float stateTime;
     public bool isDestroy;
@@ -100,12 +100,12 @@ public class MonsterGold : MonoBehaviour
         // A skill distance of -1 means unset, so the role's own pickup distance is used instead.
         if (ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.道具收集距离)].ItemGetDistance != -1)
         {
-            tempDistance = ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.道具收集距离)].ItemGetDistance;
+            pickupDistance = ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.道具收集距离)].ItemGetDistance;
         }
         else
         {
             Debug.LogError("role +" + ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].ItemGetDistance);
-            tempDistance = ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].ItemGetDistance;
+            pickupDistance = ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].ItemGetDistance;
         }
     }
 
@@ -129,7 +129,7 @@ public class MonsterGold : MonoBehaviour
             else
             {
                 distance = Vector3.Distance(GameSceneManager.Instance.curMoveController.groundPoint.position, transform.position);
-                if (distance < tempDistance)
+                if (distance < pickupDistance)
                 {
                     isCanMoveToPlayer = true;
                 }

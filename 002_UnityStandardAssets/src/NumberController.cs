@@ -106,11 +106,11 @@ public class NumberController : MonoBehaviour
         // Pads to one digit a slot; example: 37 becomes 00000037, whose leading zeros stay hidden.
         // More than eight digits throws.
         string number = target.ToString().PadLeft(eachBitNums.Length, '0');
-        char[] num = number.ToCharArray();
+        char[] digits = number.ToCharArray();
 
-        for (int i = 0; i < num.Length; i++)
+        for (int i = 0; i < digits.Length; i++)
             {
-            eachBitNums[i] = int.Parse(num[i].ToString());
+            eachBitNums[i] = int.Parse(digits[i].ToString());
             }
 
         StartCoroutine(SetDelaySlideNumber());
@@ -119,16 +119,16 @@ public class NumberController : MonoBehaviour
 
     IEnumerator SetDelaySlideNumber()
         {
-        // Despite the name, this turns true at the first nonzero digit; leading zeros stay hidden.
-        bool judgefirstbitiszero = false;
+        // This turns true at the first nonzero digit; leading zeros stay hidden.
+        bool isFirstNonZeroFound = false;
 
             for (int i = 0; i < eachBitNums.Length; i++)
             {
-                if (!judgefirstbitiszero)
+                if (!isFirstNonZeroFound)
                 {
                     if (eachBitNums[i] != 0)
                     {
-                        judgefirstbitiszero = true;
+                        isFirstNonZeroFound = true;
                         // Every column from the first nonzero digit on is shown and starts
                         // spinning, then each settles in turn.
                         for (int j = i; j < numberObjs.Length; j++)

@@ -369,14 +369,14 @@ public class NunEnemy : Enemy
         }
 
         // Rolls 0-50 step right and 51-99 step left, a 51/49 split.
-        int num = Random.Range(0, 100) <= 50 ? 1 : -1;
+        int dodgeSide = Random.Range(0, 100) <= 50 ? 1 : -1;
         // The ray starts 0.2 up and checks the whole 2-unit step against ground and default
         // layers. When blocked, the enemy stays put and no trail shows.
-        bool isBlock = Physics.Raycast(curTransform.position + Vector3.up * 0.2f, curTransform.right * num, 2, ConstData.GroundLayerMask | ConstData.DefaultLayer);
+        bool isBlock = Physics.Raycast(curTransform.position + Vector3.up * 0.2f, curTransform.right * dodgeSide, 2, ConstData.GroundLayerMask | ConstData.DefaultLayer);
         if (!isBlock)
         {
-            curTransform.position = curTransform.position + curTransform.right * 2 * num;
-            if (num == -1)
+            curTransform.position = curTransform.position + curTransform.right * 2 * dodgeSide;
+            if (dodgeSide == -1)
             {
                 // The trail is turned 180 degrees to match a step to the left.
                 DodgeLineObj.transform.localEulerAngles = new Vector3(0, 180, 0);

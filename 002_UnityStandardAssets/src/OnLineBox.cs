@@ -37,8 +37,8 @@ public class OnLineBox : MonoBehaviour
 			// Ticks are read as UTC; waittommorrow keeps only the time-of-day part, so the refill
 			// wait below ends at the next day boundary.
 			long ticks=long.Parse(PlayerPrefsExtend.Instance().lastGetOnlineTime);
-			DateTimeOffset timeOfDay=new DateTimeOffset(ticks,TimeSpan.Zero);
-			waittommorrow = timeOfDay.TimeOfDay.Ticks;
+			DateTimeOffset lastGetTime=new DateTimeOffset(ticks,TimeSpan.Zero);
+			waittommorrow = lastGetTime.TimeOfDay.Ticks;
 		}
 		else
 		{
@@ -161,8 +161,8 @@ public class OnLineBox : MonoBehaviour
 		{
 			gameObject.GetComponent<Image>().sprite = BoxSprite[0];
 			long ticks=long.Parse(PlayerPrefsExtend.Instance().lastGetOnlineTime);
-			DateTimeOffset timeOfDay=new DateTimeOffset(ticks,TimeSpan.Zero);
-			waittommorrow = timeOfDay.TimeOfDay.Ticks;
+			DateTimeOffset lastGetTime=new DateTimeOffset(ticks,TimeSpan.Zero);
+			waittommorrow = lastGetTime.TimeOfDay.Ticks;
 			Ads.gameObject.SetActive(true);
 			gameObject.SetActive (PlayerPrefsExtend.Instance().LoadADLookNum(ADLookNum.OnlineBox)) ;
 					

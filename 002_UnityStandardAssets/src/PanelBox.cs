@@ -40,12 +40,12 @@ public class PanelBox : MonoBehaviour {
 
     bool checkOpen;
 
-    AnimatorStateInfo boxan;
+    AnimatorStateInfo boxAnimState;
 
     int openid;
     int openboxnum;
 
-    ItemIdEnum at;
+    ItemIdEnum awardType;
     int count;
 
     public TeachStep OpenGoldBoxStep;
@@ -166,8 +166,8 @@ public class PanelBox : MonoBehaviour {
         // layer 0.
         if (checkOpen)
         {
-            boxan = boxAnims[openid].GetCurrentAnimatorStateInfo(0);
-            if (boxan.IsName("Open") && boxan.normalizedTime >= 1)
+            boxAnimState = boxAnims[openid].GetCurrentAnimatorStateInfo(0);
+            if (boxAnimState.IsName("Open") && boxAnimState.normalizedTime >= 1)
             {
                 checkOpen = false;
                 // DelayOpen consumes the chests, so BoxPanelInit must run after it for the rows to
@@ -377,22 +377,22 @@ public class PanelBox : MonoBehaviour {
                 {
                     //获得金币
                     count = 200 + 50 * DataManager.Instance.playerLevel;
-                    at = ItemIdEnum.金币;
-                    DataManager.Instance.GetRewardThings(at, count);
+                    awardType = ItemIdEnum.金币;
+                    DataManager.Instance.GetRewardThings(awardType, count);
                 }
                 else if (rn_g < 60)
                 {
                     //获得钻石
                     count = 20 + 5 * DataManager.Instance.playerLevel;
-                    at = ItemIdEnum.钻石;
-                    DataManager.Instance.GetRewardThings(at, count);
+                    awardType = ItemIdEnum.钻石;
+                    DataManager.Instance.GetRewardThings(awardType, count);
                 }
                 else if (rn_g < 90)
                 {
                     //获得经验
                     count = 20 + 8 * DataManager.Instance.playerLevel;
-                    at = ItemIdEnum.经验;
-                    DataManager.Instance.GetRewardThings(at, count);
+                    awardType = ItemIdEnum.经验;
+                    DataManager.Instance.GetRewardThings(awardType, count);
                 }
                 else
                 {
@@ -404,16 +404,16 @@ public class PanelBox : MonoBehaviour {
             case ItemIdEnum.红宝箱:
                 // Random.Range with int arguments excludes the upper bound, so a red chest gives 1
                 // or 2 rolls.
-                int num = UnityEngine.Random.Range(1, 3);
-                for (int i = 0; i < num; i++)
+                int rollCount = UnityEngine.Random.Range(1, 3);
+                for (int i = 0; i < rollCount; i++)
                 {
                     int rn_r = UnityEngine.Random.Range(0, 100);
                     if (rn_r < 15)
                     {
                         //获得金币
                         count = 300 + 120 * (DataManager.Instance.playerLevel - 1);
-                        at = ItemIdEnum.金币;
-                        DataManager.Instance.GetRewardThings(at, count);
+                        awardType = ItemIdEnum.金币;
+                        DataManager.Instance.GetRewardThings(awardType, count);
                     }
                     else if (rn_r < 25)
                     {
@@ -431,15 +431,15 @@ public class PanelBox : MonoBehaviour {
                             index = UnityEngine.Random.Range(DataManager.Instance.playerLevel - 3, DataManager.Instance.playerLevel);
                         }
                         count = 35 + 15 *index;
-                        at = ItemIdEnum.钻石;
-                        DataManager.Instance.GetRewardThings(at, count);
+                        awardType = ItemIdEnum.钻石;
+                        DataManager.Instance.GetRewardThings(awardType, count);
                     }
                     else if (rn_r < 35)
                     {
                         //获得经验
                         count = 35 + 15 * DataManager.Instance.playerLevel;
-                        at = ItemIdEnum.经验;
-                        DataManager.Instance.GetRewardThings(at, count);
+                        awardType = ItemIdEnum.经验;
+                        DataManager.Instance.GetRewardThings(awardType, count);
                     }
                     else if (rn_r < 45)
                     {
@@ -455,44 +455,44 @@ public class PanelBox : MonoBehaviour {
                     {
                         //道具补充
                         count = 1;
-                        at = ItemIdEnum.手雷;
-                        DataManager.Instance.GetRewardThings(at, count);
+                        awardType = ItemIdEnum.手雷;
+                        DataManager.Instance.GetRewardThings(awardType, count);
                     }
                     else if (rn_r < 75)
                     {
                         //道具补充
                         count = 1;
-                        at = ItemIdEnum.药剂;
-                        DataManager.Instance.GetRewardThings(at, count);
+                        awardType = ItemIdEnum.药剂;
+                        DataManager.Instance.GetRewardThings(awardType, count);
                     }
                     else if (rn_r < 80)
                     {
                         //道具补充
                         count = 1;
-                        at = ItemIdEnum.复活卡;
-                        DataManager.Instance.GetRewardThings(at, count);
+                        awardType = ItemIdEnum.复活卡;
+                        DataManager.Instance.GetRewardThings(awardType, count);
                     }
                     else if (rn_r < 90)
                     {
                         //道具补充
                         count = 1;
-                        at = ItemIdEnum.双倍经验;
-                        DataManager.Instance.GetRewardThings(at, count);
+                        awardType = ItemIdEnum.双倍经验;
+                        DataManager.Instance.GetRewardThings(awardType, count);
                     }
                     else
                     {
                         //道具补充
                         count = 1;
-                        at = ItemIdEnum.双倍金币;
-                        DataManager.Instance.GetRewardThings(at, count);
+                        awardType = ItemIdEnum.双倍金币;
+                        DataManager.Instance.GetRewardThings(awardType, count);
                     }
                 }
                 break;
             //金宝箱
             case ItemIdEnum.金宝箱:
                 // A gold chest gives 2 or 3 gun cards, since the upper bound is excluded.
-                int num1 = UnityEngine.Random.Range(2, 4);
-                for (int i = 0; i < num1; i++)
+                int gunCardCount = UnityEngine.Random.Range(2, 4);
+                for (int i = 0; i < gunCardCount; i++)
                 {
                     GetGunProbability();
                 }

@@ -111,22 +111,22 @@ public class PanelDown : MonoBehaviour {
 
         EnemyRemind.SetActive(false);
         EnemyCardMess[] enemyCardMess = DataManager.Instance.enemyCard;
-        bool parent = true;
+        bool isAllCardsHave = true;
         for (int i = 0; i < enemyCardMess.Length; i++)
         {
-            parent = true;
+            isAllCardsHave = true;
             for (int j = 0; j < enemyCardMess[i].enemyCards.Length; j++)
             {
                 if (!enemyCardMess[i].enemyCards[j].isHave)
                 {
-                    parent = false;
+                    isAllCardsHave = false;
                     break;
                 }
             }
 
             // The badge lights for a card set that is fully collected but whose reward is not yet
             // claimed.
-            if (parent && !enemyCardMess[i].isGet)
+            if (isAllCardsHave && !enemyCardMess[i].isGet)
             {
                 EnemyRemind.SetActive(true);
                 break;

@@ -912,24 +912,24 @@ public class PanelGun : MonoBehaviour
     }
     private void ActiveGunImg(int id)
     {
-        int errentIndex = -1;
+        int freeShowIndex = -1;
         for (int i = 0; i < ColoredGunShows.Length; ++i)
         {
             if (ColoredGunShows[i].gameObject.activeInHierarchy == false)
             {
-                errentIndex = i;
+                freeShowIndex = i;
                 break;
             }
         }
-        if (errentIndex == -1)
+        if (freeShowIndex == -1)
         {
-            errentIndex = 0;
+            freeShowIndex = 0;
             ColoredGunShows[0].GunID = id;
             ColoredGunShows[0].ShowGun(true);
         }
-        ColoredGunShows[errentIndex].GunID = id;
-        ColoredGunShows[errentIndex].gameObject.SetActive(true);
-        SelectGunShowImg = ColoredGunShows[errentIndex].GunImg;
+        ColoredGunShows[freeShowIndex].GunID = id;
+        ColoredGunShows[freeShowIndex].gameObject.SetActive(true);
+        SelectGunShowImg = ColoredGunShows[freeShowIndex].GunImg;
     }
     private void HideGunImg()
     {

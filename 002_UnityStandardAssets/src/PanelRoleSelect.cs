@@ -142,19 +142,18 @@ public class PanelRoleSelect : MonoBehaviour
 
         // This records the top panel before the click is handled. The page-change log below is
         // sent only if the click changed the top of the stack.
-        EnumUIType ClosePanel = UIManager.mInstance.GetPopUIPanelStack();
+        EnumUIType fromPanel = UIManager.mInstance.GetPopUIPanelStack();
         if (go == StoryModel.gameObject)
         {
             SoundManager.self.SetPlayAudio(UIAudioType.普通按钮点击);
             // The StoryModel button opens the normal levels and the RewardModel button opens the
-            // reward levels. SetCommomModel and SetStoryModel are named the other way round from
-            // these buttons.
+            // reward levels.
             SetCommomModel();
         }
         else if (go == RewardModel.gameObject)
         {
             SoundManager.self.SetPlayAudio(UIAudioType.普通按钮点击);
-            SetStoryModel();
+            SetRewardModel();
         }
         else if (go == choiceRole1.gameObject && DataManager.Instance.isClickBtn)
         {
@@ -204,9 +203,9 @@ public class PanelRoleSelect : MonoBehaviour
             UIManager.mInstance.OpenUI(EnumUIType.PanelShop);
         }
 
-        if (UIManager.mInstance.GetPopUIPanelStack() != ClosePanel)
+        if (UIManager.mInstance.GetPopUIPanelStack() != fromPanel)
         {
-            SDKManager.instance.SetGamePageLog(ClosePanel, UIManager.mInstance.GetPopUIPanelStack(), "界面切换");
+            SDKManager.instance.SetGamePageLog(fromPanel, UIManager.mInstance.GetPopUIPanelStack(), "界面切换");
         }
 
     }
@@ -248,7 +247,7 @@ public class PanelRoleSelect : MonoBehaviour
         UIManager.mInstance.CloseUI(UIManager.mInstance.GetPopUIPanelStack());
         UIManager.mInstance.OpenUI(EnumUIType.PanelSelectLevel);
     }
-    void SetStoryModel()
+    void SetRewardModel()
     {
         DataManager.Instance.curPanelLevelState = PanelLevelState.打开奖励模式关卡;
         UIManager.mInstance.CloseUI(UIManager.mInstance.GetPopUIPanelStack());

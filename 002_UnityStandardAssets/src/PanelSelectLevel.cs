@@ -267,14 +267,14 @@ public class PanelSelectLevel : MonoBehaviour
         // LevelCondition is above 1. The real check is the playerLevel test further down.
         int playerlevel = 1;                                               //玩家等级
         levels = ConfigData.Instance().levelConfigData;             //配置关卡表数据     
-        List<LevelSheet> levels1 = new List<LevelSheet>();             //配置关卡表数据
+        List<LevelSheet> levelList = new List<LevelSheet>();             //配置关卡表数据
         foreach (int item in levels.Keys)
         {
-            levels1.Add(levels[item]);
+            levelList.Add(levels[item]);
         }
-        for (int i = 0; i < levels1.Count; i++)
+        for (int i = 0; i < levelList.Count; i++)
         {
-            if (playerlevel < levels1[i].LevelCondition)
+            if (playerlevel < levelList[i].LevelCondition)
             {
                 //  生成card 并且添加到对应的item父集下
                 for (int j = 0; j < normalLevelItems.Length; j++)
@@ -282,19 +282,19 @@ public class PanelSelectLevel : MonoBehaviour
                     // Matches a config entry to a slot by its id, so a level's lock card goes
                     // under the slot with the same index. Ids at or beyond normalLevelItems.Length
                     // get no card.
-                    if (j == levels1[i].id)
+                    if (j == levelList[i].id)
                     {
                         // The card is created only when the player's level is below the
                         // requirement at Awake time. A level that unlocks later keeps no card, and
                         // MissionLimitRefresh only hides existing cards.
-                        if (j < DataManager.Instance.ChapterMaxNum && DataManager.Instance.playerLevel < levels1[i].LevelCondition)
+                        if (j < DataManager.Instance.ChapterMaxNum && DataManager.Instance.playerLevel < levelList[i].LevelCondition)
                         {
                             GameObject go = Instantiate(Resources.Load("Prefab/UI/MissionLimitCard")) as GameObject;
                             go.transform.SetParent(normalLevelItems[j]);
                             go.transform.localPosition = Vector3.zero;
                             go.transform.localScale = Vector3.one;
                             MissionlimitCard Card = go.GetComponent<MissionlimitCard>();
-                            Card.CardData = levels1[i];
+                            Card.CardData = levelList[i];
                             Card.gameObject.SetActive(true);
                             limitcards.Add(Card);
                         }
@@ -495,8 +495,8 @@ public class PanelSelectLevel : MonoBehaviour
                 GameObject go = GameManager.instance.UIPool.SetSpawn(normalLevelObjPrefab, Vector3.zero, Quaternion.identity, null, true); ;
                 // Alternating levels get a z offset of -11 or 11. For example, level 0 gets -11,
                 // level 1 gets 11, and level 2 gets -11.
-                float _ku = i % 2;
-                Vector3 localPos = new Vector3(0, 0, _ku == 0 ? -11 : 11);
+                float parity = i % 2;
+                Vector3 localPos = new Vector3(0, 0, parity == 0 ? -11 : 11);
                 go.GetComponent<LevelInfo>().Init(isNormal, i, i <= DataManager.Instance.savePassChapterI, localPos);
                 go.transform.SetParent(normalLevelItems[i]);
                 go.transform.localScale = new Vector3(1, 1, 1);

@@ -148,10 +148,10 @@ public class PanelSendMessage : MonoBehaviour
     }
     public void ClearFreeze()
     {
-        long occTime = ConfigData.Instance().levelConfigData[DataManager.Instance.savePassChapterI + 1].waitTime;
+        long waitMinutes = ConfigData.Instance().levelConfigData[DataManager.Instance.savePassChapterI + 1].waitTime;
         Debug.Log(DataManager.Instance.ShowTimeLog(long.Parse(PlayerPrefsExtend.Instance().lastPassNormalLevelTime)));
-        long occLastPassNormalLevelTime = long.Parse(PlayerPrefsExtend.Instance().lastPassNormalLevelTime) - occTime * TimeSpan.TicksPerMinute;
-        PlayerPrefsExtend.Instance().lastPassNormalLevelTime = occLastPassNormalLevelTime.ToString();
+        long newLastPassTime = long.Parse(PlayerPrefsExtend.Instance().lastPassNormalLevelTime) - waitMinutes * TimeSpan.TicksPerMinute;
+        PlayerPrefsExtend.Instance().lastPassNormalLevelTime = newLastPassTime.ToString();
         PlayerPrefsExtend.Instance().SavePassChapterInfo();
         DataManager.Instance.SetSendMessage("Cross-FrezzeTime", DataManager.MessageState.None);
         Refresh();

@@ -77,13 +77,13 @@ public class PanelStory : MonoBehaviour
     }
     IEnumerator ShowStory()
     {
-        int sort = 0;
-        float temptime = StoryTxtTime / storytipstr.Length;
-        while (sort != storytipstr.Length)
+        int charIndex = 0;
+        float charInterval = StoryTxtTime / storytipstr.Length;
+        while (charIndex != storytipstr.Length)
         {
-            StoryTipTxt.text += storytipstr[sort];
-            sort++;
-            yield return new WaitForSeconds(temptime);
+            StoryTipTxt.text += storytipstr[charIndex];
+            charIndex++;
+            yield return new WaitForSeconds(charInterval);
         }
         yield return null;
         ExitBtn.gameObject.SetActive(true);

@@ -58,7 +58,7 @@ public class PanelSupply : MonoBehaviour {
     public Text CutTimeText;
     public Text transitTip;
     public long timeScale = 0;//时间刻度
-    bool isFoucs = false;
+    bool isAwardShown = false;
     private void Awake()
     {
         // Pixel distance from truck to house, truncated to int. ShowCarMove splits it into
@@ -137,14 +137,14 @@ public class PanelSupply : MonoBehaviour {
                 ShowAward();
                 // Marks that ShowAward already ran, so the arrival branch does not build the award
                 // icons a second time when Update switches state on this same panel.
-                isFoucs = true;
+                isAwardShown = true;
                 break;
             #endregion
             case SupplyState.到货://到达   领取
                 getBtn.gameObject.SetActive(true);
                 IntransitPage.SetActive(true);
                 OuttransitPage.SetActive(false);
-                if(!isFoucs)
+                if(!isAwardShown)
                 {
                     ShowAward();
                 }
@@ -184,10 +184,10 @@ public class PanelSupply : MonoBehaviour {
     #region 按钮点击事件
     void OnButtonClick(GameObject go, object _args, params object[] _params)
     {
-        // Crate buttons pass their index as the first param. The other buttons pass none, so flag
-        // falls back to 0. The supply-button test below therefore compares against crate 0 for
+        // Crate buttons pass their index as the first param. The other buttons pass none, so
+        // supplyIndex falls back to 0. The supply-button test below therefore compares against crate 0 for
         // them, which is why it is an independent if.
-        var flag = _params.Length == 0 ? 0 : (int)_params[0];
+        var supplyIndex = _params.Length == 0 ? 0 : (int)_params[0];
         // isClickBtn is cleared for the whole crate animation, so every button is ignored until it
         // finishes.
         if (!DataManager.Instance.isClickBtn) { return; }
@@ -195,11 +195,11 @@ public class PanelSupply : MonoBehaviour {
         {
             SetBack();
         }
-        if (go == supplyItems[flag].supplyBtn.gameObject)
+        if (go == supplyItems[supplyIndex].supplyBtn.gameObject)
         {
-            if (!supplyItems[flag].isGet)
+            if (!supplyItems[supplyIndex].isGet)
             {
-                CreateSupplyIt(supplyItems[flag].supplieIt, supplyItems[flag].supplyBtn.gameObject.transform, flag);
+                CreateSupplyIt(supplyItems[supplyIndex].supplieIt, supplyItems[supplyIndex].supplyBtn.gameObject.transform, supplyIndex);
             }
 
         }

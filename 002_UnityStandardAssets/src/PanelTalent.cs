@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Talent screen. tempTalentItems holds the item set of the current character, chosen by
+/// Talent screen. curTalentItems holds the item set of the current character, chosen by
 /// curPlayerI.
 /// </summary>
 public class PanelTalent : MonoBehaviour {
@@ -16,7 +16,7 @@ public class PanelTalent : MonoBehaviour {
     public TalentItem[] manTalentItems;//天赋管理类
     public TalentItem[] womenTalentItems;
 
-    TalentItem[] tempTalentItems;
+    TalentItem[] curTalentItems;
 
     /// <summary>技能天赋</summary>
     public Button manRunSkillTalent;
@@ -64,17 +64,17 @@ public class PanelTalent : MonoBehaviour {
     }
     void Start () {
         self = this;
-        // Only curPlayerI 0 or 1 sets tempTalentItems. Any other value leaves it null, and
+        // Only curPlayerI 0 or 1 sets curTalentItems. Any other value leaves it null, and
         // SetTalentStage would then throw.
         if(DataManager.Instance.curPlayerI == 0)
         {
-            tempTalentItems = manTalentItems;
+            curTalentItems = manTalentItems;
             manTalentPanel.SetActive(true);
             womenTalentPanel.SetActive(false);
         }
         else if(DataManager.Instance.curPlayerI == 1)
         {
-            tempTalentItems = womenTalentItems;
+            curTalentItems = womenTalentItems;
             manTalentPanel.SetActive(false);
             womenTalentPanel.SetActive(true);
         }
@@ -100,11 +100,11 @@ public class PanelTalent : MonoBehaviour {
         talentCount.text = DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].canAddTalentCount.ToString();
         // The stage advances only when every item in the current stage is finished. One unfinished
         // item returns early with nothing changed.
-        for (var i = 0; i < tempTalentItems.Length; i++)
+        for (var i = 0; i < curTalentItems.Length; i++)
         {
-            if(DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].curTalentStage == tempTalentItems[i].talentStage)
+            if(DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].curTalentStage == curTalentItems[i].talentStage)
             {
-                if(tempTalentItems[i].isFinish == false)//判断当四个技能点都点满了，就进入下一个阶段
+                if(curTalentItems[i].isFinish == false)//判断当四个技能点都点满了，就进入下一个阶段
                 {
                     return;
                 }
@@ -113,9 +113,9 @@ public class PanelTalent : MonoBehaviour {
         // After advancing, every item is re-initialised so that it can show its new state for the
         // next stage.
         DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].curTalentStage += 1;
-        for (var i = 0; i < tempTalentItems.Length; i++)
+        for (var i = 0; i < curTalentItems.Length; i++)
         {
-            tempTalentItems[i].Init();
+            curTalentItems[i].Init();
         }
     }
 
@@ -134,7 +134,7 @@ public class PanelTalent : MonoBehaviour {
         {
             SoundManager.self.SetPlayAudio(UIAudioType.普通按钮点击);
             DataManager.Instance.curPlayerI = 0;
-            tempTalentItems = manTalentItems;
+            curTalentItems = manTalentItems;
             manTalentPanel.SetActive(true);
             womenTalentPanel.SetActive(false);
 
@@ -147,7 +147,7 @@ public class PanelTalent : MonoBehaviour {
         if(go == OKBtn.gameObject)
         {
             SoundManager.self.SetPlayAudio(UIAudioType.普通按钮点击);
-            tempTalentItems[curTalentId].AddTalentSkill();
+            curTalentItems[curTalentId].AddTalentSkill();
         }
     }
 }

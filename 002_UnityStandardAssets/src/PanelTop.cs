@@ -57,7 +57,7 @@ public class PanelTop : MonoBehaviour {
         if (!DataManager.Instance.isClickBtn) { return; }
         // The top panel is saved before the click so a page-change log is sent only when the
         // visible panel actually changes.
-        var flag = Singleton<UIManager>.mInstance.GetPopUIPanelStack();
+        var fromPanel = Singleton<UIManager>.mInstance.GetPopUIPanelStack();
         if (go == ExitBtn.gameObject)
         {         
             SetBack();
@@ -66,10 +66,10 @@ public class PanelTop : MonoBehaviour {
         {
             GoShop();
         }
-        if (flag != Singleton<UIManager>.mInstance.GetPopUIPanelStack())
+        if (fromPanel != Singleton<UIManager>.mInstance.GetPopUIPanelStack())
         {
             //切换关卡界面
-            SDKManager.instance.SetGamePageLog(flag, Singleton<UIManager>.mInstance.GetPopUIPanelStack(),"界面切换");
+            SDKManager.instance.SetGamePageLog(fromPanel, Singleton<UIManager>.mInstance.GetPopUIPanelStack(),"界面切换");
         }
     }
     /// <summary>

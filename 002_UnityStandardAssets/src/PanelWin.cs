@@ -276,7 +276,7 @@ public class PanelWin : MonoBehaviour {
         DataManager.Instance.AddBoxData(greenbox, redbox, goldbox);
     }
 
-    public void SetSaveAward(bool flag)
+    public void SetSaveAward(bool isAddDiamond)
     {
         // Must be set before ExpWithLevelUp, which reads it to decide whether a level-up panel
         // follows.
@@ -298,7 +298,7 @@ public class PanelWin : MonoBehaviour {
 
         // Diamonds are animated and granted only for a first pass or a bounty win, never on a
         // replay.
-        if (flag && diamondNum > 0)
+        if (isAddDiamond && diamondNum > 0)
         {
             diamondAward.gameObject.SetActive(true);
             mySequence.Append(diamondAward.DOScale(new Vector3(1.3f, 1.3f, 1.3f), 0.3f).SetUpdate(true)); //添加动画
@@ -366,7 +366,7 @@ public class PanelWin : MonoBehaviour {
         // Currency is granted immediately, before the animation finishes, so leaving early still
         // keeps the rewards.
         ItemManager.Instance.AddItem(ItemIdEnum.金币, levelGold + dropGoldNum);
-        if (flag)
+        if (isAddDiamond)
         {
             ItemManager.Instance.AddItem(ItemIdEnum.钻石, diamondNum);
         }

@@ -165,20 +165,20 @@ public class PlayerGun : MonoBehaviour
 
         if (curGunProperty.curGuntype == GameGunType.散弹枪)
         {
-            float addTm = ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.散弹枪射程额外增加)].ShotGun;
+            float addDistance = ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.散弹枪射程额外增加)].ShotGun;
             // The bonus is added only while the range still equals the table value, so applying it
             // twice cannot stack.
-            if (addTm > 0 && curGunProperty.gunData.shootDistance == ConfigData.Instance().gunConfigData[curGunI][DataManager.Instance.Guns[curGunI].gunLevel].shootDistance)
+            if (addDistance > 0 && curGunProperty.gunData.shootDistance == ConfigData.Instance().gunConfigData[curGunI][DataManager.Instance.Guns[curGunI].gunLevel].shootDistance)
             {
-                curGunProperty.gunData.shootDistance = curGunProperty.gunData.shootDistance + addTm;
+                curGunProperty.gunData.shootDistance = curGunProperty.gunData.shootDistance + addDistance;
             }
         }
         if (curGunProperty.curGuntype == GameGunType.机关枪)
         {
-            float addTm = ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.机枪射程额外增加)].MachineGunShootDistaneAdd;
-            if (addTm > 0 && curGunProperty.gunData.shootDistance == ConfigData.Instance().gunConfigData[curGunI][DataManager.Instance.Guns[curGunI].gunLevel].shootDistance)
+            float addDistance = ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.机枪射程额外增加)].MachineGunShootDistaneAdd;
+            if (addDistance > 0 && curGunProperty.gunData.shootDistance == ConfigData.Instance().gunConfigData[curGunI][DataManager.Instance.Guns[curGunI].gunLevel].shootDistance)
             {
-                curGunProperty.gunData.shootDistance = curGunProperty.gunData.shootDistance + addTm;
+                curGunProperty.gunData.shootDistance = curGunProperty.gunData.shootDistance + addDistance;
             }
         }
 
@@ -386,11 +386,11 @@ public class PlayerGun : MonoBehaviour
     /// </summary>
     public void CheckShootEnemy()
     {
-        Vector3 verpos = GameSceneManager.Instance.curMoveController.playerCamera.transform.position;
-        Vector3 forwardpos = verpos + GameSceneManager.Instance.curMoveController.playerCamera.transform.forward * 0.5f;
+        Vector3 cameraPos = GameSceneManager.Instance.curMoveController.playerCamera.transform.position;
+        Vector3 forwardpos = cameraPos + GameSceneManager.Instance.curMoveController.playerCamera.transform.forward * 0.5f;
         // The capsule spans 0.5 m along the view and sweeps 1000 m forward with radius
         // checkAttackRadius, catching enemy layers only.
-        hits = Physics.CapsuleCastAll(verpos, forwardpos, curGunProperty.gunData.checkAttackRadius, GameSceneManager.Instance.curMoveController.playerCamera.transform.forward, 1000, ConstData.EnemyLayerMask);
+        hits = Physics.CapsuleCastAll(cameraPos, forwardpos, curGunProperty.gunData.checkAttackRadius, GameSceneManager.Instance.curMoveController.playerCamera.transform.forward, 1000, ConstData.EnemyLayerMask);
         GameSceneManager.Instance.isCheckShootEnemy = false;
         GameSceneManager.Instance.checkShootEnemyDistanceNotEnough = false;
         if (hits.Length > 0)
@@ -403,7 +403,7 @@ public class PlayerGun : MonoBehaviour
                 {
                     // Any collider outside the enemy, player and trigger layers between camera and
                     // hit point counts as cover.
-                    if (!Physics.Linecast(verpos, hits[i].point, ~(ConstData.EnemyLayerMask | ConstData.PlayerLayerMask | ConstData.TriggerLayerMask)))
+                    if (!Physics.Linecast(cameraPos, hits[i].point, ~(ConstData.EnemyLayerMask | ConstData.PlayerLayerMask | ConstData.TriggerLayerMask)))
                     {
                         isMaskByDefault = false;
                     }
@@ -440,7 +440,7 @@ public class PlayerGun : MonoBehaviour
         else
         {
             //用射线检测是否距离不足
-            if (Physics.Raycast(verpos, GameSceneManager.Instance.curMoveController.playerCamera.transform.forward, 100, ConstData.NpcLayerMask))
+            if (Physics.Raycast(cameraPos, GameSceneManager.Instance.curMoveController.playerCamera.transform.forward, 100, ConstData.NpcLayerMask))
             {
                 GameSceneManager.Instance.checkShootEnemyDistanceNotEnough = true;
             }

@@ -221,15 +221,15 @@ public class PlayerPrefsExtend : MonoBehaviour
         Dictionary<int, GunSheet> dic = ConfigData.Instance().gunConfigData[id];
         sgp.damage = dic[sgp.gunLevel].damage;
         sgp.gunStarNum = dic[sgp.gunLevel].startNum;
-        // t selects the next level's row for upgrade and quick-buy costs. It only does so for an
+        // nextLevelOffset selects the next level's row for upgrade and quick-buy costs. It only does so for an
         // owned gun below the level count. An unowned gun, or one at the last level, shows its
         // current row. Example: owned, level 3 of 10 reads row 4's prices. Level 10 of 10 reads
         // row 10.
-        int t = (sgp.isHave == true && sgp.gunLevel < dic.Count) ? 1 : 0;
-        sgp.upgradePayType = dic[sgp.gunLevel + t].upgradeType;
-        sgp.upgradePayPrice = dic[sgp.gunLevel + t].upgradePrice;
-        sgp.quickPayType = dic[sgp.gunLevel + t].quickPayType;
-        sgp.quickPayPrice = dic[sgp.gunLevel + t].quickPrice;
+        int nextLevelOffset = (sgp.isHave == true && sgp.gunLevel < dic.Count) ? 1 : 0;
+        sgp.upgradePayType = dic[sgp.gunLevel + nextLevelOffset].upgradeType;
+        sgp.upgradePayPrice = dic[sgp.gunLevel + nextLevelOffset].upgradePrice;
+        sgp.quickPayType = dic[sgp.gunLevel + nextLevelOffset].quickPayType;
+        sgp.quickPayPrice = dic[sgp.gunLevel + nextLevelOffset].quickPrice;
         // Star count and level are weighted by 100000 so that they outrank raw damage in this
         // score. Example: 2 stars at level 3 with damage 50, 1 shrapnel and shootspeed 0.5 gives
         // (2*6+3)*100000 + 50*1*2 = 1500100.

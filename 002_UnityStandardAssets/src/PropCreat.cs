@@ -14,13 +14,13 @@ public class PropCreat : MonoBehaviour {
     void Start()
     {
         // The upper bound is +1 because integer Random.Range excludes its max.
-        int creatProp = UnityEngine.Random.Range(minCreatNum, maxCreatNum + 1);
-        for (int i = 0; i < creatProp; i++)
+        int creatNum = UnityEngine.Random.Range(minCreatNum, maxCreatNum + 1);
+        for (int i = 0; i < creatNum; i++)
         {
             int j = UnityEngine.Random.Range(0, propCreatPos.Count);
             ResourcePool.Instance.Spawn(propObj, propCreatPos[j].position, Quaternion.identity);
 
-            // Used points are removed so two props never share a spot; creatProp above the point
+            // Used points are removed so two props never share a spot; creatNum above the point
             // count throws.
             propCreatPos.RemoveAt(j);
         }

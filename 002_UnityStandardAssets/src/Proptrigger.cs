@@ -32,9 +32,9 @@ public class Proptrigger : MonoBehaviour
                     // Deactivating stops further trigger contacts, so one touch counts once; the
                     // rest of this call still runs.
                     gameObject.SetActive(false);
-                    JudgeAwardLevelGoalEvent showIconEvent = new JudgeAwardLevelGoalEvent(AwardLevelGoalType.收集道具);
-                    showIconEvent.algt = AwardLevelGoalType.收集道具;
-                    GameEventDispatcher.dispatcherEvent(null, showIconEvent);
+                    JudgeAwardLevelGoalEvent goalEvent = new JudgeAwardLevelGoalEvent(AwardLevelGoalType.收集道具);
+                    goalEvent.algt = AwardLevelGoalType.收集道具;
+                    GameEventDispatcher.dispatcherEvent(null, goalEvent);
                 }
                 break;
             // Contact does nothing in this mode.

@@ -116,10 +116,10 @@ public class RoleBase : MonoBehaviour
     /// <summary>
     /// 加血
     /// </summary>
-    public virtual void AddHp(int rate)
+    public virtual void AddHp(int amount)
     {
-        // rate is added as a flat amount and capped at HP. HP 100, curHp 95 and rate 10 gives 100.
-        curHp += rate;
+        // amount is added flat and capped at HP. HP 100, curHp 95 and amount 10 gives 100.
+        curHp += amount;
         if (curHp > HP)
         {
             curHp = HP;

@@ -29,23 +29,23 @@ public class SceneModelCreat : MonoBehaviour {
 
 	//资源到位创建场景物件以及碰撞，光照
 	void Start () {
-		GameObject _Object = ResourceConfigScript.Instance().GetSceneMode(SceneColliderPath);						
-		if(_Object!=null)
+		GameObject colliderPrefab = ResourceConfigScript.Instance().GetSceneMode(SceneColliderPath);						
+		if(colliderPrefab!=null)
 		{
-			GameObject _prefab = GameObject.Instantiate(_Object);
-			_prefab.transform.SetParent(ColliderFa);
-			_prefab.transform.localPosition = Vector3.zero;
-			_prefab.transform.localRotation = Quaternion.identity;
-			_prefab.transform.localScale = Vector3.one;
+			GameObject colliderObj = GameObject.Instantiate(colliderPrefab);
+			colliderObj.transform.SetParent(ColliderFa);
+			colliderObj.transform.localPosition = Vector3.zero;
+			colliderObj.transform.localRotation = Quaternion.identity;
+			colliderObj.transform.localScale = Vector3.one;
 		}
-		GameObject obj = ResourceConfigScript.Instance ().GetSceneMode (SceneModelConfigPath);
-		if (obj != null) {
-			GameObject objPrefab = GameObject.Instantiate (obj,Vector3.zero,Quaternion.identity);
-			objPrefab.transform.SetParent (transform);
-			objPrefab.transform.localPosition = Vector3.zero;
-			objPrefab.transform.localRotation = Quaternion.identity;
-			objPrefab.isStatic = true;
-			Renderer[] renders = objPrefab.GetComponentsInChildren<Renderer> ();
+		GameObject modelPrefab = ResourceConfigScript.Instance ().GetSceneMode (SceneModelConfigPath);
+		if (modelPrefab != null) {
+			GameObject modelObj = GameObject.Instantiate (modelPrefab,Vector3.zero,Quaternion.identity);
+			modelObj.transform.SetParent (transform);
+			modelObj.transform.localPosition = Vector3.zero;
+			modelObj.transform.localRotation = Quaternion.identity;
+			modelObj.isStatic = true;
+			Renderer[] renders = modelObj.GetComponentsInChildren<Renderer> ();
 			for (int i = 0; i < renders.Length;i++) {
 				// Lightmaps are matched by renderer order, which must match the order saved in
 				// SerializeObjects. Extra renderers get no lightmap.
@@ -58,7 +58,7 @@ public class SceneModelCreat : MonoBehaviour {
 			for (int j = 0; j < sceneDoorProperty.Count; j++) {
 				// sceneModelChild is a direct child index in the loaded model and must be in
 				// range.
-				Transform tran = objPrefab.transform.GetChild (sceneDoorProperty[j].sceneModelChild);
+				Transform tran = modelObj.transform.GetChild (sceneDoorProperty[j].sceneModelChild);
 				// Reading .mesh makes a per-object copy of the mesh.
 				Mesh meshs = tran.GetComponent<MeshFilter> ().mesh;
 				sceneDoorProperty [j].doorMesh.GetComponent<MeshFilter> ().mesh = meshs;

@@ -3,7 +3,7 @@ using DG.Tweening;
 
 public class SetGunsRoteControl : MonoBehaviour {
     public GameObject thisShander;
-    private float laphaPath;
+    private float alpha;
     public Vector3 movePos;
     public Transform roteTran;
     void OnEnable()
@@ -22,10 +22,10 @@ public class SetGunsRoteControl : MonoBehaviour {
     private void SetGunRote()
     {
         transform.DOLocalRotate(new Vector3(0, 0, 0), 1f,RotateMode.Fast).SetEase(Ease.OutQuart);
-        var tt = DOTween.To(() => laphaPath, r => { laphaPath = r; }, 1, 1f);
+        var tt = DOTween.To(() => alpha, r => { alpha = r; }, 1, 1f);
         tt.OnUpdate(() =>
         {
-            UpdateTween(laphaPath);
+            UpdateTween(alpha);
         });
     }
 
@@ -39,10 +39,10 @@ public class SetGunsRoteControl : MonoBehaviour {
         transform.DOLocalMove(movePos,1f);
         roteTran.DORotate(new Vector3(0f, 0, 0), 1f, RotateMode.Fast);//旋转
         transform.DOScale(new Vector3(2f, 2f, 2f), 1f);
-        var tt = DOTween.To(() => laphaPath, r => { laphaPath = r; }, 0, 1f);
+        var tt = DOTween.To(() => alpha, r => { alpha = r; }, 0, 1f);
         tt.OnUpdate(() =>
         {
-            UpdateTween(laphaPath);
+            UpdateTween(alpha);
         });
         tt.OnComplete(() =>
         {

@@ -23,7 +23,7 @@ public class ShootBullet : MonoBehaviour
     public Transform CameraTargetTf;
 
     public GameObject bulletCamera;
-    private BulletCamera bulletCameraTf;
+    private BulletCamera curBulletCamera;
     public Transform SmokeP;
 
     private bool isCanMove = false;
@@ -86,8 +86,8 @@ public class ShootBullet : MonoBehaviour
             if (GameManager.instance.isNeedBulletTime)
             {
                 curMoveSpeed = moveSpeed;
-                bulletCameraTf = ResourcePool.Instance.Spawn(bulletCamera, curTransform.position, curTransform.rotation).GetComponent<BulletCamera>();
-                bulletCameraTf.SetTarget(this);
+                curBulletCamera = ResourcePool.Instance.Spawn(bulletCamera, curTransform.position, curTransform.rotation).GetComponent<BulletCamera>();
+                curBulletCamera.SetTarget(this);
                 lineTrip.gameObject.SetActive(true);
             }
             else
@@ -190,7 +190,7 @@ public class ShootBullet : MonoBehaviour
     private void SetBulletTime()
     {
         //设置走向跟随子弹轨迹
-        if (GameSceneManager.Instance.isInBulletTime && bulletCameraTf.isStop == false)
+        if (GameSceneManager.Instance.isInBulletTime && curBulletCamera.isStop == false)
         {
             // In bullet time the player's look input steers the bullet sideways and up in its
             // local space.

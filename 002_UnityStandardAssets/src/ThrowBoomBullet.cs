@@ -45,8 +45,8 @@ public class ThrowBoomBullet : MonoBehaviour
     public void SetCreatBoomBullet()
     {
         // Thrown from the hand along the view, as the grenade launcher launches its round (LiuDanCreatBullet).
-        Transform b = ResourcePool.Instance.Spawn(boomBullet, boomBulletTf.position, GameSceneManager.Instance.curMoveController.playerCamera.transform.rotation);
-        b.GetComponent<Rigidbody>().velocity = b.forward * throwForce;
+        Transform grenade = ResourcePool.Instance.Spawn(boomBullet, boomBulletTf.position, GameSceneManager.Instance.curMoveController.playerCamera.transform.rotation);
+        grenade.GetComponent<Rigidbody>().velocity = grenade.forward * throwForce;
     }
 
     public void SetFrozenEnemy()

@@ -10,9 +10,9 @@ public class ThrowSword : MonoBehaviour
     {
         // Needs a ClownEnemy parent, since the sword's range and damage come from its config.
         curEnemy = this.GetComponentInParent<ClownEnemy>();
-        FlySword s = ResourcePool.Instance.Spawn(swordObj, transform.position, transform.rotation).GetComponent<FlySword>();
+        FlySword flySword = ResourcePool.Instance.Spawn(swordObj, transform.position, transform.rotation).GetComponent<FlySword>();
         // Aimed once at spawn; the sword then flies straight along its forward axis.
-        s.transform.LookAt(GameSceneManager.Instance.curMoveController.playerCamera.transform);
-        s.SetInit(curEnemy.GetCurEnemyfig().swordFlyDistance, curEnemy.GetCurEnemyfig().swordDamage);
+        flySword.transform.LookAt(GameSceneManager.Instance.curMoveController.playerCamera.transform);
+        flySword.SetInit(curEnemy.GetCurEnemyfig().swordFlyDistance, curEnemy.GetCurEnemyfig().swordDamage);
     }
 }

@@ -74,10 +74,10 @@ public class TrackInfo : MonoBehaviour
             {
                 // sceneModelChild is a child index into model. The door copies that child's mesh
                 // and materials.
-                Transform tempMoadelIcon = model.transform.GetChild(sceneDoorProperty[i].sceneModelChild);
-                Mesh curMesh = tempMoadelIcon.GetComponent<MeshFilter>().mesh;
+                Transform modelChild = model.transform.GetChild(sceneDoorProperty[i].sceneModelChild);
+                Mesh curMesh = modelChild.GetComponent<MeshFilter>().mesh;
                 sceneDoorProperty[i].doorMesh.GetComponent<MeshFilter>().mesh = curMesh;
-                sceneDoorProperty[i].doorMesh.GetComponent<MeshRenderer>().materials = tempMoadelIcon.GetComponent<MeshRenderer>().materials;
+                sceneDoorProperty[i].doorMesh.GetComponent<MeshRenderer>().materials = modelChild.GetComponent<MeshRenderer>().materials;
             }
         }
 

@@ -384,19 +384,19 @@ public class UltimateBoss : Enemy
 
     public override bool GetIsCanAttackPlayer()
     {
-        float curA = Vector3.Angle(curTransform.forward, target.position - curTransform.position);
-        float curD = Vector3.Distance(curTransform.position, target.position);
+        float angleToTarget = Vector3.Angle(curTransform.forward, target.position - curTransform.position);
+        float distanceToTarget = Vector3.Distance(curTransform.position, target.position);
         // Outside the attack state this always returns true. During an attack the target must be
         // inside the cone and radius of that attack.
         if (curState == EnemyState.攻击)
         {
             if (curAttackI == 0)
             {
-                return curA <= curBossConfig.attack0Angle && curD <= curBossConfig.attack0Raiuds;
+                return angleToTarget <= curBossConfig.attack0Angle && distanceToTarget <= curBossConfig.attack0Raiuds;
             }
             else
             {
-                return curA <= curBossConfig.attack1Angle && curD <= curBossConfig.attack1Raiuds;
+                return angleToTarget <= curBossConfig.attack1Angle && distanceToTarget <= curBossConfig.attack1Raiuds;
             }
         }
 
