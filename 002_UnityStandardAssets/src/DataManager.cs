@@ -238,8 +238,7 @@ public class DataManager : MonoBehaviour
     private void Start()
     {
      isShowPassLogo = false;
-     string d1 = DateTimeOffset.Now.Ticks.ToString();
-     PlayerPrefsExtend.Instance().lastGetOnlineTime = d1;
+     PlayerPrefsExtend.Instance().lastGetOnlineTime = DateTimeOffset.Now.Ticks.ToString();
      // The first entry of the selected character's gun list becomes the selected gun; this needs
      // _savePlayers to be loaded, which Awake has already done.
      curSelectGun = _savePlayers[curPlayerI].gunId[0];
@@ -577,13 +576,9 @@ public class DataManager : MonoBehaviour
     /// </summary>
     public AwardEnemyInfoSheet GetAwardEnemyInfo()
     {
-        AwardEnemyInfoSheet awarInfo = new AwardEnemyInfoSheet();
-      
         // Indexed by saved star tier and then by finished count. Both must be inside the config
         // table.
-        awarInfo = ConfigData.Instance().AwardEnemyInfoConfig[PlayerPrefsExtend.Instance().awardHistoryGunStar][PlayerPrefsExtend.Instance().finishAwardCount];
-
-        return awarInfo;
+        return ConfigData.Instance().AwardEnemyInfoConfig[PlayerPrefsExtend.Instance().awardHistoryGunStar][PlayerPrefsExtend.Instance().finishAwardCount];
     }
 
     /// <summary>
@@ -784,10 +779,8 @@ public class DataManager : MonoBehaviour
     //得到距离今天晚上24点的计时
     public long TimeCalculagraph(string lasttimestr)
     {
-        long tempcurtime = 0;
         DateTimeOffset tempd= new DateTimeOffset(long.Parse(lasttimestr),new TimeSpan(0));
-        tempcurtime = tempd.AddDays(1).Ticks - tempd.TimeOfDay.Ticks -DateTimeOffset.Now.Ticks;
-        return tempcurtime;
+        return tempd.AddDays(1).Ticks - tempd.TimeOfDay.Ticks -DateTimeOffset.Now.Ticks;
     }
     /// <summary>
     /// Splits ticks into days, hours, minutes and seconds, and also stores them in the public
@@ -1065,8 +1058,7 @@ public class DataManager : MonoBehaviour
 
     public string[] SplitString(string str)
     {
-        string[] s = str.Split(',');
-        return s;
+        return str.Split(',');
     }
 
     /// <summary>
@@ -1377,8 +1369,7 @@ public class DataManager : MonoBehaviour
                 if (cardId == -1)
                     cardId = UnityEngine.Random.Range(0, Guns.Length);
                 SetShowRewardThing(at, "GunClip", count,cardId);
-                var tempGun = Guns[cardId];
-                tempGun.gunClipNum += count;
+                Guns[cardId].gunClipNum += count;
                 SaveGunsData();
                 break;
             case ItemIdEnum.空的:
@@ -1713,8 +1704,8 @@ public class DataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A cooldown ends 3 minutes after its stored time. The list is only
-    /// saved when at least one cooldown is removed.
+    /// A cooldown ends 3 minutes after its stored time. The list is only saved when at least one
+    /// cooldown is removed.
     /// </summary>
     public void CheckAwardLevelCd()
     {

@@ -687,8 +687,7 @@ public class Enemy : RoleBase
         }
 
         //减少血量显示数值UI
-        CreatEnemyBloodEvent hp = new CreatEnemyBloodEvent(this, new Vector3(0, 1.3f, -0f));
-        GameEventDispatcher.dispatcherEvent(null, hp);
+        GameEventDispatcher.dispatcherEvent(null, new CreatEnemyBloodEvent(this, new Vector3(0, 1.3f, -0f)));
 
     }
 
@@ -1362,10 +1361,6 @@ public class Enemy : RoleBase
     /// </summary>
     public virtual void DoClimb(float climbPer)
     {
-        Vector3 delta = (agent.currentOffMeshLinkData.endPos - agent.currentOffMeshLinkData.startPos).normalized;
-        Vector3 target = agent.currentOffMeshLinkData.startPos + delta * 1000f - curTransform.position;
-
-
         // climbPer at 1 or more marks the climb as finished. The enemy then returns to idle unless
         // it is about to die.
         if (climbPer >= 1 && !isWillDead)

@@ -191,8 +191,7 @@ public class GameManager : MonoBehaviour
         // Forces a collection before the new scene loads to free the previous scene's garbage.
         GC.Collect();
 
-        Coroutine LoadCoroutine = StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene(levelstr));
-        yield return LoadCoroutine;
+        yield return StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene(levelstr));
     }
 
 

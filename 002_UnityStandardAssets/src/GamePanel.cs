@@ -839,7 +839,6 @@ public class GamePanel : MonoBehaviour
             wujing.SetActive(false);
             string str = num.ToString();
             char[] _num = str.ToCharArray();
-            int digit = str.Length;
             for (int i = 0; i < _num.Length; i++)
             {
                 // Each character minus '0' gives the digit 0 to 9, used to index sprites. sprites
@@ -1349,8 +1348,7 @@ public class GamePanel : MonoBehaviour
             {
                 totalTime.gameObject.SetActive(true);
                 SetSecondToMinute((int)LevelManager.instance.curGameTime);
-                string timeStr = string.Format("{0}{1}{2}", minute, ":", second);
-                totalTime.text = timeStr;
+                totalTime.text = string.Format("{0}{1}{2}", minute, ":", second);
             }
             else
             {
@@ -1371,8 +1369,7 @@ public class GamePanel : MonoBehaviour
                 {
                     surplusNum.gameObject.SetActive(true);
                     SetSecondToMinute((int)LevelManager.instance.defendTaskTm);
-                    string timeStrD = string.Format("{0}{1}{2}", minute, ":", second);
-                    surplusNum.text = timeStrD;
+                    surplusNum.text = string.Format("{0}{1}{2}", minute, ":", second);
                 }
                 else
                 {
@@ -1387,8 +1384,7 @@ public class GamePanel : MonoBehaviour
                 surplusNum.text = (lg.curChapterKillEnemy.killNum - DataManager.Instance.GetTastKillNum(lg.curChapterKillEnemy.enemyType)).ToString();
 
                 SetSecondToMinute((int)LevelManager.instance.killTaskTime);
-                string timeStrK = string.Format("{0}{1}{2}", minute, ":", second);
-                taskGoalLimitTimeNum.text = timeStrK.ToString();
+                taskGoalLimitTimeNum.text = string.Format("{0}{1}{2}", minute, ":", second);
                 break;
             case ChapterTaskType.破坏任务:
                 // Remaining items are the goal count minus the collected count. At zero or below
@@ -1399,8 +1395,7 @@ public class GamePanel : MonoBehaviour
                     surplusNum.text = (lg.curChapterDistroyTask.getNum - DataManager.Instance.GetPropNum(lg.curChapterDistroyTask.propType)).ToString();
 
                     SetSecondToMinute((int)LevelManager.instance.distroyTaskTime);
-                    string timeStrD = string.Format("{0}{1}{2}", minute, ":", second);
-                    taskGoalLimitTimeNum.text = timeStrD.ToString();
+                    taskGoalLimitTimeNum.text = string.Format("{0}{1}{2}", minute, ":", second);
                 }
                 else
                 {
@@ -1416,8 +1411,7 @@ public class GamePanel : MonoBehaviour
                     surplusNum.text = (lg.curChapterGatherTask.getNum - DataManager.Instance.GetPropNum(lg.curChapterGatherTask.propType)).ToString();
 
                     SetSecondToMinute((int)LevelManager.instance.gatherTaskTime);
-                    string timeStrG = string.Format("{0}{1}{2}", minute, ":", second);
-                    taskGoalLimitTimeNum.text = timeStrG.ToString();
+                    taskGoalLimitTimeNum.text = string.Format("{0}{1}{2}", minute, ":", second);
                 }
                 else
                 {

@@ -47,8 +47,6 @@ public class GoodManager : Singleton<GoodManager>
     {
         if (dicGoods.ContainsKey(key))
         {
-            BaseGood baseGood = dicGoods[key];
-            baseGood = null;
             dicGoods.Remove(key);
         }
     }

@@ -66,16 +66,10 @@ public class HealthController : RoleBase
         Singleton<UIManager>.mInstance.uiGamePanel.ShowRoleBlood(HP, curHp);
     }
     /// <summary>
-    /// Refills HP, returns to 游戏中 and grants 5 seconds of invincibility; the AttackParam built here
-    /// is never used.
+    /// Refills HP, returns to 游戏中 and grants 5 seconds of invincibility.
     /// </summary>
     public void SetPlayerRevive()
     {
-        AttackParam ap = new AttackParam();
-        ap.damage = int.MaxValue;
-        ap.enemySite = EnemySite.身体;
-        ap.hitPoint = Vector3.zero;
-        ap.isSpecialDead = true;
         curHp = HP;
         isDead = false;
         GameManager.instance.gamestate = GameState.游戏中;

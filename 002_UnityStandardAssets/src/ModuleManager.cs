@@ -67,7 +67,6 @@ public class ModuleManager : Singleton<ModuleManager>
             BaseModule baseModule = dicModules[key];
             baseModule.Release();            
             dicModules.Remove(key);
-            baseModule = null;
         }
     }
 

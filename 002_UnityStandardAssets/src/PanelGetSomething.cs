@@ -137,7 +137,6 @@ public class PanelGetSomething : MonoBehaviour
         switch (DataManager.Instance.awardPanelType)
         {
             case OpenAwardPanelType.UI中:
-                GameObject[] items = new GameObject[DataManager.Instance.rts.Count];
                 // More than NonStackNum entries switches to the tighter spacing. The count is
                 // taken before any special reward is substituted.
                 if(DataManager.Instance.rts.Count>NonStackNum)

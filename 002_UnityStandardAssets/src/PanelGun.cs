@@ -619,8 +619,7 @@ public class PanelGun : MonoBehaviour
                 selectgun.madeState = GunMadeState.正在升级;
                 // The start time is stored as a string of DateTimeOffset ticks. ShowUseClipMadeGun
                 // reads it back each frame to count down.
-                string tickTime = System.DateTimeOffset.Now.Ticks.ToString();
-                selectgun.madeTimeStr = tickTime;
+                selectgun.madeTimeStr = System.DateTimeOffset.Now.Ticks.ToString();
                 SortGunBtns();
             }
         }
@@ -649,8 +648,7 @@ public class PanelGun : MonoBehaviour
                 // condition above.
                 DataManager.Instance.Guns[curClickGun].gunClipNum -= ConfigData.Instance().gunConfigData[curClickGun][DataManager.Instance.Guns[curClickGun].gunLevel].clipNum;
                 DataManager.Instance.Guns[curClickGun].madeState = GunMadeState.正在制造;
-                string tickTime = System.DateTimeOffset.Now.Ticks.ToString();
-                DataManager.Instance.Guns[curClickGun].madeTimeStr = tickTime;
+                DataManager.Instance.Guns[curClickGun].madeTimeStr = System.DateTimeOffset.Now.Ticks.ToString();
                 SortGunBtns();
             }
         }

@@ -56,9 +56,8 @@ public class PanelLoading : MonoBehaviour {
         float ToProgress = 0;
 
         yield return new WaitForEndOfFrame();
-        AsyncOperation SceneAsyncOperation = new AsyncOperation();
         //相近场景之间加载使用LoadSceneAsync
-        SceneAsyncOperation = SceneManager.LoadSceneAsync(sceneStr);
+        AsyncOperation SceneAsyncOperation = SceneManager.LoadSceneAsync(sceneStr);
         // Follows the load's progress, a frame at a time, until the scene is in.
         while (!SceneAsyncOperation.isDone) {
             ToProgress = SceneAsyncOperation.progress;

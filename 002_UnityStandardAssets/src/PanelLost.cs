@@ -63,9 +63,8 @@ public class PanelLost : MonoBehaviour {
     IEnumerator StartGoBackCapter(bool isSnipe = false) {
         ResourcePool.Instance.SetHideAll();
         GameManager.instance.UIPool.SetHideAll();
-        Coroutine LoadCoroutine = StartCoroutine(Singleton<UIManager>.mInstance.
+        yield return StartCoroutine(Singleton<UIManager>.mInstance.
             GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Clear"));
-        yield return LoadCoroutine;
         LevelManager.instance.LoadData();
         DataManager.Instance.ClearPropNum();
         Singleton<UIManager>.mInstance.CloseUI(EnumUIType.PanelLost);

@@ -109,8 +109,7 @@ public class PanelPause : MonoBehaviour
 
         // The loading panel opened above must already exist here, since its component drives the
         // load.
-        Coroutine LoadCoroutine = StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Clear"));
-        yield return LoadCoroutine;
+        yield return StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Clear"));
 
         Singleton<UIManager>.mInstance.CloseUI(EnumUIType.GamePanel);
         // After loading, the panel that was pushed before the game is reopened from the UI stack.

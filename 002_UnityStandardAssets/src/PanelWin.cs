@@ -427,10 +427,9 @@ public class PanelWin : MonoBehaviour {
     {
         ResourcePool.Instance.SetHideAll();
         GameManager.instance.UIPool.SetHideAll();
-        Coroutine LoadCoroutine = StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Clear"));
         // Waits for the Clear scene to finish loading before reloading level data and reopening
         // panels.
-        yield return LoadCoroutine;
+        yield return StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Clear"));
         LevelManager.instance.LoadData();
         DataManager.Instance.ClearPropNum();
         Singleton<UIManager>.mInstance.CloseUI(EnumUIType.PanelWin);

@@ -581,7 +581,7 @@ public class PlayerGun : MonoBehaviour
     /// <returns></returns>
     GunSheet SetGunData(GunSheet gs)
     {
-        GunSheet gd = new GunSheet()
+        return new GunSheet()
         {
             id = gs.id,
             name = gs.name,
@@ -618,7 +618,5 @@ public class PlayerGun : MonoBehaviour
             quickPrice = gs.quickPrice,
             quickPayType = gs.quickPayType
         };
-
-        return gd;
     }
 }

@@ -27,8 +27,7 @@ public static class ReadXML<T> where T : class
         // The path is relative to a Resources folder, with no extension. A missing asset loads as
         // null.
         TextAsset ta = (TextAsset)Resources.Load(path);
-        XElement root = XElement.Parse(ta.text);
-        return root;
+        return XElement.Parse(ta.text);
     }
     //创建的实例  
     private static void CreateInitiate()

@@ -50,7 +50,7 @@ public class SignAward : MonoBehaviour {
                 : DataManager.Instance.TimeCalculagraph(PlayerPrefsExtend.Instance().lastGetSign7DayTime);
 
             CutTimeText().gameObject.SetActive(true);
-            int wwww = DataManager.Instance.ShowTime(cutTime, CutTimeText(), TiemUnit.时);
+            DataManager.Instance.ShowTime(cutTime, CutTimeText(), TiemUnit.时);
             if (cutTime <= 0)
             {
                 IsTimeOut = true;
