@@ -1375,8 +1375,8 @@ public class Enemy : RoleBase
     /// <returns></returns>
     public override float GetDamage()
     {
-        // Attack comes from the config by enemy type and level and is truncated to a whole number.
-        return (int)ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].atk;
+        // Attack comes from the config by enemy type and level.
+        return ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].atk;
     }
 
     /// <summary>

@@ -36,7 +36,7 @@ public class ExplosionEnemy : Enemy
     {
         HP = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].life;
         curHp = HP;
-        ShieldNum = (int)ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].shieldValue;
+        ShieldNum = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].shieldValue;
         attackCd = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].attackCd;
         findTargetRadius = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].targetFindradius;
         attackRadius = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].attackRadius;
@@ -207,7 +207,7 @@ public class ExplosionEnemy : Enemy
     public void DestroySelfDamageToOther()
     {
         AttackParam ap = new AttackParam();
-        ap.damage = (int)ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].atk;
+        ap.damage = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].atk;
         // Walked backwards, with a bounds check each step, because a hit enemy may remove itself
         // from the list during the loop.
         for (int i = GameSceneManager.Instance.LevelEnemys.Count - 1; i >= 0; i--)

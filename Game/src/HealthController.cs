@@ -22,9 +22,8 @@ public class HealthController : RoleBase
     /// </summary>
     public void Init()
     {
-        HP = (int)ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].life;
-        // The bonus is truncated to int before adding.
-        float skillAdd = (int)ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.体力额外增加)].HpAdd;
+        HP = ConfigData.Instance().roleConfigData[DataManager.Instance.curPlayerI][DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level].life;
+        float skillAdd = ConfigData.Instance().HeroSkillConfig[DataManager.Instance.curPlayerI][DataManager.Instance.ReturnHeroSkillLevel(HeroSkill.体力额外增加)].HpAdd;
         if(skillAdd > 0)
         {
             HP += skillAdd;

@@ -37,12 +37,11 @@ public class NormalEnemy : Enemy
         HP = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].life;
         curHp = HP;
 
-        // Both arms share armHp and both legs share legHp. The int casts drop fractions, e.g. 12.7
-        // becomes 12.
-        leftArmHp = rightArmHp = (int)ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].armHp;
-        leftLegHp = rightLegHp = (int)ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].legHp;
+        // Both arms share armHp and both legs share legHp.
+        leftArmHp = rightArmHp = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].armHp;
+        leftLegHp = rightLegHp = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].legHp;
 
-        ShieldNum = (int)ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].shieldValue;
+        ShieldNum = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].shieldValue;
 
         attackCd = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].attackCd;
         findTargetRadius = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].targetFindradius;

@@ -152,7 +152,7 @@ public class PanelTop : MonoBehaviour {
     /// </summary>
     void SetTopInit()
     {
-        curExpNum = (int)DataManager.Instance.playerExp;
+        curExpNum = DataManager.Instance.playerExp;
         curLvTotalExp = DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].totalExp;
         ExpText.text = (int)curExpNum + "/" + curLvTotalExp;
         // Float division gives the fill from 0 to 1, for example 50 / 200 = 0.25. A totalExp of 0

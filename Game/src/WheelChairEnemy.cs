@@ -22,7 +22,7 @@ public class WheelChairEnemy : Enemy
         // the base values.
         HP = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].life;
         curHp = HP;
-        ShieldNum = (int)ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].shieldValue;
+        ShieldNum = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].shieldValue;
         findTargetRadius = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].targetFindradius;
         attackRadius = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].attackRadius;
         curShieldNum = ShieldNum;
@@ -105,7 +105,7 @@ public class WheelChairEnemy : Enemy
         // A single AttackParam is reused for every victim, so addForce and hitPoint hold the
         // values of the last enemy hit when the player receives it.
         AttackParam ap = new AttackParam();
-        ap.damage = (int)ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].atk;
+        ap.damage = ConfigData.Instance().enemyConfigdata[(int)curEnemyType][level].atk;
         // The list is walked backwards, with a bounds check and a null check, because
         // ReceiveAttack may remove enemies from LevelEnemys or shrink it. This enemy is also in
         // range of itself and gets hit.
