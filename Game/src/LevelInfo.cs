@@ -11,7 +11,7 @@ public class LevelInfo : MonoBehaviour {
     [VisibilityWithBool("isNormalLevel", true)]
     public RectTransform levelLine;
     [VisibilityWithBool("isNormalLevel", true)]
-    public Sprite passSprite;
+    public Sprite isPass;
 
     [SerializeField]
     Image BoxImg;
@@ -34,7 +34,7 @@ public class LevelInfo : MonoBehaviour {
 
             if (isPassLevel)
             {
-                levelBg.sprite = passSprite;
+                levelBg.sprite = isPass;
             }
             else
             {
